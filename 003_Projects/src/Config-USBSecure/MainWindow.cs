@@ -260,7 +260,7 @@ namespace USBSecureAdmin
                     {
                         try
                         {
-                            foreach (string MyInventoryFile in Directory.GetFiles(gl_DevicesRwPath + "\\Inventory", "Inventory-" + TN.Computer + "*.txt"))
+                            foreach (string MyInventoryFile in Directory.GetFiles(gl_DevicesRwPath + "\\Inventory", "Inventory-" + TN.Computer + "---*.txt"))
                             {
                                 DeleteFileSafely(MyInventoryFile);
                             }

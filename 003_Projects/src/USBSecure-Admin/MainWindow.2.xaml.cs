@@ -547,7 +547,7 @@ namespace USBSecureAdmin
             int CommentPos = zeile.IndexOf("#");
             if (CommentPos > -1)
             {
-                result = zeile.Substring(CommentPos);
+                result = zeile.Substring(0, CommentPos);
             }
 
             return result;

@@ -310,11 +310,14 @@ namespace USBSecure_Devices
 
         bool OnlyUSB = true;
         string OnlyUSBfilter = "USB";
+        string TextFilter = ComboBoxFilter.Text.ToLower();
         if (CheckBoxOnlyUsb.IsChecked == false)
         {
           OnlyUSBfilter = "";
           OnlyUSB = false;
         }
+        if (TextFilter.Length > 0)
+          OnlyUSB = true;
 
         //zuerst Deaktivierte:
         foreach (string MyLine in gl_TxtFile)
@@ -328,7 +331,7 @@ namespace USBSecure_Devices
             //nur Overall
             if (OnlyUSB == true)
             {
-              if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()))
+              if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()) && MyLine.ToLower().Contains(TextFilter))
               {
                 myTeilnehmer.Add(new Teilnehmer()
                 {
@@ -375,7 +378,7 @@ namespace USBSecure_Devices
             //nur Overall
             if (OnlyUSB == true)
             {
-              if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()))
+              if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()) && MyLine.ToLower().Contains(TextFilter))
               {
                 myTeilnehmer.Add(new Teilnehmer()
                 {
@@ -418,7 +421,7 @@ namespace USBSecure_Devices
             //nur USB
             if (OnlyUSB == true)
             {
-              if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()))
+              if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()) && MyLine.ToLower().Contains(TextFilter))
               {
                 logg(MyLine.ToLower() + "---" + OnlyUSBfilter.ToLower());
                 myTeilnehmer.Add(new Teilnehmer()
