@@ -1307,6 +1307,8 @@ namespace USBSecureSetup
             MyDevicesPath = "";
 
             // own devices share
+            if (MyDevicesPath != "") // Rest einer Kopie von FreigabeDevicesErstellen: ohne Pfad nicht ausführen
+            {
             StartProcess("net.exe", "share devices$ /d /yes", true);
             StartProcess("cmd.exe", "/c md \"" + MyDevicesPath + "\"", true);
             StartProcess("cmd.exe", "/c md \"" + MyDevicesPath + "\\Backup\"", true);
@@ -1324,6 +1326,7 @@ namespace USBSecureSetup
             // change the share permissions
             StartProcess("net.exe", "share devices$=\"" + MyDevicesPath + "\" /grant:Everyone,FULL", true);
             StartProcess("net.exe", "share devices$=\"" + MyDevicesPath + "\" /grant:Jeder,FULL", true);
+            }
         }
 
         private void TextBlockContact_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
