@@ -36,6 +36,11 @@ namespace USBSecureAdmin
             if (ToTranslate == "Show _PowerUsers") { s = "_PowerUser anzeigen"; return s; }
             if (ToTranslate == "Show _users/computers with USB full access") { s = "_Benutzer/Computer mit USB-Vollzugriff anzeigen"; return s; }
             if (ToTranslate == "Search / Replace") { s = "_Suchen / Ersetzen"; return s; }
+            if (ToTranslate == "Find:") { s = "Suchen nach:"; return s; }
+            if (ToTranslate == "Replace with:") { s = "Ersetzen durch:"; return s; }
+            if (ToTranslate == "Find next") { s = "Weitersuchen"; return s; }
+            if (ToTranslate == "Replace") { s = "Ersetzen"; return s; }
+            if (ToTranslate == "Text not found: ") { s = "Text nicht gefunden: "; return s; }
             if (ToTranslate == "_Help") { s = "_Hilfe"; return s; }
             if (ToTranslate == "_Show help") { s = "_Hilfe anzeigen"; return s; }
             if (ToTranslate == "_About USBSecure...") { s = "_Über USBSecure..."; return s; }

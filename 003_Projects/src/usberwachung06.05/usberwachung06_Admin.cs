@@ -65,7 +65,7 @@ namespace USBSecureAdmin
         /// <summary>
         /// directory of executable
         /// </summary>
-        public static string owndir;
+        public static string owndir = System.Reflection.Assembly.GetEntryAssembly().Location;
         /// <summary>
         /// holds all text after searching inside the configration using regex
         /// </summary>
