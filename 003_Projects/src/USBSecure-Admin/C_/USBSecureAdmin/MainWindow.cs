@@ -1,8 +1,12 @@
+using System;
 using System.IO.Compression;
 using System.Resources;
 using System.Security.Principal;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 
 namespace USBSecureAdmin
@@ -138,23 +142,38 @@ namespace USBSecureAdmin
         private void InitializeComponent()
         {
             Grid gridRoot = new Grid();
+            BitmapImage imageBlank = new BitmapImage(new Uri("pack://application:,,,/icons/blank.png"));
 
             mainWindow = this;
             mainWindow.Name = "mainWindow";
+            mainWindow.Title = "USBSecure Admin";
+            mainWindow.Width = 1100;
+            mainWindow.Height = 750;
+            mainWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            mainWindow.Background = Brushes.White;
             mainWindow.Closing += Window_Closing_1;
             mainWindow.ContentRendered += Window_ContentRendered;
             mainWindow.KeyDown += mainWindow_KeyDown;
             mainWindow.KeyUp += mainWindow_KeyUp;
 
             RectangleMenu = new System.Windows.Shapes.Rectangle();
+            RectangleMenu.VerticalAlignment = VerticalAlignment.Top;
+            RectangleMenu.Height = 20;
             gridRoot.Children.Add(RectangleMenu);
 
             ListBoxWahl = new ListBox();
+            ListBoxWahl.HorizontalAlignment = HorizontalAlignment.Left;
+            ListBoxWahl.Margin = new Thickness(73, 148, 0, 42);
+            ListBoxWahl.Width = 172;
             ListBoxWahl.SelectionChanged += ListBoxWahl_SelectionChanged;
             ListBoxWahl.PreviewKeyDown += ListBoxWahl_PreviewKeyDown;
             gridRoot.Children.Add(ListBoxWahl);
 
             TextBoxAusgabe = new TextBox();
+            TextBoxAusgabe.Margin = new Thickness(250, 90, 10, 42);
+            TextBoxAusgabe.AcceptsReturn = true;
+            TextBoxAusgabe.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+            TextBoxAusgabe.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
             TextBoxAusgabe.TextChanged += TextBoxAusgabe_TextChanged;
             TextBoxAusgabe.PreviewMouseDown += TextBoxAusgabePreviewMouseDown_Event;
             TextBoxAusgabe.LostFocus += TextBoxAusgabe_LostFocus;
@@ -165,117 +184,242 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(TextBoxAusgabe);
 
             TextBoxAnalyze = new TextBox();
+            TextBoxAnalyze.Margin = new Thickness(250, 90, 10, 42);
             gridRoot.Children.Add(TextBoxAnalyze);
 
             TextBoxStatusHome = new TextBox();
+            TextBoxStatusHome.VerticalAlignment = VerticalAlignment.Bottom;
+            TextBoxStatusHome.Margin = new Thickness(73, 0, 420, 10);
+            TextBoxStatusHome.Height = 24;
+            TextBoxStatusHome.IsReadOnly = true;
             TextBoxStatusHome.MouseDoubleClick += TextBoxStatusHome_MouseDoubleClick;
             gridRoot.Children.Add(TextBoxStatusHome);
 
             TextBoxUsername = new TextBox();
+            TextBoxUsername.HorizontalAlignment = HorizontalAlignment.Right;
+            TextBoxUsername.VerticalAlignment = VerticalAlignment.Bottom;
+            TextBoxUsername.Margin = new Thickness(0, 0, 10, 10);
+            TextBoxUsername.Width = 400;
+            TextBoxUsername.Height = 24;
+            TextBoxUsername.IsReadOnly = true;
             gridRoot.Children.Add(TextBoxUsername);
 
             TextBoxStatusClients = new TextBox();
+            TextBoxStatusClients.VerticalAlignment = VerticalAlignment.Bottom;
+            TextBoxStatusClients.Margin = new Thickness(73, 0, 420, 10);
+            TextBoxStatusClients.Height = 24;
+            TextBoxStatusClients.IsReadOnly = true;
             TextBoxStatusClients.MouseDoubleClick += TextBoxStatusHome_MouseDoubleClick;
             gridRoot.Children.Add(TextBoxStatusClients);
 
             ImageNewUser = new Image();
+            ImageNewUser.Source = imageBlank;
+            ImageNewUser.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageNewUser.VerticalAlignment = VerticalAlignment.Top;
+            ImageNewUser.Margin = new Thickness(75, 121, 0, 0);
+            ImageNewUser.Width = 22;
+            ImageNewUser.Height = 22;
             ImageNewUser.MouseUp += ImageNewUser_MouseUp;
             ImageNewUser.MouseEnter += ImageNewUser_MouseEnter;
             ImageNewUser.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageNewUser);
 
             ImageDeleteUser = new Image();
+            ImageDeleteUser.Source = imageBlank;
+            ImageDeleteUser.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageDeleteUser.VerticalAlignment = VerticalAlignment.Top;
+            ImageDeleteUser.Margin = new Thickness(99, 121, 0, 0);
+            ImageDeleteUser.Width = 22;
+            ImageDeleteUser.Height = 22;
             ImageDeleteUser.MouseUp += ImageDeleteUser_MouseUp;
             ImageDeleteUser.MouseEnter += ImageNewUser_MouseEnter;
             ImageDeleteUser.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageDeleteUser);
 
             ImageUSB = new Image();
+            ImageUSB.Source = imageBlank;
+            ImageUSB.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageUSB.VerticalAlignment = VerticalAlignment.Top;
+            ImageUSB.Margin = new Thickness(80, 25, 0, 0);
+            ImageUSB.Width = 32;
+            ImageUSB.Height = 32;
             ImageUSB.MouseLeftButtonDown += ImageUSB_MouseLeftButtonDown;
             ImageUSB.MouseEnter += ImageNewUser_MouseEnter;
             ImageUSB.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageUSB);
 
             ImageUSBActive = new Image();
+            ImageUSBActive.Source = imageBlank;
+            ImageUSBActive.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageUSBActive.VerticalAlignment = VerticalAlignment.Top;
+            ImageUSBActive.Margin = new Thickness(80, 25, 0, 0);
+            ImageUSBActive.Width = 32;
+            ImageUSBActive.Height = 32;
             ImageUSBActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageUSBActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageUSBActive);
 
             ImageEsata = new Image();
+            ImageEsata.Source = imageBlank;
+            ImageEsata.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageEsata.VerticalAlignment = VerticalAlignment.Top;
+            ImageEsata.Margin = new Thickness(296, 25, 0, 0);
+            ImageEsata.Width = 32;
+            ImageEsata.Height = 32;
             ImageEsata.MouseLeftButtonDown += ImageEsata_MouseLeftButtonDown;
             ImageEsata.MouseEnter += ImageNewUser_MouseEnter;
             ImageEsata.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageEsata);
 
             ImageEsataActive = new Image();
+            ImageEsataActive.Source = imageBlank;
+            ImageEsataActive.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageEsataActive.VerticalAlignment = VerticalAlignment.Top;
+            ImageEsataActive.Margin = new Thickness(296, 25, 0, 0);
+            ImageEsataActive.Width = 32;
+            ImageEsataActive.Height = 32;
             ImageEsataActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageEsataActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageEsataActive);
 
             ImageFireWire = new Image();
+            ImageFireWire.Source = imageBlank;
+            ImageFireWire.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageFireWire.VerticalAlignment = VerticalAlignment.Top;
+            ImageFireWire.Margin = new Thickness(260, 25, 0, 0);
+            ImageFireWire.Width = 32;
+            ImageFireWire.Height = 32;
             ImageFireWire.MouseLeftButtonDown += ImageFireWire_MouseLeftButtonDown;
             ImageFireWire.MouseEnter += ImageNewUser_MouseEnter;
             ImageFireWire.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageFireWire);
 
             ImageFireWireActive = new Image();
+            ImageFireWireActive.Source = imageBlank;
+            ImageFireWireActive.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageFireWireActive.VerticalAlignment = VerticalAlignment.Top;
+            ImageFireWireActive.Margin = new Thickness(260, 25, 0, 0);
+            ImageFireWireActive.Width = 32;
+            ImageFireWireActive.Height = 32;
             ImageFireWireActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageFireWireActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageFireWireActive);
 
             ImageSdCard = new Image();
+            ImageSdCard.Source = imageBlank;
+            ImageSdCard.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageSdCard.VerticalAlignment = VerticalAlignment.Top;
+            ImageSdCard.Margin = new Thickness(332, 25, 0, 0);
+            ImageSdCard.Width = 32;
+            ImageSdCard.Height = 32;
             ImageSdCard.MouseLeftButtonDown += ImageSdCard_MouseLeftButtonDown;
             ImageSdCard.MouseEnter += ImageNewUser_MouseEnter;
             ImageSdCard.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageSdCard);
 
             ImageSdCardActive = new Image();
+            ImageSdCardActive.Source = imageBlank;
+            ImageSdCardActive.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageSdCardActive.VerticalAlignment = VerticalAlignment.Top;
+            ImageSdCardActive.Margin = new Thickness(332, 25, 0, 0);
+            ImageSdCardActive.Width = 32;
+            ImageSdCardActive.Height = 32;
             ImageSdCardActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageSdCardActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageSdCardActive);
 
             ImageThunderbolt = new Image();
+            ImageThunderbolt.Source = imageBlank;
+            ImageThunderbolt.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageThunderbolt.VerticalAlignment = VerticalAlignment.Top;
+            ImageThunderbolt.Margin = new Thickness(152, 25, 0, 0);
+            ImageThunderbolt.Width = 32;
+            ImageThunderbolt.Height = 32;
             ImageThunderbolt.MouseEnter += ImageNewUser_MouseEnter;
             ImageThunderbolt.MouseLeave += ImageNewUser_MouseLeave;
             ImageThunderbolt.MouseLeftButtonDown += ImageThunderbolt_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageThunderbolt);
 
             ImageThunderboltActive = new Image();
+            ImageThunderboltActive.Source = imageBlank;
+            ImageThunderboltActive.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageThunderboltActive.VerticalAlignment = VerticalAlignment.Top;
+            ImageThunderboltActive.Margin = new Thickness(152, 25, 0, 0);
+            ImageThunderboltActive.Width = 32;
+            ImageThunderboltActive.Height = 32;
             ImageThunderboltActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageThunderboltActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageThunderboltActive);
 
             ImageServerGreen = new Image();
+            ImageServerGreen.Source = imageBlank;
+            ImageServerGreen.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageServerGreen.VerticalAlignment = VerticalAlignment.Top;
+            ImageServerGreen.Margin = new Thickness(1000, 25, 0, 0);
+            ImageServerGreen.Width = 32;
+            ImageServerGreen.Height = 32;
             ImageServerGreen.MouseUp += ImageServerGreen_MouseUp;
             ImageServerGreen.MouseEnter += ImageEditor_MouseEnter;
             ImageServerGreen.MouseLeave += ImageEditor_MouseLeave;
             gridRoot.Children.Add(ImageServerGreen);
 
             ImageServerRed = new Image();
+            ImageServerRed.Source = imageBlank;
+            ImageServerRed.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageServerRed.VerticalAlignment = VerticalAlignment.Top;
+            ImageServerRed.Margin = new Thickness(1000, 25, 0, 0);
+            ImageServerRed.Width = 32;
+            ImageServerRed.Height = 32;
             ImageServerRed.MouseUp += ImageServerRed_MouseUp;
             ImageServerRed.MouseEnter += ImageEditor_MouseEnter;
             ImageServerRed.MouseLeave += ImageEditor_MouseLeave;
             gridRoot.Children.Add(ImageServerRed);
 
             ImageServerGray = new Image();
+            ImageServerGray.Source = imageBlank;
+            ImageServerGray.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageServerGray.VerticalAlignment = VerticalAlignment.Top;
+            ImageServerGray.Margin = new Thickness(1000, 25, 0, 0);
+            ImageServerGray.Width = 32;
+            ImageServerGray.Height = 32;
             ImageServerGray.MouseUp += ImageServerGray_MouseUp;
             ImageServerGray.MouseEnter += ImageEditor_MouseEnter;
             ImageServerGray.MouseLeave += ImageEditor_MouseLeave;
             gridRoot.Children.Add(ImageServerGray);
 
             LabelRestore = new Label();
+            LabelRestore.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelRestore.VerticalAlignment = VerticalAlignment.Top;
+            LabelRestore.Margin = new Thickness(568, 28, 0, 0);
+            LabelRestore.Content = "Restore";
             gridRoot.Children.Add(LabelRestore);
 
             LabelEditor = new Label();
+            LabelEditor.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelEditor.VerticalAlignment = VerticalAlignment.Top;
+            LabelEditor.Margin = new Thickness(660, 28, 0, 0);
+            LabelEditor.Content = "Editor";
             gridRoot.Children.Add(LabelEditor);
 
             ImageRestore = new Image();
+            ImageRestore.Source = imageBlank;
+            ImageRestore.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageRestore.VerticalAlignment = VerticalAlignment.Top;
+            ImageRestore.Margin = new Thickness(536, 25, 0, 0);
+            ImageRestore.Width = 32;
+            ImageRestore.Height = 32;
             ImageRestore.MouseLeftButtonDown += ImageRestore_MouseLeftButtonDown;
             ImageRestore.MouseEnter += ImageRestore_MouseEnter;
             ImageRestore.MouseLeave += ImageRestore_MouseLeave;
             gridRoot.Children.Add(ImageRestore);
 
             ImageDeviceTool = new Image();
+            ImageDeviceTool.Source = imageBlank;
+            ImageDeviceTool.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageDeviceTool.VerticalAlignment = VerticalAlignment.Top;
+            ImageDeviceTool.Margin = new Thickness(922, 25, 0, 0);
+            ImageDeviceTool.Width = 32;
+            ImageDeviceTool.Height = 32;
             ImageDeviceTool.MouseEnter += ImageApply_MouseEnter;
             ImageDeviceTool.MouseLeave += ImageApply_MouseLeave;
             ImageDeviceTool.MouseLeftButtonDown += ImageDeviceTool_MouseLeftButtonDown;
@@ -283,6 +427,8 @@ namespace USBSecureAdmin
 
             // Menue
             mnuMenu = new Menu();
+            mnuMenu.VerticalAlignment = VerticalAlignment.Top;
+            mnuMenu.Height = 20;
 
             MenuItemFile = new MenuItem();
             MenuItemRestore = new MenuItem();
@@ -329,132 +475,295 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(mnuMenu);
 
             LabelWarning = new Label();
+            LabelWarning.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelWarning.VerticalAlignment = VerticalAlignment.Top;
+            LabelWarning.Margin = new Thickness(250, 61, 0, 0);
+            LabelWarning.Foreground = Brushes.Red;
             gridRoot.Children.Add(LabelWarning);
 
             // Serverbereich
             GridServer = new Grid();
+            GridServer.HorizontalAlignment = HorizontalAlignment.Left;
+            GridServer.VerticalAlignment = VerticalAlignment.Top;
+            GridServer.Margin = new Thickness(700, 64, 0, 0);
+            GridServer.Width = 380;
+            GridServer.Height = 230;
             RectangleServer = new System.Windows.Shapes.Rectangle();
+            RectangleServer.Fill = Brushes.WhiteSmoke;
+            RectangleServer.Stroke = Brushes.Gray;
             GridServer.Children.Add(RectangleServer);
             LabelHeadline = new Label();
+            LabelHeadline.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelHeadline.VerticalAlignment = VerticalAlignment.Top;
+            LabelHeadline.Margin = new Thickness(10, 5, 0, 0);
+            LabelHeadline.FontWeight = FontWeights.Bold;
+            LabelHeadline.Content = "USBSecure Server";
             GridServer.Children.Add(LabelHeadline);
             LabelServerStatusDesc = new Label();
+            LabelServerStatusDesc.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelServerStatusDesc.VerticalAlignment = VerticalAlignment.Top;
+            LabelServerStatusDesc.Margin = new Thickness(10, 35, 0, 0);
+            LabelServerStatusDesc.Content = "Status:";
             GridServer.Children.Add(LabelServerStatusDesc);
             LabelServerStatus = new Label();
+            LabelServerStatus.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelServerStatus.VerticalAlignment = VerticalAlignment.Top;
+            LabelServerStatus.Margin = new Thickness(130, 35, 0, 0);
             GridServer.Children.Add(LabelServerStatus);
             LabelVersionDesc = new Label();
+            LabelVersionDesc.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelVersionDesc.VerticalAlignment = VerticalAlignment.Top;
+            LabelVersionDesc.Margin = new Thickness(10, 85, 0, 0);
+            LabelVersionDesc.Content = "Version:";
             GridServer.Children.Add(LabelVersionDesc);
             LabelServerNameDesc = new Label();
+            LabelServerNameDesc.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelServerNameDesc.VerticalAlignment = VerticalAlignment.Top;
+            LabelServerNameDesc.Margin = new Thickness(10, 60, 0, 0);
+            LabelServerNameDesc.Content = "Server:";
             GridServer.Children.Add(LabelServerNameDesc);
             LabelServerName = new Label();
+            LabelServerName.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelServerName.VerticalAlignment = VerticalAlignment.Top;
+            LabelServerName.Margin = new Thickness(130, 60, 0, 0);
             GridServer.Children.Add(LabelServerName);
             LabelServerVersion = new Label();
+            LabelServerVersion.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelServerVersion.VerticalAlignment = VerticalAlignment.Top;
+            LabelServerVersion.Margin = new Thickness(130, 85, 0, 0);
             GridServer.Children.Add(LabelServerVersion);
             LabelLastHeartbeatDesc = new Label();
+            LabelLastHeartbeatDesc.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelLastHeartbeatDesc.VerticalAlignment = VerticalAlignment.Top;
+            LabelLastHeartbeatDesc.Margin = new Thickness(10, 110, 0, 0);
+            LabelLastHeartbeatDesc.Content = "Last heartbeat:";
             GridServer.Children.Add(LabelLastHeartbeatDesc);
             LabelLastHeartbeat = new Label();
+            LabelLastHeartbeat.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelLastHeartbeat.VerticalAlignment = VerticalAlignment.Top;
+            LabelLastHeartbeat.Margin = new Thickness(130, 110, 0, 0);
             GridServer.Children.Add(LabelLastHeartbeat);
             LabelLocationDesc = new Label();
+            LabelLocationDesc.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelLocationDesc.VerticalAlignment = VerticalAlignment.Top;
+            LabelLocationDesc.Margin = new Thickness(10, 135, 0, 0);
+            LabelLocationDesc.Content = "Location:";
             GridServer.Children.Add(LabelLocationDesc);
             LabelLocation = new Label();
+            LabelLocation.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelLocation.VerticalAlignment = VerticalAlignment.Top;
+            LabelLocation.Margin = new Thickness(130, 135, 0, 0);
             GridServer.Children.Add(LabelLocation);
             ButtonStartStopServer = new Button();
+            ButtonStartStopServer.HorizontalAlignment = HorizontalAlignment.Left;
+            ButtonStartStopServer.VerticalAlignment = VerticalAlignment.Top;
+            ButtonStartStopServer.Margin = new Thickness(10, 190, 0, 0);
+            ButtonStartStopServer.Width = 110;
+            ButtonStartStopServer.Height = 26;
             ButtonStartStopServer.Click += ButtonStartStopServer_Click;
             GridServer.Children.Add(ButtonStartStopServer);
             ButtonRestartServer = new Button();
+            ButtonRestartServer.HorizontalAlignment = HorizontalAlignment.Left;
+            ButtonRestartServer.VerticalAlignment = VerticalAlignment.Top;
+            ButtonRestartServer.Margin = new Thickness(130, 190, 0, 0);
+            ButtonRestartServer.Width = 120;
+            ButtonRestartServer.Height = 26;
+            ButtonRestartServer.Content = "Server neu starten";
             ButtonRestartServer.Click += ButtonRestartServer_Click;
             GridServer.Children.Add(ButtonRestartServer);
             ButtonLogfile = new Button();
+            ButtonLogfile.HorizontalAlignment = HorizontalAlignment.Left;
+            ButtonLogfile.VerticalAlignment = VerticalAlignment.Top;
+            ButtonLogfile.Margin = new Thickness(260, 190, 0, 0);
+            ButtonLogfile.Width = 100;
+            ButtonLogfile.Height = 26;
+            ButtonLogfile.Content = "Logfile";
             ButtonLogfile.Click += ButtonLogfile_Click;
             GridServer.Children.Add(ButtonLogfile);
             gridRoot.Children.Add(GridServer);
 
             ImageOK = new Image();
+            ImageOK.Source = imageBlank;
+            ImageOK.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageOK.VerticalAlignment = VerticalAlignment.Top;
+            ImageOK.Margin = new Thickness(1000, 25, 0, 0);
+            ImageOK.Width = 32;
+            ImageOK.Height = 32;
             ImageOK.MouseUp += ImageServerRed_MouseUp;
             ImageOK.MouseEnter += ImageEditor_MouseEnter;
             ImageOK.MouseLeave += ImageEditor_MouseLeave;
             gridRoot.Children.Add(ImageOK);
 
             ImageError = new Image();
+            ImageError.Source = imageBlank;
+            ImageError.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageError.VerticalAlignment = VerticalAlignment.Top;
+            ImageError.Margin = new Thickness(1000, 25, 0, 0);
+            ImageError.Width = 32;
+            ImageError.Height = 32;
             ImageError.MouseUp += ImageServerRed_MouseUp;
             ImageError.MouseEnter += ImageEditor_MouseEnter;
             ImageError.MouseLeave += ImageEditor_MouseLeave;
             gridRoot.Children.Add(ImageError);
 
             ImageBth = new Image();
+            ImageBth.Source = imageBlank;
+            ImageBth.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageBth.VerticalAlignment = VerticalAlignment.Top;
+            ImageBth.Margin = new Thickness(116, 25, 0, 0);
+            ImageBth.Width = 32;
+            ImageBth.Height = 32;
             ImageBth.MouseLeftButtonDown += ImageBth_MouseLeftButtonDown;
             ImageBth.MouseEnter += ImageNewUser_MouseEnter;
             ImageBth.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageBth);
 
             ImageBthActive = new Image();
+            ImageBthActive.Source = imageBlank;
+            ImageBthActive.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageBthActive.VerticalAlignment = VerticalAlignment.Top;
+            ImageBthActive.Margin = new Thickness(116, 25, 0, 0);
+            ImageBthActive.Width = 32;
+            ImageBthActive.Height = 32;
             ImageBthActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageBthActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageBthActive);
 
             ImageEditor = new Image();
+            ImageEditor.Source = imageBlank;
+            ImageEditor.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageEditor.VerticalAlignment = VerticalAlignment.Top;
+            ImageEditor.Margin = new Thickness(628, 25, 0, 0);
+            ImageEditor.Width = 32;
+            ImageEditor.Height = 32;
             ImageEditor.MouseLeftButtonDown += ImageEditor_MouseLeftButtonDown;
             ImageEditor.MouseEnter += ImageEditor_MouseEnter;
             ImageEditor.MouseLeave += ImageEditor_MouseLeave;
             gridRoot.Children.Add(ImageEditor);
 
             ImageZurueck = new Image();
+            ImageZurueck.Source = imageBlank;
+            ImageZurueck.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageZurueck.VerticalAlignment = VerticalAlignment.Top;
+            ImageZurueck.Margin = new Thickness(416, 25, 0, 0);
+            ImageZurueck.Width = 32;
+            ImageZurueck.Height = 32;
             ImageZurueck.MouseEnter += ImageNewUser_MouseEnter;
             ImageZurueck.MouseLeave += ImageNewUser_MouseLeave;
             ImageZurueck.MouseDown += ImageZurueck_MouseDown;
             gridRoot.Children.Add(ImageZurueck);
 
             ImageVorwaerts = new Image();
+            ImageVorwaerts.Source = imageBlank;
+            ImageVorwaerts.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageVorwaerts.VerticalAlignment = VerticalAlignment.Top;
+            ImageVorwaerts.Margin = new Thickness(452, 25, 0, 0);
+            ImageVorwaerts.Width = 32;
+            ImageVorwaerts.Height = 32;
             ImageVorwaerts.MouseEnter += ImageNewUser_MouseEnter;
             ImageVorwaerts.MouseLeave += ImageNewUser_MouseLeave;
             ImageVorwaerts.MouseDown += ImageVorwaerts_MouseDown;
             gridRoot.Children.Add(ImageVorwaerts);
 
             ImageSave = new Image();
+            ImageSave.Source = imageBlank;
+            ImageSave.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageSave.VerticalAlignment = VerticalAlignment.Top;
+            ImageSave.Margin = new Thickness(380, 25, 0, 0);
+            ImageSave.Width = 32;
+            ImageSave.Height = 32;
             ImageSave.MouseEnter += ImageNewUser_MouseEnter;
             ImageSave.MouseLeave += ImageNewUser_MouseLeave;
             ImageSave.MouseDown += ImageSave_MouseDown;
             gridRoot.Children.Add(ImageSave);
 
             ImageSaveNecessary = new Image();
+            ImageSaveNecessary.Source = imageBlank;
+            ImageSaveNecessary.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageSaveNecessary.VerticalAlignment = VerticalAlignment.Top;
+            ImageSaveNecessary.Margin = new Thickness(380, 25, 0, 0);
+            ImageSaveNecessary.Width = 32;
+            ImageSaveNecessary.Height = 32;
             ImageSaveNecessary.MouseEnter += ImageNewUser_MouseEnter;
             ImageSaveNecessary.MouseLeave += ImageNewUser_MouseLeave;
             ImageSaveNecessary.MouseDown += ImageSaveNecessary_MouseDown;
             gridRoot.Children.Add(ImageSaveNecessary);
 
             ImageInfo1 = new Image();
+            ImageInfo1.Source = imageBlank;
+            ImageInfo1.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageInfo1.VerticalAlignment = VerticalAlignment.Top;
+            ImageInfo1.Margin = new Thickness(712, 25, 0, 0);
+            ImageInfo1.Width = 32;
+            ImageInfo1.Height = 32;
             ImageInfo1.MouseEnter += ImageInfo1_MouseEnter;
             ImageInfo1.MouseLeave += ImageInfo_MouseLeave;
             gridRoot.Children.Add(ImageInfo1);
 
             ImageTextsuche = new Image();
+            ImageTextsuche.Source = imageBlank;
+            ImageTextsuche.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageTextsuche.VerticalAlignment = VerticalAlignment.Top;
+            ImageTextsuche.Margin = new Thickness(488, 25, 0, 0);
+            ImageTextsuche.Width = 32;
+            ImageTextsuche.Height = 32;
             ImageTextsuche.MouseEnter += ImageNewUser_MouseEnter;
             ImageTextsuche.MouseLeave += ImageNewUser_MouseLeave;
             ImageTextsuche.MouseDown += ImageTextsuche_MouseDown;
             gridRoot.Children.Add(ImageTextsuche);
 
             ImageCD = new Image();
+            ImageCD.Source = imageBlank;
+            ImageCD.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageCD.VerticalAlignment = VerticalAlignment.Top;
+            ImageCD.Margin = new Thickness(188, 25, 0, 0);
+            ImageCD.Width = 32;
+            ImageCD.Height = 32;
             ImageCD.MouseLeftButtonDown += ImageCD_MouseLeftButtonDown;
             ImageCD.MouseEnter += ImageNewUser_MouseEnter;
             ImageCD.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageCD);
 
             ImageCDActive = new Image();
+            ImageCDActive.Source = imageBlank;
+            ImageCDActive.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageCDActive.VerticalAlignment = VerticalAlignment.Top;
+            ImageCDActive.Margin = new Thickness(188, 25, 0, 0);
+            ImageCDActive.Width = 32;
+            ImageCDActive.Height = 32;
             ImageCDActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageCDActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageCDActive);
 
             ImageFloppy = new Image();
+            ImageFloppy.Source = imageBlank;
+            ImageFloppy.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageFloppy.VerticalAlignment = VerticalAlignment.Top;
+            ImageFloppy.Margin = new Thickness(224, 25, 0, 0);
+            ImageFloppy.Width = 32;
+            ImageFloppy.Height = 32;
             ImageFloppy.MouseLeftButtonDown += ImageFloppy_MouseLeftButtonDown;
             ImageFloppy.MouseEnter += ImageNewUser_MouseEnter;
             ImageFloppy.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageFloppy);
 
             ImageFloppyActive = new Image();
+            ImageFloppyActive.Source = imageBlank;
+            ImageFloppyActive.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageFloppyActive.VerticalAlignment = VerticalAlignment.Top;
+            ImageFloppyActive.Margin = new Thickness(224, 25, 0, 0);
+            ImageFloppyActive.Width = 32;
+            ImageFloppyActive.Height = 32;
             ImageFloppyActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageFloppyActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageFloppyActive);
 
             TextBoxSuche = new TextBox();
+            TextBoxSuche.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxSuche.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxSuche.Margin = new Thickness(122, 120, 0, 0);
+            TextBoxSuche.Width = 123;
+            TextBoxSuche.Height = 24;
             TextBoxSuche.TextChanged += TextBoxSuche_TextChanged;
             TextBoxSuche.GotFocus += TextBoxSuche_GotFocus;
             TextBoxSuche.LostFocus += TextBoxSuche_LostFocus;
@@ -462,80 +771,160 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(TextBoxSuche);
 
             LabelSearch = new Label();
+            LabelSearch.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelSearch.VerticalAlignment = VerticalAlignment.Top;
+            LabelSearch.Margin = new Thickness(124, 119, 0, 0);
+            LabelSearch.Width = 100;
+            LabelSearch.Height = 26;
+            LabelSearch.Foreground = Brushes.Gray;
             LabelSearch.MouseLeftButtonDown += LabelSearch_MouseLeftButtonDown;
             LabelSearch.MouseEnter += LabelSearch_MouseEnter;
             LabelSearch.MouseLeave += LabelSearch_MouseLeave;
             gridRoot.Children.Add(LabelSearch);
 
             ImageX = new Image();
+            ImageX.Source = imageBlank;
+            ImageX.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageX.VerticalAlignment = VerticalAlignment.Top;
+            ImageX.Margin = new Thickness(226, 124, 0, 0);
+            ImageX.Width = 16;
+            ImageX.Height = 16;
             ImageX.MouseEnter += ImageNewUser_MouseEnter;
             ImageX.MouseLeave += ImageNewUser_MouseLeave;
             ImageX.MouseDown += ImageX_MouseDown;
             gridRoot.Children.Add(ImageX);
 
             ImageExplorerNotify = new Image();
+            ImageExplorerNotify.Source = imageBlank;
+            ImageExplorerNotify.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageExplorerNotify.VerticalAlignment = VerticalAlignment.Top;
+            ImageExplorerNotify.Margin = new Thickness(958, 25, 0, 0);
+            ImageExplorerNotify.Width = 32;
+            ImageExplorerNotify.Height = 32;
             ImageExplorerNotify.MouseEnter += ImageApply_MouseEnter;
             ImageExplorerNotify.MouseLeave += ImageApply_MouseLeave;
             ImageExplorerNotify.MouseLeftButtonDown += ImageExplorerNotify_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageExplorerNotify);
 
             ComboBoxApply = new ComboBox();
+            ComboBoxApply.HorizontalAlignment = HorizontalAlignment.Left;
+            ComboBoxApply.VerticalAlignment = VerticalAlignment.Top;
+            ComboBoxApply.Margin = new Thickness(752, 29, 0, 0);
+            ComboBoxApply.Width = 130;
+            ComboBoxApply.Height = 24;
+            ComboBoxApply.IsEditable = true;
             gridRoot.Children.Add(ComboBoxApply);
 
             ImageApply = new Image();
+            ImageApply.Source = imageBlank;
+            ImageApply.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageApply.VerticalAlignment = VerticalAlignment.Top;
+            ImageApply.Margin = new Thickness(886, 25, 0, 0);
+            ImageApply.Width = 32;
+            ImageApply.Height = 32;
             ImageApply.MouseEnter += ImageApply_MouseEnter;
             ImageApply.MouseLeave += ImageApply_MouseLeave;
             ImageApply.MouseLeftButtonDown += ImageApply_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageApply);
 
             LabelInventory = new Label();
+            LabelInventory.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelInventory.VerticalAlignment = VerticalAlignment.Top;
+            LabelInventory.Margin = new Thickness(11, 132, 0, 0);
+            LabelInventory.Content = "Clients";
             LabelInventory.MouseLeftButtonDown += LabelInventory_MouseLeftButtonDown;
             LabelInventory.MouseLeave += ImageRestore_MouseLeave;
             LabelInventory.MouseEnter += ImageRestore_MouseEnter;
             gridRoot.Children.Add(LabelInventory);
 
             LabelConfiguration = new Label();
+            LabelConfiguration.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelConfiguration.VerticalAlignment = VerticalAlignment.Top;
+            LabelConfiguration.Margin = new Thickness(4, 62, 0, 0);
             LabelConfiguration.MouseLeftButtonDown += LabelConfiguration_MouseLeftButtonDown;
             LabelConfiguration.MouseEnter += ImageRestore_MouseEnter;
             LabelConfiguration.MouseLeave += ImageRestore_MouseLeave;
             gridRoot.Children.Add(LabelConfiguration);
 
             RichTextBoxInfo = new RichTextBox();
+            RichTextBoxInfo.HorizontalAlignment = HorizontalAlignment.Left;
+            RichTextBoxInfo.VerticalAlignment = VerticalAlignment.Top;
+            RichTextBoxInfo.Width = 350;
             RichTextBoxInfo.MouseEnter += RichTextBoxInfo_MouseEnter;
             RichTextBoxInfo.MouseLeave += RichTextBoxInfo_MouseLeave;
             gridRoot.Children.Add(RichTextBoxInfo);
 
             ImageHome = new Image();
+            ImageHome.Source = imageBlank;
+            ImageHome.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageHome.VerticalAlignment = VerticalAlignment.Top;
+            ImageHome.Margin = new Thickness(20, 30, 0, 0);
+            ImageHome.Width = 32;
+            ImageHome.Height = 32;
             ImageHome.MouseEnter += ImageRestore_MouseEnter;
             ImageHome.MouseLeave += ImageRestore_MouseLeave;
             ImageHome.MouseLeftButtonDown += ImageHome_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageHome);
 
             ImageClients = new Image();
+            ImageClients.Source = imageBlank;
+            ImageClients.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageClients.VerticalAlignment = VerticalAlignment.Top;
+            ImageClients.Margin = new Thickness(20, 100, 0, 0);
+            ImageClients.Width = 32;
+            ImageClients.Height = 32;
             ImageClients.MouseEnter += ImageRestore_MouseEnter;
             ImageClients.MouseLeave += ImageRestore_MouseLeave;
             ImageClients.MouseLeftButtonDown += ImageClients_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageClients);
 
             RectangleHome = new System.Windows.Shapes.Rectangle();
+            RectangleHome.HorizontalAlignment = HorizontalAlignment.Left;
+            RectangleHome.VerticalAlignment = VerticalAlignment.Top;
+            RectangleHome.Margin = new Thickness(0, 30, 0, 0);
+            RectangleHome.Width = 4;
+            RectangleHome.Height = 58;
+            RectangleHome.Fill = Brushes.DodgerBlue;
             gridRoot.Children.Add(RectangleHome);
 
             RectangleClients = new System.Windows.Shapes.Rectangle();
+            RectangleClients.HorizontalAlignment = HorizontalAlignment.Left;
+            RectangleClients.VerticalAlignment = VerticalAlignment.Top;
+            RectangleClients.Margin = new Thickness(0, 100, 0, 0);
+            RectangleClients.Width = 4;
+            RectangleClients.Height = 58;
+            RectangleClients.Fill = Brushes.DodgerBlue;
             gridRoot.Children.Add(RectangleClients);
 
             ImageDevices = new Image();
+            ImageDevices.Source = imageBlank;
+            ImageDevices.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageDevices.VerticalAlignment = VerticalAlignment.Top;
+            ImageDevices.Margin = new Thickness(20, 170, 0, 0);
+            ImageDevices.Width = 32;
+            ImageDevices.Height = 32;
             ImageDevices.MouseEnter += ImageRestore_MouseEnter;
             ImageDevices.MouseLeave += ImageRestore_MouseLeave;
             ImageDevices.MouseLeftButtonDown += ImageDevices_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageDevices);
 
             LabelDevices = new Label();
+            LabelDevices.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelDevices.VerticalAlignment = VerticalAlignment.Top;
+            LabelDevices.Margin = new Thickness(12, 202, 0, 0);
             LabelDevices.MouseLeftButtonDown += LabelDevices_MouseLeftButtonDown;
             LabelDevices.MouseLeave += ImageRestore_MouseLeave;
             LabelDevices.MouseEnter += ImageRestore_MouseEnter;
             gridRoot.Children.Add(LabelDevices);
 
             ImageTempDevice = new Image();
+            ImageTempDevice.Source = imageBlank;
+            ImageTempDevice.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageTempDevice.VerticalAlignment = VerticalAlignment.Top;
+            ImageTempDevice.Margin = new Thickness(20, 240, 0, 0);
+            ImageTempDevice.Width = 32;
+            ImageTempDevice.Height = 32;
+            ImageTempDevice.AllowDrop = true;
             ImageTempDevice.MouseLeftButtonDown += ImageTempDevice_MouseLeftButtonDown;
             ImageTempDevice.MouseEnter += ImageRestore_MouseEnter;
             ImageTempDevice.MouseLeave += ImageRestore_MouseLeave;
@@ -543,112 +932,264 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(ImageTempDevice);
 
             LabelTemporary = new Label();
+            LabelTemporary.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelTemporary.VerticalAlignment = VerticalAlignment.Top;
+            LabelTemporary.Margin = new Thickness(2, 272, 0, 0);
             LabelTemporary.MouseLeftButtonDown += LabelTemporary_MouseLeftButtonDown;
             LabelTemporary.MouseEnter += LabelTemporary_MouseEnter;
             LabelTemporary.MouseLeave += LabelTemporary_MouseLeave;
             gridRoot.Children.Add(LabelTemporary);
 
             RectangleHideButtons = new System.Windows.Shapes.Rectangle();
+            RectangleHideButtons.VerticalAlignment = VerticalAlignment.Top;
+            RectangleHideButtons.Margin = new Thickness(73, 20, 0, 0);
+            RectangleHideButtons.Height = 41;
             gridRoot.Children.Add(RectangleHideButtons);
 
             LabelClients = new Label();
+            LabelClients.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelClients.VerticalAlignment = VerticalAlignment.Top;
+            LabelClients.Margin = new Thickness(80, 28, 0, 0);
+            LabelClients.FontWeight = FontWeights.Bold;
+            LabelClients.Content = "Clients";
             gridRoot.Children.Add(LabelClients);
 
             ImageRefresh = new Image();
+            ImageRefresh.Source = imageBlank;
+            ImageRefresh.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageRefresh.VerticalAlignment = VerticalAlignment.Top;
+            ImageRefresh.Margin = new Thickness(380, 25, 0, 0);
+            ImageRefresh.Width = 32;
+            ImageRefresh.Height = 32;
             ImageRefresh.MouseLeftButtonDown += ImageRefresh_MouseLeftButtonDown;
             ImageRefresh.MouseEnter += ImageRefresh_MouseEnter;
             ImageRefresh.MouseLeave += ImageRefresh_MouseLeave;
             gridRoot.Children.Add(ImageRefresh);
 
             TextBoxInfo = new TextBox();
+            TextBoxInfo.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxInfo.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxInfo.Margin = new Thickness(300, 200, 0, 0);
+            TextBoxInfo.Width = 450;
+            TextBoxInfo.Height = 50;
+            TextBoxInfo.Foreground = Brushes.Red;
+            TextBoxInfo.TextWrapping = TextWrapping.Wrap;
+            TextBoxInfo.IsReadOnly = true;
             gridRoot.Children.Add(TextBoxInfo);
 
             TextBoxInfoBottom = new TextBox();
+            TextBoxInfoBottom.VerticalAlignment = VerticalAlignment.Bottom;
+            TextBoxInfoBottom.Margin = new Thickness(250, 0, 10, 44);
+            TextBoxInfoBottom.Height = 40;
+            TextBoxInfoBottom.TextWrapping = TextWrapping.Wrap;
+            TextBoxInfoBottom.IsReadOnly = true;
             gridRoot.Children.Add(TextBoxInfoBottom);
 
             ImageXInfoBottom = new Image();
+            ImageXInfoBottom.Source = imageBlank;
+            ImageXInfoBottom.HorizontalAlignment = HorizontalAlignment.Right;
+            ImageXInfoBottom.VerticalAlignment = VerticalAlignment.Bottom;
+            ImageXInfoBottom.Margin = new Thickness(0, 0, 14, 66);
+            ImageXInfoBottom.Width = 16;
+            ImageXInfoBottom.Height = 16;
             ImageXInfoBottom.MouseEnter += ImageNewUser_MouseEnter;
             ImageXInfoBottom.MouseLeave += ImageNewUser_MouseLeave;
             ImageXInfoBottom.MouseLeftButtonDown += ImageXInfoBottom_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageXInfoBottom);
 
             LabelPleaseWait = new Label();
+            LabelPleaseWait.HorizontalAlignment = HorizontalAlignment.Center;
+            LabelPleaseWait.VerticalAlignment = VerticalAlignment.Center;
+            Panel.SetZIndex(LabelPleaseWait, 1);
             gridRoot.Children.Add(LabelPleaseWait);
 
             TextBoxSearchClients = new TextBox();
+            TextBoxSearchClients.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxSearchClients.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxSearchClients.Margin = new Thickness(160, 30, 0, 0);
+            TextBoxSearchClients.Width = 200;
+            TextBoxSearchClients.Height = 24;
             TextBoxSearchClients.TextChanged += TextBoxSearchClients_TextChanged;
             TextBoxSearchClients.GotFocus += TextBoxSearchClients_GotFocus;
             gridRoot.Children.Add(TextBoxSearchClients);
 
             TextBoxFilterLabel = new TextBox();
+            TextBoxFilterLabel.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxFilterLabel.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxFilterLabel.Margin = new Thickness(160, 30, 0, 0);
+            TextBoxFilterLabel.Width = 200;
+            TextBoxFilterLabel.Height = 24;
+            TextBoxFilterLabel.Foreground = Brushes.Gray;
+            TextBoxFilterLabel.Text = "Filter...";
             TextBoxFilterLabel.GotFocus += TextBoxFilterLabel_GotFocus;
             gridRoot.Children.Add(TextBoxFilterLabel);
 
             ImageXClients = new Image();
+            ImageXClients.Source = imageBlank;
+            ImageXClients.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageXClients.VerticalAlignment = VerticalAlignment.Top;
+            ImageXClients.Margin = new Thickness(340, 34, 0, 0);
+            ImageXClients.Width = 16;
+            ImageXClients.Height = 16;
             ImageXClients.MouseEnter += ImageNewUser_MouseEnter;
             ImageXClients.MouseLeave += ImageNewUser_MouseLeave;
             ImageXClients.MouseLeftButtonDown += ImageXClients_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageXClients);
 
             ImageExport = new Image();
+            ImageExport.Source = imageBlank;
+            ImageExport.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageExport.VerticalAlignment = VerticalAlignment.Top;
+            ImageExport.Margin = new Thickness(420, 25, 0, 0);
+            ImageExport.Width = 32;
+            ImageExport.Height = 32;
             ImageExport.MouseEnter += ImageNewUser_MouseEnter;
             ImageExport.MouseLeave += ImageNewUser_MouseLeave;
             ImageExport.MouseLeftButtonDown += ImageExport_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageExport);
 
             LabelBeta = new Label();
+            LabelBeta.HorizontalAlignment = HorizontalAlignment.Left;
+            LabelBeta.VerticalAlignment = VerticalAlignment.Top;
+            LabelBeta.Margin = new Thickness(5, 310, 0, 0);
             gridRoot.Children.Add(LabelBeta);
 
             // Erststart-Hinweise
             ImageFirststartBubble1 = new Image();
+            ImageFirststartBubble1.Source = imageBlank;
+            ImageFirststartBubble1.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageFirststartBubble1.VerticalAlignment = VerticalAlignment.Top;
+            ImageFirststartBubble1.Margin = new Thickness(720, 170, 0, 0);
+            ImageFirststartBubble1.Width = 320;
+            ImageFirststartBubble1.Height = 230;
             gridRoot.Children.Add(ImageFirststartBubble1);
 
             ImageFirststartBubble2 = new Image();
+            ImageFirststartBubble2.Source = imageBlank;
+            ImageFirststartBubble2.HorizontalAlignment = HorizontalAlignment.Left;
+            ImageFirststartBubble2.VerticalAlignment = VerticalAlignment.Top;
+            ImageFirststartBubble2.Margin = new Thickness(720, 170, 0, 0);
+            ImageFirststartBubble2.Width = 320;
+            ImageFirststartBubble2.Height = 230;
             gridRoot.Children.Add(ImageFirststartBubble2);
 
             TextBoxBubble1German = new TextBox();
+            TextBoxBubble1German.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxBubble1German.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxBubble1German.Margin = new Thickness(735, 185, 0, 0);
+            TextBoxBubble1German.Width = 290;
+            TextBoxBubble1German.Height = 115;
+            TextBoxBubble1German.TextWrapping = TextWrapping.Wrap;
+            TextBoxBubble1German.IsReadOnly = true;
+            TextBoxBubble1German.Text = "Willkommen bei USBSecure Admin!\nHier bearbeiten Sie die Konfiguration: [AllUsers] gilt für alle Benutzer, [<username>] für einen Benutzer, [host:<computername>] für einen Computer. Speichern mit Strg-S, auf einen Computer anwenden mit F4.";
             gridRoot.Children.Add(TextBoxBubble1German);
 
             TextBoxBubble1English = new TextBox();
+            TextBoxBubble1English.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxBubble1English.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxBubble1English.Margin = new Thickness(735, 185, 0, 0);
+            TextBoxBubble1English.Width = 290;
+            TextBoxBubble1English.Height = 115;
+            TextBoxBubble1English.TextWrapping = TextWrapping.Wrap;
+            TextBoxBubble1English.IsReadOnly = true;
+            TextBoxBubble1English.Text = "Welcome to USBSecure Admin!\nHere you edit the configuration: [AllUsers] applies to all users, [<username>] to one user, [host:<computername>] to one computer. Save with Ctrl-S, apply to a computer with F4.";
             gridRoot.Children.Add(TextBoxBubble1English);
 
             TextBoxBubble2German = new TextBox();
+            TextBoxBubble2German.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxBubble2German.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxBubble2German.Width = 290;
+            TextBoxBubble2German.Height = 115;
+            TextBoxBubble2German.TextWrapping = TextWrapping.Wrap;
+            TextBoxBubble2German.IsReadOnly = true;
+            TextBoxBubble2German.Text = "USB-Sticks werden mit der Zeile service=USBSTOR erlaubt. Um USB-Sticks zu deaktivieren, entfernen Sie diese Zeile (oder setzen Sie # davor) und speichern Sie.";
             gridRoot.Children.Add(TextBoxBubble2German);
 
             TextBoxBubble2English = new TextBox();
+            TextBoxBubble2English.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxBubble2English.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxBubble2English.Width = 290;
+            TextBoxBubble2English.Height = 115;
+            TextBoxBubble2English.TextWrapping = TextWrapping.Wrap;
+            TextBoxBubble2English.IsReadOnly = true;
+            TextBoxBubble2English.Text = "USB sticks are allowed by the line service=USBSTOR. To deactivate USB sticks, remove this line (or put # in front of it) and save.";
             gridRoot.Children.Add(TextBoxBubble2English);
 
             TextBlockBubble1 = new TextBlock();
+            TextBlockBubble1.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBlockBubble1.VerticalAlignment = VerticalAlignment.Top;
+            TextBlockBubble1.Margin = new Thickness(735, 305, 0, 0);
+            TextBlockBubble1.Background = Brushes.White;
+            TextBlockBubble1.Foreground = Brushes.Blue;
+            TextBlockBubble1.Text = "Beispiel: USB-Sticks deaktivieren";
             TextBlockBubble1.MouseEnter += Mouse_Hand;
             TextBlockBubble1.MouseLeave += Mouse_Arrow;
             TextBlockBubble1.MouseLeftButtonDown += TextBlockBubbleAdmin1_MouseLeftButtonDown;
             gridRoot.Children.Add(TextBlockBubble1);
 
             ButtonCloseBubble1 = new Button();
+            ButtonCloseBubble1.HorizontalAlignment = HorizontalAlignment.Left;
+            ButtonCloseBubble1.VerticalAlignment = VerticalAlignment.Top;
+            ButtonCloseBubble1.Margin = new Thickness(935, 375, 0, 0);
+            ButtonCloseBubble1.Width = 75;
+            ButtonCloseBubble1.Height = 22;
+            ButtonCloseBubble1.Content = "Schließen";
             ButtonCloseBubble1.Click += ButtonCloseBubble1_Click;
             gridRoot.Children.Add(ButtonCloseBubble1);
 
             ButtonCloseBubble2 = new Button();
+            ButtonCloseBubble2.HorizontalAlignment = HorizontalAlignment.Left;
+            ButtonCloseBubble2.VerticalAlignment = VerticalAlignment.Top;
+            ButtonCloseBubble2.Width = 75;
+            ButtonCloseBubble2.Height = 22;
+            ButtonCloseBubble2.Content = "Schließen";
             ButtonCloseBubble2.Click += ButtonCloseBubble2_Click;
             gridRoot.Children.Add(ButtonCloseBubble2);
 
             CheckBoxDontShowAgain = new CheckBox();
+            CheckBoxDontShowAgain.HorizontalAlignment = HorizontalAlignment.Left;
+            CheckBoxDontShowAgain.VerticalAlignment = VerticalAlignment.Top;
+            CheckBoxDontShowAgain.Margin = new Thickness(735, 360, 0, 0);
+            CheckBoxDontShowAgain.Content = "Nicht mehr anzeigen";
             gridRoot.Children.Add(CheckBoxDontShowAgain);
 
             TextBlockBubble2 = new TextBlock();
+            TextBlockBubble2.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBlockBubble2.VerticalAlignment = VerticalAlignment.Top;
+            TextBlockBubble2.Background = Brushes.White;
+            TextBlockBubble2.Foreground = Brushes.Blue;
+            TextBlockBubble2.Text = "Beispiel: Einen bestimmten USB-Stick erlauben";
             TextBlockBubble2.MouseEnter += Mouse_Hand;
             TextBlockBubble2.MouseLeave += Mouse_Arrow;
             TextBlockBubble2.MouseLeftButtonDown += TextBlockBubble2_MouseLeftButtonDown;
             gridRoot.Children.Add(TextBlockBubble2);
 
             TextBoxBubble3German = new TextBox();
+            TextBoxBubble3German.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxBubble3German.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxBubble3German.Width = 290;
+            TextBoxBubble3German.Height = 115;
+            TextBoxBubble3German.TextWrapping = TextWrapping.Wrap;
+            TextBoxBubble3German.IsReadOnly = true;
+            TextBoxBubble3German.Text = "Um einen bestimmten USB-Stick zu erlauben, tragen Sie seine Geräte-ID im Bereich des Benutzers ein, z.B. usb\\Vid_1234&Pid_abcd. Die ID zeigt Ihnen 'Geräte' in der linken Leiste.";
             gridRoot.Children.Add(TextBoxBubble3German);
 
             TextBoxBubble3English = new TextBox();
+            TextBoxBubble3English.HorizontalAlignment = HorizontalAlignment.Left;
+            TextBoxBubble3English.VerticalAlignment = VerticalAlignment.Top;
+            TextBoxBubble3English.Width = 290;
+            TextBoxBubble3English.Height = 115;
+            TextBoxBubble3English.TextWrapping = TextWrapping.Wrap;
+            TextBoxBubble3English.IsReadOnly = true;
+            TextBoxBubble3English.Text = "To allow a specific USB stick, add its device ID to the section of the user, e.g. usb\\Vid_1234&Pid_abcd. 'Devices' in the left column shows you the ID.";
             gridRoot.Children.Add(TextBoxBubble3English);
 
             // Objektliste
             ListViewObjects = new ListView();
+            ListViewObjects.Margin = new Thickness(73, 61, 10, 42);
+            Style listViewItemStyle = new Style(typeof(ListViewItem));
+            listViewItemStyle.Setters.Add(new Setter(ListViewItem.BackgroundProperty, new Binding("Color")));
+            ListViewObjects.ItemContainerStyle = listViewItemStyle;
             ListViewObjects.MouseDoubleClick += ListViewObjects_MouseDoubleClick;
             ListViewObjects.SelectionChanged += ListViewObjects_SelectionChanged;
             ListViewObjects.PreviewMouseWheel += ListViewObjects_PreviewMouseWheel;
@@ -656,24 +1197,41 @@ namespace USBSecureAdmin
             GridView gridViewObjects = new GridView();
 
             GridViewColumnHeaderObjekt = new GridViewColumnHeader();
+            GridViewColumnHeaderObjekt.Tag = "Computer";
+            GridViewColumnHeaderObjekt.Content = "Computer";
             GridViewColumnHeaderObjekt.Click += SortClickListViewObjects;
             gridViewObjects.Columns.Add(new GridViewColumn { Header = GridViewColumnHeaderObjekt });
+            gridViewObjects.Columns[0].DisplayMemberBinding = new Binding("Computer");
+            gridViewObjects.Columns[0].Width = 150;
 
             GridViewColumnHeaderUser = new GridViewColumnHeader();
+            GridViewColumnHeaderUser.Tag = "User";
             GridViewColumnHeaderUser.Click += SortClickListViewObjects;
             gridViewObjects.Columns.Add(new GridViewColumn { Header = GridViewColumnHeaderUser });
+            gridViewObjects.Columns[1].DisplayMemberBinding = new Binding("User");
+            gridViewObjects.Columns[1].Width = 220;
 
             GridViewColumnHeaderIP = new GridViewColumnHeader();
+            GridViewColumnHeaderIP.Tag = "IP";
             GridViewColumnHeaderIP.Click += SortClickListViewObjects;
             gridViewObjects.Columns.Add(new GridViewColumn { Header = GridViewColumnHeaderIP });
+            gridViewObjects.Columns[2].DisplayMemberBinding = new Binding("IP");
+            gridViewObjects.Columns[2].Width = 250;
 
             GridViewColumnHeaderVersion = new GridViewColumnHeader();
+            GridViewColumnHeaderVersion.Tag = "Version";
+            GridViewColumnHeaderVersion.Content = "Version";
             GridViewColumnHeaderVersion.Click += SortClickListViewObjects;
             gridViewObjects.Columns.Add(new GridViewColumn { Header = GridViewColumnHeaderVersion });
+            gridViewObjects.Columns[3].DisplayMemberBinding = new Binding("Version");
+            gridViewObjects.Columns[3].Width = 110;
 
             GridViewColumnHeaderDate = new GridViewColumnHeader();
+            GridViewColumnHeaderDate.Tag = "Date";
             GridViewColumnHeaderDate.Click += SortClickListViewObjects;
             gridViewObjects.Columns.Add(new GridViewColumn { Header = GridViewColumnHeaderDate });
+            gridViewObjects.Columns[4].DisplayMemberBinding = new Binding("Date");
+            gridViewObjects.Columns[4].Width = 150;
 
             ListViewObjects.View = gridViewObjects;
             gridRoot.Children.Add(ListViewObjects);
