@@ -126,7 +126,7 @@ namespace lgDevicesQuery
 					   glCompatibleIDs = glCompatibleIDs.TrimEnd();
 					   }
 				   } catch (Exception) { }
-                   string in_classguid = "Other Devices";
+                   string in_classguid = "||" + gls("Andere Geräte");
                    if (mo["ClassGuid"] != null){in_classguid = mo["ClassGuid"].ToString() + "||" + GetClassFriendlyName(mo["ClassGuid"].ToString());} 
 
 
@@ -612,13 +612,13 @@ namespace lgDevicesQuery
                 modifiedCfg.Close();
 
                 // # usb.cfg --> usb-old.cfg   (Backup)
-                StartProcess("cmd.exe", "/c copy /Y \"" + owndir + @"\..\usb.cfg" + "\" \"" + owndir + @"\..\cache\usb-old.cfg" + "\"", false);
+                StartProcess("cmd.exe", "/c copy /Y \"" + owndir + @"\..\usb.cfg" + "\" \"" + owndir + @"\..\cache\usb-old.cfg" + "\"", true);
 
                 // # usb-modified.cfg --> usb.cfg
                 StartProcess("cmd.exe", "/c copy /Y \"" + owndir + @"\..\cache\usb-modified.cfg" + "\" \"" + owndir + @"\..\usb.cfg" + "\"", false);
 				
 				// # Flag-File löschen, wenn vorhanden
-				StartProcess("cmd.exe", "/c del /F \""+ owndir + @"\..\cache\AllowAllExistingUsbDevices.flag", false);
+				StartProcess("cmd.exe", "/c del /F \""+ owndir + @"\..\cache\AllowAllExistingUsbDevices.flag" + "\"", false);
 
                 logg("Local usb.cfg has been modified - all existing USB devices allowed");
             }
