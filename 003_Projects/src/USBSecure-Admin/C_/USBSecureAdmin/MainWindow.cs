@@ -214,11 +214,7 @@ namespace USBSecureAdmin
 
             ImageNewUser = new Image();
             ImageNewUser.Source = imageBlank;
-            ImageNewUser.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageNewUser.VerticalAlignment = VerticalAlignment.Top;
-            ImageNewUser.Margin = new Thickness(75, 121, 0, 0);
-            ImageNewUser.Width = 22;
-            ImageNewUser.Height = 22;
+            SetPlace(ImageNewUser, 75, 121, 22, 22);
             ImageNewUser.MouseUp += ImageNewUser_MouseUp;
             ImageNewUser.MouseEnter += ImageNewUser_MouseEnter;
             ImageNewUser.MouseLeave += ImageNewUser_MouseLeave;
@@ -226,11 +222,7 @@ namespace USBSecureAdmin
 
             ImageDeleteUser = new Image();
             ImageDeleteUser.Source = imageBlank;
-            ImageDeleteUser.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageDeleteUser.VerticalAlignment = VerticalAlignment.Top;
-            ImageDeleteUser.Margin = new Thickness(99, 121, 0, 0);
-            ImageDeleteUser.Width = 22;
-            ImageDeleteUser.Height = 22;
+            SetPlace(ImageDeleteUser, 99, 121, 22, 22);
             ImageDeleteUser.MouseUp += ImageDeleteUser_MouseUp;
             ImageDeleteUser.MouseEnter += ImageNewUser_MouseEnter;
             ImageDeleteUser.MouseLeave += ImageNewUser_MouseLeave;
@@ -238,11 +230,7 @@ namespace USBSecureAdmin
 
             ImageUSB = new Image();
             ImageUSB.Source = imageBlank;
-            ImageUSB.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageUSB.VerticalAlignment = VerticalAlignment.Top;
-            ImageUSB.Margin = new Thickness(80, 25, 0, 0);
-            ImageUSB.Width = 32;
-            ImageUSB.Height = 32;
+            SetPlace(ImageUSB, 80, 25, 32, 32);
             ImageUSB.MouseLeftButtonDown += ImageUSB_MouseLeftButtonDown;
             ImageUSB.MouseEnter += ImageNewUser_MouseEnter;
             ImageUSB.MouseLeave += ImageNewUser_MouseLeave;
@@ -250,22 +238,14 @@ namespace USBSecureAdmin
 
             ImageUSBActive = new Image();
             ImageUSBActive.Source = imageBlank;
-            ImageUSBActive.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageUSBActive.VerticalAlignment = VerticalAlignment.Top;
-            ImageUSBActive.Margin = new Thickness(80, 25, 0, 0);
-            ImageUSBActive.Width = 32;
-            ImageUSBActive.Height = 32;
+            SetPlace(ImageUSBActive, 80, 25, 32, 32);
             ImageUSBActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageUSBActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageUSBActive);
 
             ImageEsata = new Image();
             ImageEsata.Source = imageBlank;
-            ImageEsata.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageEsata.VerticalAlignment = VerticalAlignment.Top;
-            ImageEsata.Margin = new Thickness(296, 25, 0, 0);
-            ImageEsata.Width = 32;
-            ImageEsata.Height = 32;
+            SetPlace(ImageEsata, 296, 25, 32, 32);
             ImageEsata.MouseLeftButtonDown += ImageEsata_MouseLeftButtonDown;
             ImageEsata.MouseEnter += ImageNewUser_MouseEnter;
             ImageEsata.MouseLeave += ImageNewUser_MouseLeave;
@@ -273,22 +253,14 @@ namespace USBSecureAdmin
 
             ImageEsataActive = new Image();
             ImageEsataActive.Source = imageBlank;
-            ImageEsataActive.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageEsataActive.VerticalAlignment = VerticalAlignment.Top;
-            ImageEsataActive.Margin = new Thickness(296, 25, 0, 0);
-            ImageEsataActive.Width = 32;
-            ImageEsataActive.Height = 32;
+            SetPlace(ImageEsataActive, 296, 25, 32, 32);
             ImageEsataActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageEsataActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageEsataActive);
 
             ImageFireWire = new Image();
             ImageFireWire.Source = imageBlank;
-            ImageFireWire.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageFireWire.VerticalAlignment = VerticalAlignment.Top;
-            ImageFireWire.Margin = new Thickness(260, 25, 0, 0);
-            ImageFireWire.Width = 32;
-            ImageFireWire.Height = 32;
+            SetPlace(ImageFireWire, 260, 25, 32, 32);
             ImageFireWire.MouseLeftButtonDown += ImageFireWire_MouseLeftButtonDown;
             ImageFireWire.MouseEnter += ImageNewUser_MouseEnter;
             ImageFireWire.MouseLeave += ImageNewUser_MouseLeave;
@@ -296,22 +268,14 @@ namespace USBSecureAdmin
 
             ImageFireWireActive = new Image();
             ImageFireWireActive.Source = imageBlank;
-            ImageFireWireActive.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageFireWireActive.VerticalAlignment = VerticalAlignment.Top;
-            ImageFireWireActive.Margin = new Thickness(260, 25, 0, 0);
-            ImageFireWireActive.Width = 32;
-            ImageFireWireActive.Height = 32;
+            SetPlace(ImageFireWireActive, 260, 25, 32, 32);
             ImageFireWireActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageFireWireActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageFireWireActive);
 
             ImageSdCard = new Image();
             ImageSdCard.Source = imageBlank;
-            ImageSdCard.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageSdCard.VerticalAlignment = VerticalAlignment.Top;
-            ImageSdCard.Margin = new Thickness(332, 25, 0, 0);
-            ImageSdCard.Width = 32;
-            ImageSdCard.Height = 32;
+            SetPlace(ImageSdCard, 332, 25, 32, 32);
             ImageSdCard.MouseLeftButtonDown += ImageSdCard_MouseLeftButtonDown;
             ImageSdCard.MouseEnter += ImageNewUser_MouseEnter;
             ImageSdCard.MouseLeave += ImageNewUser_MouseLeave;
@@ -319,22 +283,14 @@ namespace USBSecureAdmin
 
             ImageSdCardActive = new Image();
             ImageSdCardActive.Source = imageBlank;
-            ImageSdCardActive.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageSdCardActive.VerticalAlignment = VerticalAlignment.Top;
-            ImageSdCardActive.Margin = new Thickness(332, 25, 0, 0);
-            ImageSdCardActive.Width = 32;
-            ImageSdCardActive.Height = 32;
+            SetPlace(ImageSdCardActive, 332, 25, 32, 32);
             ImageSdCardActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageSdCardActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageSdCardActive);
 
             ImageThunderbolt = new Image();
             ImageThunderbolt.Source = imageBlank;
-            ImageThunderbolt.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageThunderbolt.VerticalAlignment = VerticalAlignment.Top;
-            ImageThunderbolt.Margin = new Thickness(152, 25, 0, 0);
-            ImageThunderbolt.Width = 32;
-            ImageThunderbolt.Height = 32;
+            SetPlace(ImageThunderbolt, 152, 25, 32, 32);
             ImageThunderbolt.MouseEnter += ImageNewUser_MouseEnter;
             ImageThunderbolt.MouseLeave += ImageNewUser_MouseLeave;
             ImageThunderbolt.MouseLeftButtonDown += ImageThunderbolt_MouseLeftButtonDown;
@@ -342,22 +298,14 @@ namespace USBSecureAdmin
 
             ImageThunderboltActive = new Image();
             ImageThunderboltActive.Source = imageBlank;
-            ImageThunderboltActive.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageThunderboltActive.VerticalAlignment = VerticalAlignment.Top;
-            ImageThunderboltActive.Margin = new Thickness(152, 25, 0, 0);
-            ImageThunderboltActive.Width = 32;
-            ImageThunderboltActive.Height = 32;
+            SetPlace(ImageThunderboltActive, 152, 25, 32, 32);
             ImageThunderboltActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageThunderboltActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageThunderboltActive);
 
             ImageServerGreen = new Image();
             ImageServerGreen.Source = imageBlank;
-            ImageServerGreen.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageServerGreen.VerticalAlignment = VerticalAlignment.Top;
-            ImageServerGreen.Margin = new Thickness(1000, 25, 0, 0);
-            ImageServerGreen.Width = 32;
-            ImageServerGreen.Height = 32;
+            SetPlace(ImageServerGreen, 1000, 25, 32, 32);
             ImageServerGreen.MouseUp += ImageServerGreen_MouseUp;
             ImageServerGreen.MouseEnter += ImageEditor_MouseEnter;
             ImageServerGreen.MouseLeave += ImageEditor_MouseLeave;
@@ -365,11 +313,7 @@ namespace USBSecureAdmin
 
             ImageServerRed = new Image();
             ImageServerRed.Source = imageBlank;
-            ImageServerRed.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageServerRed.VerticalAlignment = VerticalAlignment.Top;
-            ImageServerRed.Margin = new Thickness(1000, 25, 0, 0);
-            ImageServerRed.Width = 32;
-            ImageServerRed.Height = 32;
+            SetPlace(ImageServerRed, 1000, 25, 32, 32);
             ImageServerRed.MouseUp += ImageServerRed_MouseUp;
             ImageServerRed.MouseEnter += ImageEditor_MouseEnter;
             ImageServerRed.MouseLeave += ImageEditor_MouseLeave;
@@ -377,37 +321,25 @@ namespace USBSecureAdmin
 
             ImageServerGray = new Image();
             ImageServerGray.Source = imageBlank;
-            ImageServerGray.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageServerGray.VerticalAlignment = VerticalAlignment.Top;
-            ImageServerGray.Margin = new Thickness(1000, 25, 0, 0);
-            ImageServerGray.Width = 32;
-            ImageServerGray.Height = 32;
+            SetPlace(ImageServerGray, 1000, 25, 32, 32);
             ImageServerGray.MouseUp += ImageServerGray_MouseUp;
             ImageServerGray.MouseEnter += ImageEditor_MouseEnter;
             ImageServerGray.MouseLeave += ImageEditor_MouseLeave;
             gridRoot.Children.Add(ImageServerGray);
 
             LabelRestore = new Label();
-            LabelRestore.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelRestore.VerticalAlignment = VerticalAlignment.Top;
-            LabelRestore.Margin = new Thickness(568, 28, 0, 0);
+            SetPlace(LabelRestore, 568, 28);
             LabelRestore.Content = "Restore";
             gridRoot.Children.Add(LabelRestore);
 
             LabelEditor = new Label();
-            LabelEditor.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelEditor.VerticalAlignment = VerticalAlignment.Top;
-            LabelEditor.Margin = new Thickness(660, 28, 0, 0);
+            SetPlace(LabelEditor, 660, 28);
             LabelEditor.Content = "Editor";
             gridRoot.Children.Add(LabelEditor);
 
             ImageRestore = new Image();
             ImageRestore.Source = imageBlank;
-            ImageRestore.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageRestore.VerticalAlignment = VerticalAlignment.Top;
-            ImageRestore.Margin = new Thickness(536, 25, 0, 0);
-            ImageRestore.Width = 32;
-            ImageRestore.Height = 32;
+            SetPlace(ImageRestore, 536, 25, 32, 32);
             ImageRestore.MouseLeftButtonDown += ImageRestore_MouseLeftButtonDown;
             ImageRestore.MouseEnter += ImageRestore_MouseEnter;
             ImageRestore.MouseLeave += ImageRestore_MouseLeave;
@@ -415,11 +347,7 @@ namespace USBSecureAdmin
 
             ImageDeviceTool = new Image();
             ImageDeviceTool.Source = imageBlank;
-            ImageDeviceTool.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageDeviceTool.VerticalAlignment = VerticalAlignment.Top;
-            ImageDeviceTool.Margin = new Thickness(922, 25, 0, 0);
-            ImageDeviceTool.Width = 32;
-            ImageDeviceTool.Height = 32;
+            SetPlace(ImageDeviceTool, 922, 25, 32, 32);
             ImageDeviceTool.MouseEnter += ImageApply_MouseEnter;
             ImageDeviceTool.MouseLeave += ImageApply_MouseLeave;
             ImageDeviceTool.MouseLeftButtonDown += ImageDeviceTool_MouseLeftButtonDown;
@@ -475,108 +403,68 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(mnuMenu);
 
             LabelWarning = new Label();
-            LabelWarning.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelWarning.VerticalAlignment = VerticalAlignment.Top;
-            LabelWarning.Margin = new Thickness(250, 61, 0, 0);
+            SetPlace(LabelWarning, 250, 61);
             LabelWarning.Foreground = Brushes.Red;
             gridRoot.Children.Add(LabelWarning);
 
             // Serverbereich
             GridServer = new Grid();
-            GridServer.HorizontalAlignment = HorizontalAlignment.Left;
-            GridServer.VerticalAlignment = VerticalAlignment.Top;
-            GridServer.Margin = new Thickness(700, 64, 0, 0);
-            GridServer.Width = 380;
-            GridServer.Height = 230;
+            SetPlace(GridServer, 700, 64, 380, 230);
             RectangleServer = new System.Windows.Shapes.Rectangle();
             RectangleServer.Fill = Brushes.WhiteSmoke;
             RectangleServer.Stroke = Brushes.Gray;
             GridServer.Children.Add(RectangleServer);
             LabelHeadline = new Label();
-            LabelHeadline.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelHeadline.VerticalAlignment = VerticalAlignment.Top;
-            LabelHeadline.Margin = new Thickness(10, 5, 0, 0);
+            SetPlace(LabelHeadline, 10, 5);
             LabelHeadline.FontWeight = FontWeights.Bold;
             LabelHeadline.Content = "USBSecure Server";
             GridServer.Children.Add(LabelHeadline);
             LabelServerStatusDesc = new Label();
-            LabelServerStatusDesc.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelServerStatusDesc.VerticalAlignment = VerticalAlignment.Top;
-            LabelServerStatusDesc.Margin = new Thickness(10, 35, 0, 0);
+            SetPlace(LabelServerStatusDesc, 10, 35);
             LabelServerStatusDesc.Content = "Status:";
             GridServer.Children.Add(LabelServerStatusDesc);
             LabelServerStatus = new Label();
-            LabelServerStatus.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelServerStatus.VerticalAlignment = VerticalAlignment.Top;
-            LabelServerStatus.Margin = new Thickness(130, 35, 0, 0);
+            SetPlace(LabelServerStatus, 130, 35);
             GridServer.Children.Add(LabelServerStatus);
             LabelVersionDesc = new Label();
-            LabelVersionDesc.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelVersionDesc.VerticalAlignment = VerticalAlignment.Top;
-            LabelVersionDesc.Margin = new Thickness(10, 85, 0, 0);
+            SetPlace(LabelVersionDesc, 10, 85);
             LabelVersionDesc.Content = "Version:";
             GridServer.Children.Add(LabelVersionDesc);
             LabelServerNameDesc = new Label();
-            LabelServerNameDesc.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelServerNameDesc.VerticalAlignment = VerticalAlignment.Top;
-            LabelServerNameDesc.Margin = new Thickness(10, 60, 0, 0);
+            SetPlace(LabelServerNameDesc, 10, 60);
             LabelServerNameDesc.Content = "Server:";
             GridServer.Children.Add(LabelServerNameDesc);
             LabelServerName = new Label();
-            LabelServerName.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelServerName.VerticalAlignment = VerticalAlignment.Top;
-            LabelServerName.Margin = new Thickness(130, 60, 0, 0);
+            SetPlace(LabelServerName, 130, 60);
             GridServer.Children.Add(LabelServerName);
             LabelServerVersion = new Label();
-            LabelServerVersion.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelServerVersion.VerticalAlignment = VerticalAlignment.Top;
-            LabelServerVersion.Margin = new Thickness(130, 85, 0, 0);
+            SetPlace(LabelServerVersion, 130, 85);
             GridServer.Children.Add(LabelServerVersion);
             LabelLastHeartbeatDesc = new Label();
-            LabelLastHeartbeatDesc.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelLastHeartbeatDesc.VerticalAlignment = VerticalAlignment.Top;
-            LabelLastHeartbeatDesc.Margin = new Thickness(10, 110, 0, 0);
+            SetPlace(LabelLastHeartbeatDesc, 10, 110);
             LabelLastHeartbeatDesc.Content = "Last heartbeat:";
             GridServer.Children.Add(LabelLastHeartbeatDesc);
             LabelLastHeartbeat = new Label();
-            LabelLastHeartbeat.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelLastHeartbeat.VerticalAlignment = VerticalAlignment.Top;
-            LabelLastHeartbeat.Margin = new Thickness(130, 110, 0, 0);
+            SetPlace(LabelLastHeartbeat, 130, 110);
             GridServer.Children.Add(LabelLastHeartbeat);
             LabelLocationDesc = new Label();
-            LabelLocationDesc.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelLocationDesc.VerticalAlignment = VerticalAlignment.Top;
-            LabelLocationDesc.Margin = new Thickness(10, 135, 0, 0);
+            SetPlace(LabelLocationDesc, 10, 135);
             LabelLocationDesc.Content = "Location:";
             GridServer.Children.Add(LabelLocationDesc);
             LabelLocation = new Label();
-            LabelLocation.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelLocation.VerticalAlignment = VerticalAlignment.Top;
-            LabelLocation.Margin = new Thickness(130, 135, 0, 0);
+            SetPlace(LabelLocation, 130, 135);
             GridServer.Children.Add(LabelLocation);
             ButtonStartStopServer = new Button();
-            ButtonStartStopServer.HorizontalAlignment = HorizontalAlignment.Left;
-            ButtonStartStopServer.VerticalAlignment = VerticalAlignment.Top;
-            ButtonStartStopServer.Margin = new Thickness(10, 190, 0, 0);
-            ButtonStartStopServer.Width = 110;
-            ButtonStartStopServer.Height = 26;
+            SetPlace(ButtonStartStopServer, 10, 190, 110, 26);
             ButtonStartStopServer.Click += ButtonStartStopServer_Click;
             GridServer.Children.Add(ButtonStartStopServer);
             ButtonRestartServer = new Button();
-            ButtonRestartServer.HorizontalAlignment = HorizontalAlignment.Left;
-            ButtonRestartServer.VerticalAlignment = VerticalAlignment.Top;
-            ButtonRestartServer.Margin = new Thickness(130, 190, 0, 0);
-            ButtonRestartServer.Width = 120;
-            ButtonRestartServer.Height = 26;
+            SetPlace(ButtonRestartServer, 130, 190, 120, 26);
             ButtonRestartServer.Content = "Server neu starten";
             ButtonRestartServer.Click += ButtonRestartServer_Click;
             GridServer.Children.Add(ButtonRestartServer);
             ButtonLogfile = new Button();
-            ButtonLogfile.HorizontalAlignment = HorizontalAlignment.Left;
-            ButtonLogfile.VerticalAlignment = VerticalAlignment.Top;
-            ButtonLogfile.Margin = new Thickness(260, 190, 0, 0);
-            ButtonLogfile.Width = 100;
-            ButtonLogfile.Height = 26;
+            SetPlace(ButtonLogfile, 260, 190, 100, 26);
             ButtonLogfile.Content = "Logfile";
             ButtonLogfile.Click += ButtonLogfile_Click;
             GridServer.Children.Add(ButtonLogfile);
@@ -584,11 +472,7 @@ namespace USBSecureAdmin
 
             ImageOK = new Image();
             ImageOK.Source = imageBlank;
-            ImageOK.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageOK.VerticalAlignment = VerticalAlignment.Top;
-            ImageOK.Margin = new Thickness(1000, 25, 0, 0);
-            ImageOK.Width = 32;
-            ImageOK.Height = 32;
+            SetPlace(ImageOK, 1000, 25, 32, 32);
             ImageOK.MouseUp += ImageServerRed_MouseUp;
             ImageOK.MouseEnter += ImageEditor_MouseEnter;
             ImageOK.MouseLeave += ImageEditor_MouseLeave;
@@ -596,11 +480,7 @@ namespace USBSecureAdmin
 
             ImageError = new Image();
             ImageError.Source = imageBlank;
-            ImageError.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageError.VerticalAlignment = VerticalAlignment.Top;
-            ImageError.Margin = new Thickness(1000, 25, 0, 0);
-            ImageError.Width = 32;
-            ImageError.Height = 32;
+            SetPlace(ImageError, 1000, 25, 32, 32);
             ImageError.MouseUp += ImageServerRed_MouseUp;
             ImageError.MouseEnter += ImageEditor_MouseEnter;
             ImageError.MouseLeave += ImageEditor_MouseLeave;
@@ -608,11 +488,7 @@ namespace USBSecureAdmin
 
             ImageBth = new Image();
             ImageBth.Source = imageBlank;
-            ImageBth.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageBth.VerticalAlignment = VerticalAlignment.Top;
-            ImageBth.Margin = new Thickness(116, 25, 0, 0);
-            ImageBth.Width = 32;
-            ImageBth.Height = 32;
+            SetPlace(ImageBth, 116, 25, 32, 32);
             ImageBth.MouseLeftButtonDown += ImageBth_MouseLeftButtonDown;
             ImageBth.MouseEnter += ImageNewUser_MouseEnter;
             ImageBth.MouseLeave += ImageNewUser_MouseLeave;
@@ -620,22 +496,14 @@ namespace USBSecureAdmin
 
             ImageBthActive = new Image();
             ImageBthActive.Source = imageBlank;
-            ImageBthActive.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageBthActive.VerticalAlignment = VerticalAlignment.Top;
-            ImageBthActive.Margin = new Thickness(116, 25, 0, 0);
-            ImageBthActive.Width = 32;
-            ImageBthActive.Height = 32;
+            SetPlace(ImageBthActive, 116, 25, 32, 32);
             ImageBthActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageBthActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageBthActive);
 
             ImageEditor = new Image();
             ImageEditor.Source = imageBlank;
-            ImageEditor.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageEditor.VerticalAlignment = VerticalAlignment.Top;
-            ImageEditor.Margin = new Thickness(628, 25, 0, 0);
-            ImageEditor.Width = 32;
-            ImageEditor.Height = 32;
+            SetPlace(ImageEditor, 628, 25, 32, 32);
             ImageEditor.MouseLeftButtonDown += ImageEditor_MouseLeftButtonDown;
             ImageEditor.MouseEnter += ImageEditor_MouseEnter;
             ImageEditor.MouseLeave += ImageEditor_MouseLeave;
@@ -643,11 +511,7 @@ namespace USBSecureAdmin
 
             ImageZurueck = new Image();
             ImageZurueck.Source = imageBlank;
-            ImageZurueck.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageZurueck.VerticalAlignment = VerticalAlignment.Top;
-            ImageZurueck.Margin = new Thickness(416, 25, 0, 0);
-            ImageZurueck.Width = 32;
-            ImageZurueck.Height = 32;
+            SetPlace(ImageZurueck, 416, 25, 32, 32);
             ImageZurueck.MouseEnter += ImageNewUser_MouseEnter;
             ImageZurueck.MouseLeave += ImageNewUser_MouseLeave;
             ImageZurueck.MouseDown += ImageZurueck_MouseDown;
@@ -655,11 +519,7 @@ namespace USBSecureAdmin
 
             ImageVorwaerts = new Image();
             ImageVorwaerts.Source = imageBlank;
-            ImageVorwaerts.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageVorwaerts.VerticalAlignment = VerticalAlignment.Top;
-            ImageVorwaerts.Margin = new Thickness(452, 25, 0, 0);
-            ImageVorwaerts.Width = 32;
-            ImageVorwaerts.Height = 32;
+            SetPlace(ImageVorwaerts, 452, 25, 32, 32);
             ImageVorwaerts.MouseEnter += ImageNewUser_MouseEnter;
             ImageVorwaerts.MouseLeave += ImageNewUser_MouseLeave;
             ImageVorwaerts.MouseDown += ImageVorwaerts_MouseDown;
@@ -667,11 +527,7 @@ namespace USBSecureAdmin
 
             ImageSave = new Image();
             ImageSave.Source = imageBlank;
-            ImageSave.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageSave.VerticalAlignment = VerticalAlignment.Top;
-            ImageSave.Margin = new Thickness(380, 25, 0, 0);
-            ImageSave.Width = 32;
-            ImageSave.Height = 32;
+            SetPlace(ImageSave, 380, 25, 32, 32);
             ImageSave.MouseEnter += ImageNewUser_MouseEnter;
             ImageSave.MouseLeave += ImageNewUser_MouseLeave;
             ImageSave.MouseDown += ImageSave_MouseDown;
@@ -679,11 +535,7 @@ namespace USBSecureAdmin
 
             ImageSaveNecessary = new Image();
             ImageSaveNecessary.Source = imageBlank;
-            ImageSaveNecessary.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageSaveNecessary.VerticalAlignment = VerticalAlignment.Top;
-            ImageSaveNecessary.Margin = new Thickness(380, 25, 0, 0);
-            ImageSaveNecessary.Width = 32;
-            ImageSaveNecessary.Height = 32;
+            SetPlace(ImageSaveNecessary, 380, 25, 32, 32);
             ImageSaveNecessary.MouseEnter += ImageNewUser_MouseEnter;
             ImageSaveNecessary.MouseLeave += ImageNewUser_MouseLeave;
             ImageSaveNecessary.MouseDown += ImageSaveNecessary_MouseDown;
@@ -691,22 +543,14 @@ namespace USBSecureAdmin
 
             ImageInfo1 = new Image();
             ImageInfo1.Source = imageBlank;
-            ImageInfo1.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageInfo1.VerticalAlignment = VerticalAlignment.Top;
-            ImageInfo1.Margin = new Thickness(712, 25, 0, 0);
-            ImageInfo1.Width = 32;
-            ImageInfo1.Height = 32;
+            SetPlace(ImageInfo1, 712, 25, 32, 32);
             ImageInfo1.MouseEnter += ImageInfo1_MouseEnter;
             ImageInfo1.MouseLeave += ImageInfo_MouseLeave;
             gridRoot.Children.Add(ImageInfo1);
 
             ImageTextsuche = new Image();
             ImageTextsuche.Source = imageBlank;
-            ImageTextsuche.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageTextsuche.VerticalAlignment = VerticalAlignment.Top;
-            ImageTextsuche.Margin = new Thickness(488, 25, 0, 0);
-            ImageTextsuche.Width = 32;
-            ImageTextsuche.Height = 32;
+            SetPlace(ImageTextsuche, 488, 25, 32, 32);
             ImageTextsuche.MouseEnter += ImageNewUser_MouseEnter;
             ImageTextsuche.MouseLeave += ImageNewUser_MouseLeave;
             ImageTextsuche.MouseDown += ImageTextsuche_MouseDown;
@@ -714,11 +558,7 @@ namespace USBSecureAdmin
 
             ImageCD = new Image();
             ImageCD.Source = imageBlank;
-            ImageCD.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageCD.VerticalAlignment = VerticalAlignment.Top;
-            ImageCD.Margin = new Thickness(188, 25, 0, 0);
-            ImageCD.Width = 32;
-            ImageCD.Height = 32;
+            SetPlace(ImageCD, 188, 25, 32, 32);
             ImageCD.MouseLeftButtonDown += ImageCD_MouseLeftButtonDown;
             ImageCD.MouseEnter += ImageNewUser_MouseEnter;
             ImageCD.MouseLeave += ImageNewUser_MouseLeave;
@@ -726,22 +566,14 @@ namespace USBSecureAdmin
 
             ImageCDActive = new Image();
             ImageCDActive.Source = imageBlank;
-            ImageCDActive.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageCDActive.VerticalAlignment = VerticalAlignment.Top;
-            ImageCDActive.Margin = new Thickness(188, 25, 0, 0);
-            ImageCDActive.Width = 32;
-            ImageCDActive.Height = 32;
+            SetPlace(ImageCDActive, 188, 25, 32, 32);
             ImageCDActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageCDActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageCDActive);
 
             ImageFloppy = new Image();
             ImageFloppy.Source = imageBlank;
-            ImageFloppy.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageFloppy.VerticalAlignment = VerticalAlignment.Top;
-            ImageFloppy.Margin = new Thickness(224, 25, 0, 0);
-            ImageFloppy.Width = 32;
-            ImageFloppy.Height = 32;
+            SetPlace(ImageFloppy, 224, 25, 32, 32);
             ImageFloppy.MouseLeftButtonDown += ImageFloppy_MouseLeftButtonDown;
             ImageFloppy.MouseEnter += ImageNewUser_MouseEnter;
             ImageFloppy.MouseLeave += ImageNewUser_MouseLeave;
@@ -749,21 +581,13 @@ namespace USBSecureAdmin
 
             ImageFloppyActive = new Image();
             ImageFloppyActive.Source = imageBlank;
-            ImageFloppyActive.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageFloppyActive.VerticalAlignment = VerticalAlignment.Top;
-            ImageFloppyActive.Margin = new Thickness(224, 25, 0, 0);
-            ImageFloppyActive.Width = 32;
-            ImageFloppyActive.Height = 32;
+            SetPlace(ImageFloppyActive, 224, 25, 32, 32);
             ImageFloppyActive.MouseEnter += ImageNewUser_MouseEnter;
             ImageFloppyActive.MouseLeave += ImageNewUser_MouseLeave;
             gridRoot.Children.Add(ImageFloppyActive);
 
             TextBoxSuche = new TextBox();
-            TextBoxSuche.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxSuche.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxSuche.Margin = new Thickness(122, 120, 0, 0);
-            TextBoxSuche.Width = 123;
-            TextBoxSuche.Height = 24;
+            SetPlace(TextBoxSuche, 122, 120, 123, 24);
             TextBoxSuche.TextChanged += TextBoxSuche_TextChanged;
             TextBoxSuche.GotFocus += TextBoxSuche_GotFocus;
             TextBoxSuche.LostFocus += TextBoxSuche_LostFocus;
@@ -771,11 +595,7 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(TextBoxSuche);
 
             LabelSearch = new Label();
-            LabelSearch.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelSearch.VerticalAlignment = VerticalAlignment.Top;
-            LabelSearch.Margin = new Thickness(124, 119, 0, 0);
-            LabelSearch.Width = 100;
-            LabelSearch.Height = 26;
+            SetPlace(LabelSearch, 124, 119, 100, 26);
             LabelSearch.Foreground = Brushes.Gray;
             LabelSearch.MouseLeftButtonDown += LabelSearch_MouseLeftButtonDown;
             LabelSearch.MouseEnter += LabelSearch_MouseEnter;
@@ -784,11 +604,7 @@ namespace USBSecureAdmin
 
             ImageX = new Image();
             ImageX.Source = imageBlank;
-            ImageX.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageX.VerticalAlignment = VerticalAlignment.Top;
-            ImageX.Margin = new Thickness(226, 124, 0, 0);
-            ImageX.Width = 16;
-            ImageX.Height = 16;
+            SetPlace(ImageX, 226, 124, 16, 16);
             ImageX.MouseEnter += ImageNewUser_MouseEnter;
             ImageX.MouseLeave += ImageNewUser_MouseLeave;
             ImageX.MouseDown += ImageX_MouseDown;
@@ -796,41 +612,27 @@ namespace USBSecureAdmin
 
             ImageExplorerNotify = new Image();
             ImageExplorerNotify.Source = imageBlank;
-            ImageExplorerNotify.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageExplorerNotify.VerticalAlignment = VerticalAlignment.Top;
-            ImageExplorerNotify.Margin = new Thickness(958, 25, 0, 0);
-            ImageExplorerNotify.Width = 32;
-            ImageExplorerNotify.Height = 32;
+            SetPlace(ImageExplorerNotify, 958, 25, 32, 32);
             ImageExplorerNotify.MouseEnter += ImageApply_MouseEnter;
             ImageExplorerNotify.MouseLeave += ImageApply_MouseLeave;
             ImageExplorerNotify.MouseLeftButtonDown += ImageExplorerNotify_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageExplorerNotify);
 
             ComboBoxApply = new ComboBox();
-            ComboBoxApply.HorizontalAlignment = HorizontalAlignment.Left;
-            ComboBoxApply.VerticalAlignment = VerticalAlignment.Top;
-            ComboBoxApply.Margin = new Thickness(752, 29, 0, 0);
-            ComboBoxApply.Width = 130;
-            ComboBoxApply.Height = 24;
+            SetPlace(ComboBoxApply, 752, 29, 130, 24);
             ComboBoxApply.IsEditable = true;
             gridRoot.Children.Add(ComboBoxApply);
 
             ImageApply = new Image();
             ImageApply.Source = imageBlank;
-            ImageApply.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageApply.VerticalAlignment = VerticalAlignment.Top;
-            ImageApply.Margin = new Thickness(886, 25, 0, 0);
-            ImageApply.Width = 32;
-            ImageApply.Height = 32;
+            SetPlace(ImageApply, 886, 25, 32, 32);
             ImageApply.MouseEnter += ImageApply_MouseEnter;
             ImageApply.MouseLeave += ImageApply_MouseLeave;
             ImageApply.MouseLeftButtonDown += ImageApply_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageApply);
 
             LabelInventory = new Label();
-            LabelInventory.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelInventory.VerticalAlignment = VerticalAlignment.Top;
-            LabelInventory.Margin = new Thickness(11, 132, 0, 0);
+            SetPlace(LabelInventory, 11, 132);
             LabelInventory.Content = "Clients";
             LabelInventory.MouseLeftButtonDown += LabelInventory_MouseLeftButtonDown;
             LabelInventory.MouseLeave += ImageRestore_MouseLeave;
@@ -838,9 +640,7 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(LabelInventory);
 
             LabelConfiguration = new Label();
-            LabelConfiguration.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelConfiguration.VerticalAlignment = VerticalAlignment.Top;
-            LabelConfiguration.Margin = new Thickness(4, 62, 0, 0);
+            SetPlace(LabelConfiguration, 4, 62);
             LabelConfiguration.MouseLeftButtonDown += LabelConfiguration_MouseLeftButtonDown;
             LabelConfiguration.MouseEnter += ImageRestore_MouseEnter;
             LabelConfiguration.MouseLeave += ImageRestore_MouseLeave;
@@ -856,11 +656,7 @@ namespace USBSecureAdmin
 
             ImageHome = new Image();
             ImageHome.Source = imageBlank;
-            ImageHome.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageHome.VerticalAlignment = VerticalAlignment.Top;
-            ImageHome.Margin = new Thickness(20, 30, 0, 0);
-            ImageHome.Width = 32;
-            ImageHome.Height = 32;
+            SetPlace(ImageHome, 20, 30, 32, 32);
             ImageHome.MouseEnter += ImageRestore_MouseEnter;
             ImageHome.MouseLeave += ImageRestore_MouseLeave;
             ImageHome.MouseLeftButtonDown += ImageHome_MouseLeftButtonDown;
@@ -868,50 +664,32 @@ namespace USBSecureAdmin
 
             ImageClients = new Image();
             ImageClients.Source = imageBlank;
-            ImageClients.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageClients.VerticalAlignment = VerticalAlignment.Top;
-            ImageClients.Margin = new Thickness(20, 100, 0, 0);
-            ImageClients.Width = 32;
-            ImageClients.Height = 32;
+            SetPlace(ImageClients, 20, 100, 32, 32);
             ImageClients.MouseEnter += ImageRestore_MouseEnter;
             ImageClients.MouseLeave += ImageRestore_MouseLeave;
             ImageClients.MouseLeftButtonDown += ImageClients_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageClients);
 
             RectangleHome = new System.Windows.Shapes.Rectangle();
-            RectangleHome.HorizontalAlignment = HorizontalAlignment.Left;
-            RectangleHome.VerticalAlignment = VerticalAlignment.Top;
-            RectangleHome.Margin = new Thickness(0, 30, 0, 0);
-            RectangleHome.Width = 4;
-            RectangleHome.Height = 58;
+            SetPlace(RectangleHome, 0, 30, 4, 58);
             RectangleHome.Fill = Brushes.DodgerBlue;
             gridRoot.Children.Add(RectangleHome);
 
             RectangleClients = new System.Windows.Shapes.Rectangle();
-            RectangleClients.HorizontalAlignment = HorizontalAlignment.Left;
-            RectangleClients.VerticalAlignment = VerticalAlignment.Top;
-            RectangleClients.Margin = new Thickness(0, 100, 0, 0);
-            RectangleClients.Width = 4;
-            RectangleClients.Height = 58;
+            SetPlace(RectangleClients, 0, 100, 4, 58);
             RectangleClients.Fill = Brushes.DodgerBlue;
             gridRoot.Children.Add(RectangleClients);
 
             ImageDevices = new Image();
             ImageDevices.Source = imageBlank;
-            ImageDevices.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageDevices.VerticalAlignment = VerticalAlignment.Top;
-            ImageDevices.Margin = new Thickness(20, 170, 0, 0);
-            ImageDevices.Width = 32;
-            ImageDevices.Height = 32;
+            SetPlace(ImageDevices, 20, 170, 32, 32);
             ImageDevices.MouseEnter += ImageRestore_MouseEnter;
             ImageDevices.MouseLeave += ImageRestore_MouseLeave;
             ImageDevices.MouseLeftButtonDown += ImageDevices_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageDevices);
 
             LabelDevices = new Label();
-            LabelDevices.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelDevices.VerticalAlignment = VerticalAlignment.Top;
-            LabelDevices.Margin = new Thickness(12, 202, 0, 0);
+            SetPlace(LabelDevices, 12, 202);
             LabelDevices.MouseLeftButtonDown += LabelDevices_MouseLeftButtonDown;
             LabelDevices.MouseLeave += ImageRestore_MouseLeave;
             LabelDevices.MouseEnter += ImageRestore_MouseEnter;
@@ -919,11 +697,7 @@ namespace USBSecureAdmin
 
             ImageTempDevice = new Image();
             ImageTempDevice.Source = imageBlank;
-            ImageTempDevice.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageTempDevice.VerticalAlignment = VerticalAlignment.Top;
-            ImageTempDevice.Margin = new Thickness(20, 240, 0, 0);
-            ImageTempDevice.Width = 32;
-            ImageTempDevice.Height = 32;
+            SetPlace(ImageTempDevice, 20, 240, 32, 32);
             ImageTempDevice.AllowDrop = true;
             ImageTempDevice.MouseLeftButtonDown += ImageTempDevice_MouseLeftButtonDown;
             ImageTempDevice.MouseEnter += ImageRestore_MouseEnter;
@@ -932,9 +706,7 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(ImageTempDevice);
 
             LabelTemporary = new Label();
-            LabelTemporary.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelTemporary.VerticalAlignment = VerticalAlignment.Top;
-            LabelTemporary.Margin = new Thickness(2, 272, 0, 0);
+            SetPlace(LabelTemporary, 2, 272);
             LabelTemporary.MouseLeftButtonDown += LabelTemporary_MouseLeftButtonDown;
             LabelTemporary.MouseEnter += LabelTemporary_MouseEnter;
             LabelTemporary.MouseLeave += LabelTemporary_MouseLeave;
@@ -947,31 +719,21 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(RectangleHideButtons);
 
             LabelClients = new Label();
-            LabelClients.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelClients.VerticalAlignment = VerticalAlignment.Top;
-            LabelClients.Margin = new Thickness(80, 28, 0, 0);
+            SetPlace(LabelClients, 80, 28);
             LabelClients.FontWeight = FontWeights.Bold;
             LabelClients.Content = "Clients";
             gridRoot.Children.Add(LabelClients);
 
             ImageRefresh = new Image();
             ImageRefresh.Source = imageBlank;
-            ImageRefresh.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageRefresh.VerticalAlignment = VerticalAlignment.Top;
-            ImageRefresh.Margin = new Thickness(380, 25, 0, 0);
-            ImageRefresh.Width = 32;
-            ImageRefresh.Height = 32;
+            SetPlace(ImageRefresh, 380, 25, 32, 32);
             ImageRefresh.MouseLeftButtonDown += ImageRefresh_MouseLeftButtonDown;
             ImageRefresh.MouseEnter += ImageRefresh_MouseEnter;
             ImageRefresh.MouseLeave += ImageRefresh_MouseLeave;
             gridRoot.Children.Add(ImageRefresh);
 
             TextBoxInfo = new TextBox();
-            TextBoxInfo.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxInfo.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxInfo.Margin = new Thickness(300, 200, 0, 0);
-            TextBoxInfo.Width = 450;
-            TextBoxInfo.Height = 50;
+            SetPlace(TextBoxInfo, 300, 200, 450, 50);
             TextBoxInfo.Foreground = Brushes.Red;
             TextBoxInfo.TextWrapping = TextWrapping.Wrap;
             TextBoxInfo.IsReadOnly = true;
@@ -1004,21 +766,13 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(LabelPleaseWait);
 
             TextBoxSearchClients = new TextBox();
-            TextBoxSearchClients.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxSearchClients.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxSearchClients.Margin = new Thickness(160, 30, 0, 0);
-            TextBoxSearchClients.Width = 200;
-            TextBoxSearchClients.Height = 24;
+            SetPlace(TextBoxSearchClients, 160, 30, 200, 24);
             TextBoxSearchClients.TextChanged += TextBoxSearchClients_TextChanged;
             TextBoxSearchClients.GotFocus += TextBoxSearchClients_GotFocus;
             gridRoot.Children.Add(TextBoxSearchClients);
 
             TextBoxFilterLabel = new TextBox();
-            TextBoxFilterLabel.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxFilterLabel.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxFilterLabel.Margin = new Thickness(160, 30, 0, 0);
-            TextBoxFilterLabel.Width = 200;
-            TextBoxFilterLabel.Height = 24;
+            SetPlace(TextBoxFilterLabel, 160, 30, 200, 24);
             TextBoxFilterLabel.Foreground = Brushes.Gray;
             TextBoxFilterLabel.Text = "Filter...";
             TextBoxFilterLabel.GotFocus += TextBoxFilterLabel_GotFocus;
@@ -1026,11 +780,7 @@ namespace USBSecureAdmin
 
             ImageXClients = new Image();
             ImageXClients.Source = imageBlank;
-            ImageXClients.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageXClients.VerticalAlignment = VerticalAlignment.Top;
-            ImageXClients.Margin = new Thickness(340, 34, 0, 0);
-            ImageXClients.Width = 16;
-            ImageXClients.Height = 16;
+            SetPlace(ImageXClients, 340, 34, 16, 16);
             ImageXClients.MouseEnter += ImageNewUser_MouseEnter;
             ImageXClients.MouseLeave += ImageNewUser_MouseLeave;
             ImageXClients.MouseLeftButtonDown += ImageXClients_MouseLeftButtonDown;
@@ -1038,58 +788,36 @@ namespace USBSecureAdmin
 
             ImageExport = new Image();
             ImageExport.Source = imageBlank;
-            ImageExport.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageExport.VerticalAlignment = VerticalAlignment.Top;
-            ImageExport.Margin = new Thickness(420, 25, 0, 0);
-            ImageExport.Width = 32;
-            ImageExport.Height = 32;
+            SetPlace(ImageExport, 420, 25, 32, 32);
             ImageExport.MouseEnter += ImageNewUser_MouseEnter;
             ImageExport.MouseLeave += ImageNewUser_MouseLeave;
             ImageExport.MouseLeftButtonDown += ImageExport_MouseLeftButtonDown;
             gridRoot.Children.Add(ImageExport);
 
             LabelBeta = new Label();
-            LabelBeta.HorizontalAlignment = HorizontalAlignment.Left;
-            LabelBeta.VerticalAlignment = VerticalAlignment.Top;
-            LabelBeta.Margin = new Thickness(5, 310, 0, 0);
+            SetPlace(LabelBeta, 5, 310);
             gridRoot.Children.Add(LabelBeta);
 
             // Erststart-Hinweise
             ImageFirststartBubble1 = new Image();
             ImageFirststartBubble1.Source = imageBlank;
-            ImageFirststartBubble1.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageFirststartBubble1.VerticalAlignment = VerticalAlignment.Top;
-            ImageFirststartBubble1.Margin = new Thickness(720, 170, 0, 0);
-            ImageFirststartBubble1.Width = 320;
-            ImageFirststartBubble1.Height = 230;
+            SetPlace(ImageFirststartBubble1, 720, 170, 320, 230);
             gridRoot.Children.Add(ImageFirststartBubble1);
 
             ImageFirststartBubble2 = new Image();
             ImageFirststartBubble2.Source = imageBlank;
-            ImageFirststartBubble2.HorizontalAlignment = HorizontalAlignment.Left;
-            ImageFirststartBubble2.VerticalAlignment = VerticalAlignment.Top;
-            ImageFirststartBubble2.Margin = new Thickness(720, 170, 0, 0);
-            ImageFirststartBubble2.Width = 320;
-            ImageFirststartBubble2.Height = 230;
+            SetPlace(ImageFirststartBubble2, 720, 170, 320, 230);
             gridRoot.Children.Add(ImageFirststartBubble2);
 
             TextBoxBubble1German = new TextBox();
-            TextBoxBubble1German.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxBubble1German.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxBubble1German.Margin = new Thickness(735, 185, 0, 0);
-            TextBoxBubble1German.Width = 290;
-            TextBoxBubble1German.Height = 115;
+            SetPlace(TextBoxBubble1German, 735, 185, 290, 115);
             TextBoxBubble1German.TextWrapping = TextWrapping.Wrap;
             TextBoxBubble1German.IsReadOnly = true;
             TextBoxBubble1German.Text = "Willkommen bei USBSecure Admin!\nHier bearbeiten Sie die Konfiguration: [AllUsers] gilt für alle Benutzer, [<username>] für einen Benutzer, [host:<computername>] für einen Computer. Speichern mit Strg-S, auf einen Computer anwenden mit F4.";
             gridRoot.Children.Add(TextBoxBubble1German);
 
             TextBoxBubble1English = new TextBox();
-            TextBoxBubble1English.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxBubble1English.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxBubble1English.Margin = new Thickness(735, 185, 0, 0);
-            TextBoxBubble1English.Width = 290;
-            TextBoxBubble1English.Height = 115;
+            SetPlace(TextBoxBubble1English, 735, 185, 290, 115);
             TextBoxBubble1English.TextWrapping = TextWrapping.Wrap;
             TextBoxBubble1English.IsReadOnly = true;
             TextBoxBubble1English.Text = "Welcome to USBSecure Admin!\nHere you edit the configuration: [AllUsers] applies to all users, [<username>] to one user, [host:<computername>] to one computer. Save with Ctrl-S, apply to a computer with F4.";
@@ -1116,9 +844,7 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(TextBoxBubble2English);
 
             TextBlockBubble1 = new TextBlock();
-            TextBlockBubble1.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBlockBubble1.VerticalAlignment = VerticalAlignment.Top;
-            TextBlockBubble1.Margin = new Thickness(735, 305, 0, 0);
+            SetPlace(TextBlockBubble1, 735, 305);
             TextBlockBubble1.Background = Brushes.White;
             TextBlockBubble1.Foreground = Brushes.Blue;
             TextBlockBubble1.Text = "Beispiel: USB-Sticks deaktivieren";
@@ -1128,11 +854,7 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(TextBlockBubble1);
 
             ButtonCloseBubble1 = new Button();
-            ButtonCloseBubble1.HorizontalAlignment = HorizontalAlignment.Left;
-            ButtonCloseBubble1.VerticalAlignment = VerticalAlignment.Top;
-            ButtonCloseBubble1.Margin = new Thickness(935, 375, 0, 0);
-            ButtonCloseBubble1.Width = 75;
-            ButtonCloseBubble1.Height = 22;
+            SetPlace(ButtonCloseBubble1, 935, 375, 75, 22);
             ButtonCloseBubble1.Content = "Schließen";
             ButtonCloseBubble1.Click += ButtonCloseBubble1_Click;
             gridRoot.Children.Add(ButtonCloseBubble1);
@@ -1147,9 +869,7 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(ButtonCloseBubble2);
 
             CheckBoxDontShowAgain = new CheckBox();
-            CheckBoxDontShowAgain.HorizontalAlignment = HorizontalAlignment.Left;
-            CheckBoxDontShowAgain.VerticalAlignment = VerticalAlignment.Top;
-            CheckBoxDontShowAgain.Margin = new Thickness(735, 360, 0, 0);
+            SetPlace(CheckBoxDontShowAgain, 735, 360);
             CheckBoxDontShowAgain.Content = "Nicht mehr anzeigen";
             gridRoot.Children.Add(CheckBoxDontShowAgain);
 
@@ -1237,6 +957,18 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(ListViewObjects);
 
             Content = gridRoot;
+        }
+
+        /// <summary>
+        /// place of a control: aligned left/top at left, top; with its size where it needs one
+        /// </summary>
+        private static void SetPlace(FrameworkElement element, double left, double top, double width = double.NaN, double height = double.NaN)
+        {
+            element.HorizontalAlignment = HorizontalAlignment.Left;
+            element.VerticalAlignment = VerticalAlignment.Top;
+            element.Margin = new Thickness(left, top, 0, 0);
+            element.Width = width;
+            element.Height = height;
         }
         #endregion
     }
