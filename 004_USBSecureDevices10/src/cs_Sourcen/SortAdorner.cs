@@ -27,7 +27,7 @@ public class SortAdorner : Adorner
     drawingContext.PushTransform(transform);
 
     Geometry geometry = Direction == ListSortDirection.Ascending ? _AscGeometry : _DescGeometry;
-    drawingContext.DrawGeometry(Brushes.Black, null, geometry);
+    drawingContext.DrawGeometry(Brushes.Transparent, null, geometry);
 
     drawingContext.Pop();
   }

@@ -174,6 +174,7 @@ namespace USBSecureAdmin
             TextBoxAusgabe.AcceptsReturn = true;
             TextBoxAusgabe.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
             TextBoxAusgabe.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
+            TextBoxAusgabe.IsInactiveSelectionHighlightEnabled = true;
             TextBoxAusgabe.TextChanged += TextBoxAusgabe_TextChanged;
             TextBoxAusgabe.PreviewMouseDown += TextBoxAusgabePreviewMouseDown_Event;
             TextBoxAusgabe.LostFocus += TextBoxAusgabe_LostFocus;
@@ -209,6 +210,7 @@ namespace USBSecureAdmin
             TextBoxStatusClients.Margin = new Thickness(73, 0, 420, 10);
             TextBoxStatusClients.Height = 24;
             TextBoxStatusClients.IsReadOnly = true;
+            TextBoxStatusClients.Visibility = Visibility.Hidden;
             TextBoxStatusClients.MouseDoubleClick += TextBoxStatusHome_MouseDoubleClick;
             gridRoot.Children.Add(TextBoxStatusClients);
 
