@@ -272,6 +272,7 @@ namespace USBSecureSetup
             StartProcessNoWindow("cmd.exe", "/c copy \"" + owndir + "\\Admin\\USBSecure-Admin.exe\" " + MyPath, true);
             StartProcessNoWindow("cmd.exe", "/c copy \"" + owndir + "\\Admin\\USBSecure-Admin.exe.config\" " + MyPath, true);
             StartProcessNoWindow("cmd.exe", "/c copy \"" + owndir + "\\Admin\\USBSecure-Admin.chm\" " + MyPath, true);
+            InstalledFromSetupSchreiben();
 
             // Shortcut on desktop
             WshShell shell = new WshShell();
@@ -1221,8 +1222,18 @@ namespace USBSecureSetup
 
                 StartProcess("cmd.exe", "/c copy \"" + owndir + "\\Admin\\USBSecure-Devices.exe\" \"" + MyPath + "\\bin\"", true);
                 StartProcess("cmd.exe", "/c copy \"" + owndir + "\\Admin\\USBSecure-Devices.exe.config\" \"" + MyPath + "\\bin\"", true);
+                InstalledFromSetupSchreiben();
 
             }
+        }
+
+        // Marker für die Hinweise beim ersten Start der Admin-GUI (sie löscht ihn bei "Nicht mehr anzeigen")
+        public void InstalledFromSetupSchreiben()
+        {
+            Directory.CreateDirectory(PublicFolder + "\\USBSecure");
+            StreamWriter wd = new StreamWriter(PublicFolder + "\\USBSecure\\InstalledFromSetup.txt", false, Encoding.Default);
+            wd.WriteLine(gl_starttime.ToString());
+            wd.Close();
         }
 
         public void InstallDeviceTool(string MyDir)

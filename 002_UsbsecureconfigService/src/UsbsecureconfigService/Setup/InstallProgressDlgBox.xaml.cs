@@ -78,6 +78,10 @@ namespace USBSecureSetup
             }
             else if (this.InstallStatus == "installclient")
             {
+                // zuerst weiter: die MessageBox unten lässt den Timer weiterlaufen
+                ProgressBarInstallation.Value = 60;
+                LabelAction.Content = myMainWindow.GetLanguageString("USBSecure Admin wird installiert...");
+                this.InstallStatus = "installadmin";
                 if (File.Exists(myMainWindow.owndir + @"\Client\USBSecure.msi") == true)
                 {
                     string meldungen = " /qn";  // q = quiet, n = kein Dialog-im-Dialog
@@ -95,9 +99,6 @@ namespace USBSecureSetup
                     myMainWindow.logg("File 'USBSecure.msi' missing");
                     MessageBox.Show(myMainWindow.GetLanguageString("Datei 'USBSecure.msi' fehlt."));
                 }
-                ProgressBarInstallation.Value = 60;
-                LabelAction.Content = myMainWindow.GetLanguageString("USBSecure Admin wird installiert...");
-                this.InstallStatus = "installadmin";
             }
             else if (this.InstallStatus == "installadmin")
             {

@@ -66,7 +66,7 @@ namespace USBSecureSetup
                 myMainWindow.StartProcessNoWindow("taskkill.exe", "/F /T /IM DeviceTool.exe", true);
 
                 string ref_public = Environment.GetEnvironmentVariable("PUBLIC");
-                string shortcut = ref_public + @"\Desktop\USBSecure Admin.lnk";
+                string shortcut = ref_public + @"\Desktop\USBSecure Administrator.lnk";
                 try
                 {
                     if (File.Exists(shortcut) == true)
