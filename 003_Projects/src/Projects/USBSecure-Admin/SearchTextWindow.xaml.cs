@@ -31,9 +31,6 @@ namespace USBSecureAdmin
             ButtonReplace.Content = GLS("Replace");
             ButtonClose.Content = GLS("Close");
 
-            // Fundstelle im Editor auch zeigen, solange dieses Fenster aktiv ist (Farbe: InactiveSelectionHighlightBrushKey im MainWindow)
-            mainWindowRef.TextBoxAusgabe.IsInactiveSelectionHighlightEnabled = true;
-
             TextBoxSearchText.Text = mainWindowRef.textBoxSearchText;
             TextBoxSearchText.SelectAll();
             TextBoxSearchText.Focus();

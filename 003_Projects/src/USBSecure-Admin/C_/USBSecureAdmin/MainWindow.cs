@@ -826,20 +826,14 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(TextBoxBubble1English);
 
             TextBoxBubble2German = new TextBox();
-            TextBoxBubble2German.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxBubble2German.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxBubble2German.Width = 290;
-            TextBoxBubble2German.Height = 115;
+            SetPlace(TextBoxBubble2German, 0, 0, 290, 115);   // placed beside bubble 1 when shown
             TextBoxBubble2German.TextWrapping = TextWrapping.Wrap;
             TextBoxBubble2German.IsReadOnly = true;
             TextBoxBubble2German.Text = "USB-Sticks werden mit der Zeile service=USBSTOR erlaubt. Um USB-Sticks zu deaktivieren, entfernen Sie diese Zeile (oder setzen Sie # davor) und speichern Sie.";
             gridRoot.Children.Add(TextBoxBubble2German);
 
             TextBoxBubble2English = new TextBox();
-            TextBoxBubble2English.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxBubble2English.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxBubble2English.Width = 290;
-            TextBoxBubble2English.Height = 115;
+            SetPlace(TextBoxBubble2English, 0, 0, 290, 115);   // placed beside bubble 1 when shown
             TextBoxBubble2English.TextWrapping = TextWrapping.Wrap;
             TextBoxBubble2English.IsReadOnly = true;
             TextBoxBubble2English.Text = "USB sticks are allowed by the line service=USBSTOR. To deactivate USB sticks, remove this line (or put # in front of it) and save.";
@@ -862,10 +856,7 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(ButtonCloseBubble1);
 
             ButtonCloseBubble2 = new Button();
-            ButtonCloseBubble2.HorizontalAlignment = HorizontalAlignment.Left;
-            ButtonCloseBubble2.VerticalAlignment = VerticalAlignment.Top;
-            ButtonCloseBubble2.Width = 75;
-            ButtonCloseBubble2.Height = 22;
+            SetPlace(ButtonCloseBubble2, 0, 0, 75, 22);   // placed beside bubble 1 when shown
             ButtonCloseBubble2.Content = "Schließen";
             ButtonCloseBubble2.Click += ButtonCloseBubble2_Click;
             gridRoot.Children.Add(ButtonCloseBubble2);
@@ -876,8 +867,7 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(CheckBoxDontShowAgain);
 
             TextBlockBubble2 = new TextBlock();
-            TextBlockBubble2.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBlockBubble2.VerticalAlignment = VerticalAlignment.Top;
+            SetPlace(TextBlockBubble2, 0, 0);   // placed beside bubble 1 when shown
             TextBlockBubble2.Background = Brushes.White;
             TextBlockBubble2.Foreground = Brushes.Blue;
             TextBlockBubble2.Text = "Beispiel: Einen bestimmten USB-Stick erlauben";
@@ -887,20 +877,14 @@ namespace USBSecureAdmin
             gridRoot.Children.Add(TextBlockBubble2);
 
             TextBoxBubble3German = new TextBox();
-            TextBoxBubble3German.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxBubble3German.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxBubble3German.Width = 290;
-            TextBoxBubble3German.Height = 115;
+            SetPlace(TextBoxBubble3German, 0, 0, 290, 115);   // placed beside bubble 1 when shown
             TextBoxBubble3German.TextWrapping = TextWrapping.Wrap;
             TextBoxBubble3German.IsReadOnly = true;
             TextBoxBubble3German.Text = "Um einen bestimmten USB-Stick zu erlauben, tragen Sie seine Geräte-ID im Bereich des Benutzers ein, z.B. usb\\Vid_1234&Pid_abcd. Die ID zeigt Ihnen 'Geräte' in der linken Leiste.";
             gridRoot.Children.Add(TextBoxBubble3German);
 
             TextBoxBubble3English = new TextBox();
-            TextBoxBubble3English.HorizontalAlignment = HorizontalAlignment.Left;
-            TextBoxBubble3English.VerticalAlignment = VerticalAlignment.Top;
-            TextBoxBubble3English.Width = 290;
-            TextBoxBubble3English.Height = 115;
+            SetPlace(TextBoxBubble3English, 0, 0, 290, 115);   // placed beside bubble 1 when shown
             TextBoxBubble3English.TextWrapping = TextWrapping.Wrap;
             TextBoxBubble3English.IsReadOnly = true;
             TextBoxBubble3English.Text = "To allow a specific USB stick, add its device ID to the section of the user, e.g. usb\\Vid_1234&Pid_abcd. 'Devices' in the left column shows you the ID.";
