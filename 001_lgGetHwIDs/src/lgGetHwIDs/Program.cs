@@ -270,9 +270,7 @@ namespace lgDevicesQuery
                    else if (mo["ConfigManagerErrorCode"].ToString() == "28")
                  {
                      if (mo["Name"] == null) { gls("Unbekanntes Gerät"); } else { mo["Name"].ToString(); }
-                       textFileHandle.Write("||" + gl_counter);
                        glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1;
-                       textFileHandle.WriteLine(System.Environment.NewLine);
                        DevicesTxt[zaehlerDevicesTxt] = glAllLines;
                        zaehlerDevicesTxt++;
                 }
