@@ -43,4 +43,25 @@ public class USBSecureUserTests
         Assert.False(File.Exists(Path.Combine(pub, "USBSecure", "PC2.flag")));
         Directory.Delete(dir, true);
     }
+
+    [Fact]
+    public void DeviceListStaysWhenTheShareCannotTakeIt()
+    {
+        var dir = MonoRun.TempDir();
+        var bin = Directory.CreateDirectory(Path.Combine(dir, "bin")).FullName;
+        File.Copy(MonoRun.Built("005_USBSecureUser", "USBSecureUser.exe"), Path.Combine(bin, "USBSecureUser.exe"));
+        var rw = Path.Combine(dir, "devicesRW$");   // no DisabledDevices folder on the share
+        var pub = Path.Combine(dir, "Public");
+        Directory.CreateDirectory(rw);
+        Directory.CreateDirectory(Path.Combine(pub, "USBSecure"));
+        var list = Path.Combine(pub, "USBSecure", "PC1.txt");
+        File.WriteAllText(list, "domain\\user\n0||USB\\VID_1||Stick");
+
+        var output = MonoRun.Run(bin, "USBSecureUser.exe", new[] { rw },
+            new Dictionary<string, string> { ["COMPUTERNAME"] = "PC1", ["PUBLIC"] = pub }, seconds: 4);
+
+        Assert.True(output.Contains("Checking"), output);
+        Assert.Equal("domain\\user\n0||USB\\VID_1||Stick", File.ReadAllText(list));
+        Directory.Delete(dir, true);
+    }
 }

@@ -72,6 +72,7 @@ namespace USBSecureUser
             }
             catch (Exception)
             {
+                return;
             }
             try
             {
