@@ -143,9 +143,13 @@ namespace USBSecureAdmin
         {
             if (gl_ServerStatus == "ok")
             {
-                StreamWriter MyOutput = new StreamWriter(gl_DevicesRwPath + "\\Server\\StopUsbSecureServer.flag", false, Encoding.Default);
-                MyOutput.WriteLine(" ");
-                MyOutput.Close();
+                try
+                {
+                    StreamWriter MyOutput = new StreamWriter(gl_DevicesRwPath + "\\Server\\StopUsbSecureServer.flag", false, Encoding.Default);
+                    MyOutput.WriteLine(" ");
+                    MyOutput.Close();
+                }
+                catch(Exception anything) { MessageBox.Show(anything.Message); return; }
 
                 SaveDlgBox save = new SaveDlgBox("veryveryslow");
                 save.LabelText.Content = GLS("Serverdienst wird beendet...");

@@ -620,9 +620,9 @@ namespace USBSecureAdmin
 
 
         /// <summary>
-        /// saves the current configuration as text
+        /// saves the current configuration as text; false if it could not be saved
         /// </summary>
-        public void TextSpeichern()
+        public bool TextSpeichern()
         {
             try
             {
@@ -679,7 +679,9 @@ namespace USBSecureAdmin
             catch (System.Exception einfehler)
             {
                 MessageBox.Show(einfehler.Message + Environment.NewLine + Environment.NewLine + GLS("Please start USBSecure-Admin.exe as administrator (right mouse button / Run as administrator)."));
+                return false;
             }
+            return true;
         }
 
         private void ButtonSpeichern_Click(object sender, RoutedEventArgs e)
@@ -708,8 +710,9 @@ namespace USBSecureAdmin
             if (index < 0 || index > ListBoxWahl.Items.Count)
                 return;
             changeResult = DataChange();
+            bool gespeichert = true;
             if (changeResult == "yes")
-                TextSpeichern();
+                gespeichert = TextSpeichern();
             else if (changeResult == "cancel")
                 return;
             else if (changeResult == "no")
@@ -722,8 +725,10 @@ namespace USBSecureAdmin
             }
             else if (changeResult == "noChange")
             {
-                TextSpeichern();
+                gespeichert = TextSpeichern();
             }
+            if (!gespeichert)
+                return;
             ReadFile(cfg_file);
             DisplayUserNames();
             WriteSavingToLog();

@@ -29,9 +29,9 @@ namespace USBSecureAdmin
             string strFilePath = "usb.cfg";
             string strFileContent = string.Empty;
 
-            StreamWriter stw = new StreamWriter(File.Open(strFilePath, FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read), Encoding.Default);
+            StreamWriter stw = new StreamWriter(File.Open(strFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.Read), Encoding.Default);
 
-            strFileContent = (TextBoxcfgErstellen.Text).Replace("\n", Environment.NewLine);
+            strFileContent = (TextBoxcfgErstellen.Text).Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
 
             stw.Write(strFileContent);
             stw.Close();

@@ -108,8 +108,10 @@ namespace USBSecureAdmin
                             GLS(" has been created (") + dlg.TextBoxStartDay.Text.Trim() + "." + dlg.TextBoxStartMonth.Text.Trim() + "." + dlg.TextBoxStartYear.Text.Trim() +
                             " " + dlg.TextBoxHour.Text.Trim() + ":" + dlg.TextBoxMinute.Text.Trim() + " / " + dlg.TextBoxDuration.Text + GLS(" min.) by ") + own_username + " (" + own_hostname + ")");
                     }
-                    catch (System.Exception)
+                    catch (System.Exception einfehler)
                     {
+                        MessageBox.Show(einfehler.Message);
+                        return;
                     }
                     // write flagfile
                     try

@@ -199,34 +199,38 @@ namespace USBSecureAdmin
                         computerName = computerName.ToLower();
 
 
-                        if (reportList.FirstOrDefault(stringToCheck => stringToCheck.StartsWith("\n\n[" + computerName + "]\n")) == null)
+                        devices = ReadSpecificUSBdevives(file);
+
+
+
+                        devices = GetVendorAndProductName(devices);
+
+
+
+                        devices = GetVendorAndProductName2(devices);
+
+
+                        if (devices.Length == 0)
+                        { 
+                            continue;
+                        }
+
+
+                        // several files (users) of one computer: their devices go into the computer's one entry
+                        int indexOfReport = reportList.FindIndex(stringToCheck => stringToCheck.StartsWith("\n\n[" + computerName + "]\n"));
+                        if (indexOfReport > -1)
                         {
-
-                        
-                            devices = ReadSpecificUSBdevives(file);
-
-
-
-                            devices = GetVendorAndProductName(devices);
-
-
-
-                            devices = GetVendorAndProductName2(devices);
-
-
-                            if (devices.Length == 0)
-                            { 
-                                continue;
+                            foreach (var d in devices)
+                            {
+                                if (!reportList[indexOfReport].Contains(d))
+                                {
+                                    reportList[indexOfReport] += "\n" + d;
+                                }
                             }
-
-
-
-
-
-
-
+                        }
+                        else
+                        {
                             reportList.Add("\n\n[" + computerName + "]\n" + string.Join("\n", devices));
-
                         }
 
                     }
