@@ -145,22 +145,14 @@ Manufacturer=Acme
 Service=acmeusb
 Status=Error
 
-[Win32_PnPEntity]
-ConfigManagerErrorCode:uint32=0
-DeviceID=USB\VID_0781&PID_5567\4C530001
-Name=USB-Massenspeichergerät
-ClassGuid={36fc9e60-c465-11cf-8056-444553540000}
-Manufacturer=Kompatibles USB-Speichergerät
-Service=USBSTOR
-Status=OK
-");
+" + Devices);
         var dest = Path.Combine(root, "PC1.txt");
 
         Run(root, dest, "user1");
 
         // one line a device, the next device right after it
         var lines = File.ReadAllLines(dest);
-        Assert.Equal(3, lines.Length);
+        Assert.Equal(7, lines.Length);
         Assert.Equal(new[] { "28", "USB\\VID_1234&PID_5678\\0001", "Unbekanntes Gerät", "", "Andere Geräte", "Acme", "acmeusb", "Error" },
                      lines[1].Split("||"));
         Assert.StartsWith("0||USB\\VID_0781&PID_5567\\4C530001||", lines[2]);
