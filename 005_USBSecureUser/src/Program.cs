@@ -9,12 +9,12 @@ namespace USBSecureUser
     {
         static void Main(string[] args)
         {
-            var timer = 0;
+            var durchlauf = 0;
             var computerName = Environment.GetEnvironmentVariable("COMPUTERNAME");
             var pfad = Environment.GetEnvironmentVariable("PUBLIC");
-            var befehl = "";
+            var quellDatei = "";
             Array.Resize(ref args, 5);
-            var logPath = args[0];
+            var sharePfad = args[0];
             if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
             {
                 Environment.Exit(0);
@@ -33,31 +33,31 @@ namespace USBSecureUser
             }
             while (true)
             {
-                Console.WriteLine("Checking " + logPath);
-                if (timer == 0)
+                Console.WriteLine("Checking " + sharePfad);
+                if (durchlauf == 0)
                 {
-                    if (File.Exists(logPath + "\\ServiceRestart\\" + computerName + ".flag"))
+                    if (File.Exists(sharePfad + "\\ServiceRestart\\" + computerName + ".flag"))
                     {
-                        CopyAndDelete(logPath + "\\ServiceRestart\\" + computerName + ".flag", pfad + "\\USBSecure\\" + computerName + ".flag");
-                        Console.WriteLine("cmd.exe /c copy /Y \"" + logPath + "\\ServiceRestart\\" + computerName + ".flag\" \"" + pfad + "\\USBSecure\\" + computerName + ".flag\" & del \"" + logPath + "\\ServiceRestart\\" + computerName + ".flag\"");
+                        CopyAndDelete(sharePfad + "\\ServiceRestart\\" + computerName + ".flag", pfad + "\\USBSecure\\" + computerName + ".flag");
+                        Console.WriteLine("cmd.exe /c copy /Y \"" + sharePfad + "\\ServiceRestart\\" + computerName + ".flag\" \"" + pfad + "\\USBSecure\\" + computerName + ".flag\" & del \"" + sharePfad + "\\ServiceRestart\\" + computerName + ".flag\"");
                     }
-                    befehl = logPath + "\\DisabledDevices\\" + computerName + "-GetDevices.flag";
-                    if (File.Exists(befehl))
+                    quellDatei = sharePfad + "\\DisabledDevices\\" + computerName + "-GetDevices.flag";
+                    if (File.Exists(quellDatei))
                     {
-                        CopyAndDelete(befehl, pfad + "\\USBSecure\\" + computerName + "-GetDevices.flag");
-                        Console.WriteLine("cmd.exe /c copy /Y \"" + befehl + "\" \"" + pfad + "\\USBSecure\\" + computerName + "-GetDevices.flag\" & del \"" + befehl + "\"");
+                        CopyAndDelete(quellDatei, pfad + "\\USBSecure\\" + computerName + "-GetDevices.flag");
+                        Console.WriteLine("cmd.exe /c copy /Y \"" + quellDatei + "\" \"" + pfad + "\\USBSecure\\" + computerName + "-GetDevices.flag\" & del \"" + quellDatei + "\"");
                     }
                 }
-                befehl = pfad + "\\USBSecure\\" + computerName + ".txt";
-                if (File.Exists(befehl))
+                quellDatei = pfad + "\\USBSecure\\" + computerName + ".txt";
+                if (File.Exists(quellDatei))
                 {
-                    CopyAndDelete(befehl, logPath + "\\DisabledDevices\\" + computerName + ".txt");
-                    Console.WriteLine("cmd.exe /c copy /Y \"" + befehl + "\" \"" + logPath + "\\DisabledDevices\\" + computerName + ".txt\" & del \"" + befehl + "\"");
+                    CopyAndDelete(quellDatei, sharePfad + "\\DisabledDevices\\" + computerName + ".txt");
+                    Console.WriteLine("cmd.exe /c copy /Y \"" + quellDatei + "\" \"" + sharePfad + "\\DisabledDevices\\" + computerName + ".txt\" & del \"" + quellDatei + "\"");
                 }
-                timer++;
-                if (timer >= 2)
+                durchlauf++;
+                if (durchlauf >= 2)
                 {
-                    timer = 0;
+                    durchlauf = 0;
                 }
                 Thread.Sleep(2500);
             }
