@@ -75,14 +75,14 @@ namespace lgDevicesQuery
         {
             ExistingUsbDevices.Clear();
 
-		   string yourfriendlydomainname = (System.Environment.GetEnvironmentVariable("USERDOMAIN")).ToLower();
+		   string userDomain = (System.Environment.GetEnvironmentVariable("USERDOMAIN")).ToLower();
 		   string username = System.Environment.GetEnvironmentVariable("USERNAME");
            int zaehlerDevicesTxt = 0;
-           string glOneDeviceLineInTxtFile = "";
+           string glOneDeviceLine = "";
  
            DateTime astart = System.DateTime.Now;
  
-           string glAllLines = "";
+           string glDevicesTxtLine = "";
 		   
            try
            {
@@ -98,7 +98,7 @@ namespace lgDevicesQuery
                ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, q);
                ManagementObjectCollection moc = searcher.Get();
                StreamWriter textFileHandle = new StreamWriter(gl_TemporaryFile, false, System.Text.Encoding.Default);
-			   textFileHandle.WriteLine(yourfriendlydomainname+"\\"+gl_Username);
+			   textFileHandle.WriteLine(userDomain+"\\"+gl_Username);
                foreach (ManagementObject mo in moc)
                {
                    string glHardwareIDs = "";
@@ -130,7 +130,7 @@ namespace lgDevicesQuery
                    if (mo["ClassGuid"] != null){in_classguid = mo["ClassGuid"].ToString() + "||" + GetClassFriendlyName(mo["ClassGuid"].ToString());} 
 
 
-			       glOneDeviceLineInTxtFile =  mo["ConfigManagerErrorCode"] + "||" 
+			       glOneDeviceLine =  mo["ConfigManagerErrorCode"] + "||" 
 			                                   + mo["DeviceID"] + "||" 
 			                                   + mo["Name"] + "||" 
 		                                       + mo["Caption"] + "||" 
@@ -160,118 +160,118 @@ namespace lgDevicesQuery
                                              System.Environment.NewLine
                                              );
                     
-                   glAllLines = glOneDeviceLineInTxtFile;
+                   glDevicesTxtLine = glOneDeviceLine;
 
 				   if (mo["ClassGuid"] != null)
 				   {
 						// U S B    C O N T R O L L E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{36fc9e60-c465-11cf-8056-444553540000}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{36fc9e60-c465-11cf-8056-444553540000}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// N E T W O R K    A D A P T E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e972-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e972-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// P O R T A B L E   D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{eec5ad98-8080-425f-922a-dabf3de3f69a}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{eec5ad98-8080-425f-922a-dabf3de3f69a}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// D I S K   D R I V E S  
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e967-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e967-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// C D - R O M   D R I V E S / D V D - R O M   D R I V E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e965-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e965-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// B A T T E R I E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{72631e54-78a4-11d0-bcf7-00aa00b7b32a}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{72631e54-78a4-11d0-bcf7-00aa00b7b32a}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// P O R T S   (COM & LPT)
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e978-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e978-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S O U N D ,   V I D E O   A N D   G A M E   C O N T R O L L E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96c-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96c-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// B I O M E T R I C
-						if (mo["ClassGuid"].ToString().ToLower() == "{53d29ef7-377c-4d14-864b-eb3a85769359}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{53d29ef7-377c-4d14-864b-eb3a85769359}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// B L U E T O O T H   D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{e0cbf06c-cd8b-4647-bb8a-263b43f0f974}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{e0cbf06c-cd8b-4647-bb8a-263b43f0f974}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// C O M P U T E R S
 						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e966-e325-11ce-bfc1-08002be10318}")
 						{
 							if (mo["Name"].ToString().ToLower().Contains("x86")) { gl_Architecture = "x86"; }
 							if (mo["Name"].ToString().ToLower().Contains("x64")) { gl_Architecture = "x64"; }
-							glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1;
+							glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1;
 						}
 						// H U M A N    I N T E R F A C E    D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{745a17a0-74d3-11d0-b6fe-00a0c90f57da}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{745a17a0-74d3-11d0-b6fe-00a0c90f57da}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// G R A F I K K A R T E N
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e968-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e968-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// I D E   A T A / A T A P I   C O N T R O L L E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96a-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96a-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// I E E E   1 3 9 4   H O S T   C O N T R O L L E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{6bdd1fc1-810f-11d0-bec7-08002be2092f}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{6bdd1fc1-810f-11d0-bec7-08002be2092f}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// M I C E   &   O T H E R   P O I N T I N G   D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96f-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96f-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// M O D E M S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96d-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96d-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// M O N I T O R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96e-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96e-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// P R O C E S S O R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{50127dc3-0f36-415e-a6cc-4cb3be910b65}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{50127dc3-0f36-415e-a6cc-4cb3be910b65}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S E N S O R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{5175d334-c371-4806-b3ba-71fd53c9258d}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{5175d334-c371-4806-b3ba-71fd53c9258d}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S E C U R I T Y   D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{d94ee5d8-d189-4994-83d2-f68d7d41b0e6}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{d94ee5d8-d189-4994-83d2-f68d7d41b0e6}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// M E M O R Y   T E C H N O L O G Y   D R I V E R
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e970-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e970-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S Y S T E M   D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e97d-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e97d-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// I M A G I N G    D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{6bdd1fc6-810f-11d0-bec7-08002be2092f}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{6bdd1fc6-810f-11d0-bec7-08002be2092f}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// F L O P P Y    D I S K    C O N T R O L L E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e969-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e969-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// F L O P P Y    D I S K    D R I V E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e980-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e980-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// K E Y B O A R D S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96b-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e96b-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// P R I N T   Q U E U E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{1ed2bbf9-11f0-4084-b21f-ad83a8e6dcdc}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{1ed2bbf9-11f0-4084-b21f-ad83a8e6dcdc}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// P R I N T E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e979-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e979-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S O F T W A R E    D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{62f9c741-b25a-46ce-b54c-9bccce08b6f2}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{62f9c741-b25a-46ce-b54c-9bccce08b6f2}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S T O R A G E   C O N T R O L L E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e97b-e325-11ce-bfc1-08002be10318}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{4d36e97b-e325-11ce-bfc1-08002be10318}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// W S D    P R I N T    P R O V I D E R
-						if (mo["ClassGuid"].ToString().ToLower() == "{c30ecea0-11ef-4ef9-b02e-6af81e6e65c0}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{c30ecea0-11ef-4ef9-b02e-6af81e6e65c0}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// A U D I O   I N P U T S   A N D   O U T P U T S
-						if (mo["ClassGuid"].ToString().ToLower() == "{c166523c-fe0c-4a94-a586-f1a80cfbbf3e}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{c166523c-fe0c-4a94-a586-f1a80cfbbf3e}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S T O R A G E    V O L U M E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{71a27cdd-812a-11d0-bec7-08002be2092f}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{71a27cdd-812a-11d0-bec7-08002be2092f}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S M A R T C A R D    R E A D E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{50dd5230-ba8a-11d1-bf5d-0000f805f530}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{50dd5230-ba8a-11d1-bf5d-0000f805f530}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// N O N-Plug and Play   D R I V E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{8ecc055d-047f-11d1-a537-0000f8753ed1}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{8ecc055d-047f-11d1-a537-0000f8753ed1}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S M A R T C A R D   F I L T E R
-						if (mo["ClassGuid"].ToString().ToLower() == "{db4f6ddd-9c0e-45e4-9597-78dbbad0f412}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{db4f6ddd-9c0e-45e4-9597-78dbbad0f412}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// F I R M W A R E
-						if (mo["ClassGuid"].ToString().ToLower() == "{f2e7dd72-6468-4e36-b6f1-6488f42c1b52}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{f2e7dd72-6468-4e36-b6f1-6488f42c1b52}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S D   H O S T   A D A P T E R S
-						if (mo["ClassGuid"].ToString().ToLower() == "{a0a588a4-c46f-4b37-b7ea-c82fe89870c6}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{a0a588a4-c46f-4b37-b7ea-c82fe89870c6}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// I N T E L (R)   D Y N A M I C   P L A T F O R M   A N D   T H E R M A L   F R A M E W O R K   M A N A G E R
-						if (mo["ClassGuid"].ToString().ToLower() == "{c3077fcd-9c3c-482f-9317-460712f23efd}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{c3077fcd-9c3c-482f-9317-460712f23efd}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// C A M E R A S
-						if (mo["ClassGuid"].ToString().ToLower() == "{ca3e7ab9-b4c3-4ae6-8251-579ef933890f}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{ca3e7ab9-b4c3-4ae6-8251-579ef933890f}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// D A Q C A R D
-						if (mo["ClassGuid"].ToString().ToLower() == "{337b6a7d-6400-4a90-af29-9924ee97532f}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{337b6a7d-6400-4a90-af29-9924ee97532f}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// U S B    D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{88bae032-5a81-49f0-bc3d-a4ff138216d6}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{88bae032-5a81-49f0-bc3d-a4ff138216d6}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// U S B   C O N N E C T O R   M A N A G E R
-						if (mo["ClassGuid"].ToString().ToLower() == "{e6f1aa1c-7f3b-4473-b2e8-c97d8ac71d53}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{e6f1aa1c-7f3b-4473-b2e8-c97d8ac71d53}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S O F T W A R E    C O M P O N E N T S
-						if (mo["ClassGuid"].ToString().ToLower() == "{5c4c3332-344d-483c-8739-259e934c9cc8}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{5c4c3332-344d-483c-8739-259e934c9cc8}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// S Y S T E M   M A N A G E M E N T   D E V I C E S
-						if (mo["ClassGuid"].ToString().ToLower() == "{ec25d3f0-64b5-44e5-8522-b9b75a400749}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{ec25d3f0-64b5-44e5-8522-b9b75a400749}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						// A U D I O   P R O C E S S I N G   O B J E C T S
-						if (mo["ClassGuid"].ToString().ToLower() == "{5989fce8-9cd0-467d-8a6a-5419e31529d4}") { glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1; }
+						if (mo["ClassGuid"].ToString().ToLower() == "{5989fce8-9cd0-467d-8a6a-5419e31529d4}") { glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1; }
 						
-						DevicesTxt[zaehlerDevicesTxt] = glAllLines;
+						DevicesTxt[zaehlerDevicesTxt] = glDevicesTxtLine;
 						zaehlerDevicesTxt++;
 				   }
                    else if (mo["ConfigManagerErrorCode"].ToString() == "28")
                  {
                      if (mo["Name"] == null) { gls("Unbekanntes Gerät"); } else { mo["Name"].ToString(); }
-                       glAllLines = glAllLines + "||" + gl_counter; gl_counter = gl_counter + 1;
-                       DevicesTxt[zaehlerDevicesTxt] = glAllLines;
+                       glDevicesTxtLine = glDevicesTxtLine + "||" + gl_counter; gl_counter = gl_counter + 1;
+                       DevicesTxt[zaehlerDevicesTxt] = glDevicesTxtLine;
                        zaehlerDevicesTxt++;
                 }
 
@@ -297,7 +297,7 @@ namespace lgDevicesQuery
         {
             string glName = "";
             if (MyClass == null){ return "<empty>"; }
-            MyClass = MyClass.ToString().ToLower().Trim();
+            MyClass = MyClass.ToLower().Trim();
 			
 							// U S B   C O N T R O L L E R S
 							if (MyClass == "{36fc9e60-c465-11cf-8056-444553540000}") { glName = gls("USB-Controller"); }
@@ -553,9 +553,9 @@ namespace lgDevicesQuery
             DateTime now = DateTime.Now;
             try
             {
-                StreamWriter writer1 = new StreamWriter(@"C:\program files (x86)\USBSecure\" + "USBSecure" + ".log", true, System.Text.Encoding.Default);
-                writer1.WriteLine(now.ToShortDateString()+ " " + now.ToLongTimeString()+ "   " + logtext);
-                writer1.Close();
+                StreamWriter logWriter = new StreamWriter(@"C:\program files (x86)\USBSecure\" + "USBSecure" + ".log", true, System.Text.Encoding.Default);
+                logWriter.WriteLine(now.ToShortDateString()+ " " + now.ToLongTimeString()+ "   " + logtext);
+                logWriter.Close();
             }
             catch (Exception)
             {
