@@ -3,7 +3,7 @@ using System.Windows;
 namespace USBSecureSetup
 {
     /// <summary>
-    /// App.xaml etkileşim mantığı
+    /// Interaktionslogik für App.xaml
     /// </summary>
     public partial class App : Application
     {

@@ -85,12 +85,12 @@ namespace USBSecureSetup
                 if (File.Exists(myMainWindow.owndir + @"\Client\USBSecure.msi") == true)
                 {
                     string meldungen = " /qn";  // q = quiet, n = kein Dialog-im-Dialog
-                    string servername = "";
+                    string servernameParameter = "";
                     if (gl_InstallType == "testinstall")
                     {
-                        servername = " USBSECURE_SERVERNAME=" + myMainWindow.own_hostname;
+                        servernameParameter = " USBSECURE_SERVERNAME=" + myMainWindow.own_hostname;
                     }
-                    string cmd_param = "/i \"" + myMainWindow.owndir + @"\Client\USBSecure.msi" + "\"" + meldungen + servername;
+                    string cmd_param = "/i \"" + myMainWindow.owndir + @"\Client\USBSecure.msi" + "\"" + meldungen + servernameParameter;
                     myMainWindow.logg("Installing client software on " + myMainWindow.own_hostname + " --> msiexec.exe " + cmd_param);
                     myMainWindow.StartProcessNoWindow("msiexec.exe", cmd_param, true);
                 }

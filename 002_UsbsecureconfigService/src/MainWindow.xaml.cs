@@ -75,7 +75,7 @@ namespace USBSecureSetup
             LabelAdminClient.Content = GetLanguageString("Admin-Client");
             LabelContact.Content = GetLanguageString("Benötigen Sie Hilfe bei der Installation?                                      ");
             TextBlockContact.Text = GetLanguageString("Kontaktieren Sie uns...");
-            Rectangle1b.Visibility = Visibility.Hidden;
+            RectangleSingleButtons.Visibility = Visibility.Hidden;
 
             LabelContact.Visibility = Visibility.Hidden;
             TextBlockContact.Visibility = Visibility.Hidden;
@@ -88,9 +88,9 @@ namespace USBSecureSetup
             if (USBSecure_Language != "german")
             {
                 // Umbenennen Netzwerktopologie in english
-                Thickness MyPhicknessTopology = TextBlockTopology.Margin;
+                Thickness MyThicknessTopology = TextBlockTopology.Margin;
                 TextBlockTopology.Text = "Topology overview";
-                TextBlockTopology.Margin = new Thickness(MyPhicknessTopology.Left, MyPhicknessTopology.Top, MyPhicknessTopology.Right - 10, MyPhicknessTopology.Bottom);
+                TextBlockTopology.Margin = new Thickness(MyThicknessTopology.Left, MyThicknessTopology.Top, MyThicknessTopology.Right - 10, MyThicknessTopology.Bottom);
             }
 
 
@@ -140,8 +140,7 @@ namespace USBSecureSetup
             sd.ShowDialog();
             if (sd.DialogResult.HasValue)
             {
-                bool? dlg1result1 = sd.DialogResult;
-                if (dlg1result1.Value)
+                if (sd.DialogResult.Value)
                 {
                 }
             }
@@ -239,8 +238,7 @@ namespace USBSecureSetup
             usd.ShowDialog();
             if (usd.DialogResult.HasValue)
             {
-                bool? dlg1result1 = usd.DialogResult;
-                if (dlg1result1.Value)
+                if (usd.DialogResult.Value)
                 {
                 }
             }
@@ -258,7 +256,7 @@ namespace USBSecureSetup
             string MyPath = "";
             MyPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\services\USBSecure", "ImagePath", null).ToString();
             logg(MyPath);
-            string registrypath = MyPath;
+            string MyImagePath = MyPath;
             MyPath = MyPath.Replace(@"\USBSecure.exe" + '"', @"\");
             logg(MyPath);
             MyPath = MyPath.Replace(@"\USBSecure.exe", @"\");
@@ -279,11 +277,11 @@ namespace USBSecureSetup
             string shortcutAddress = @"C:\Users\Public\Desktop\USBSecure Administrator.lnk";
 
             IWshRuntimeLibrary.IWshShortcut shortcut = shell.CreateShortcut(shortcutAddress) as IWshRuntimeLibrary.IWshShortcut;
-            string iconpath = registrypath.Replace(@"\bin\USBSecure.exe", @"\USBSecure-Admin.exe");
+            string iconpath = MyImagePath.Replace(@"\bin\USBSecure.exe", @"\USBSecure-Admin.exe");
             iconpath = iconpath.Replace(@"""", "");
             shortcut.IconLocation = iconpath;
             shortcut.Arguments = "";
-            shortcut.TargetPath = registrypath.Replace(@"\bin\USBSecure.exe", @"\USBSecure-Admin.exe");
+            shortcut.TargetPath = MyImagePath.Replace(@"\bin\USBSecure.exe", @"\USBSecure-Admin.exe");
             shortcut.WindowStyle = 1;
             shortcut.Description = "USBSecure Administrator";
             shortcut.WorkingDirectory = "";
@@ -1058,16 +1056,16 @@ namespace USBSecureSetup
 
         private void RadioButtonSingle_Checked(object sender, RoutedEventArgs e)
         {
-            Rectangle2.Visibility = Visibility.Visible;
-            Rectangle1.Visibility = Visibility.Hidden;
-            Rectangle1b.Visibility = Visibility.Hidden;
+            RectangleNetwork.Visibility = Visibility.Visible;
+            RectangleSingle.Visibility = Visibility.Hidden;
+            RectangleSingleButtons.Visibility = Visibility.Hidden;
         }
 
         private void RadioButtonNetwork_Checked(object sender, RoutedEventArgs e)
         {
-            Rectangle1.Visibility = Visibility.Visible;
-            Rectangle1b.Visibility = Visibility.Visible;
-            Rectangle2.Visibility = Visibility.Hidden;
+            RectangleSingle.Visibility = Visibility.Visible;
+            RectangleSingleButtons.Visibility = Visibility.Visible;
+            RectangleNetwork.Visibility = Visibility.Hidden;
         }
 
 
@@ -1281,22 +1279,22 @@ namespace USBSecureSetup
 
             // Deinstallieren
 
-            UninstallDlgBox sid = new UninstallDlgBox();
+            UninstallDlgBox udb = new UninstallDlgBox();
 
-            sid.TextboxExplain.Text = GetLanguageString("Wenn Sie fortfahren, wird USBSecure mit allen Komponenten restlos deinstalliert. Alle vorgenommenen Konfigurations-Einstellungen werden dabei gelöscht.");
-            sid.Title = GetLanguageString("USBSecure deinstallieren");
-            sid.TextBoxWelcome.Text = GetLanguageString("Deinstallation");
-            sid.ButtonOK.Content = GetLanguageString("Alles entfernen");
-            sid.ButtonCancel.Content = GetLanguageString("Abbrechen");
+            udb.TextboxExplain.Text = GetLanguageString("Wenn Sie fortfahren, wird USBSecure mit allen Komponenten restlos deinstalliert. Alle vorgenommenen Konfigurations-Einstellungen werden dabei gelöscht.");
+            udb.Title = GetLanguageString("USBSecure deinstallieren");
+            udb.TextBoxWelcome.Text = GetLanguageString("Deinstallation");
+            udb.ButtonOK.Content = GetLanguageString("Alles entfernen");
+            udb.ButtonCancel.Content = GetLanguageString("Abbrechen");
             if (USBSecure_Language != "german")
             {
-                sid.ImageboxRun.Margin = new Thickness(136, 32, 0, 0);
+                udb.ImageboxRun.Margin = new Thickness(136, 32, 0, 0);
             }
             logg("Uninstalling USBSecure...");
-            sid.ShowDialog();
-            if (sid.DialogResult.HasValue)
+            udb.ShowDialog();
+            if (udb.DialogResult.HasValue)
             {
-                if (sid.DialogResult.Value)
+                if (udb.DialogResult.Value)
                 {
                     UninstallProgressDlgBox upd = new UninstallProgressDlgBox
                     {
@@ -1344,12 +1342,10 @@ namespace USBSecureSetup
         {
             if (USBSecure_Language == "german")
             {
-                MainWindow win1 = (MainWindow)Application.Current.MainWindow;
                 System.Diagnostics.Process.Start("https://www.support-portal.example/usbsecure-frage");
             }
             else
             {
-                MainWindow win1 = (MainWindow)Application.Current.MainWindow;
                 System.Diagnostics.Process.Start("https://www.support-portal.example/usbsecure-question");
             }
         }

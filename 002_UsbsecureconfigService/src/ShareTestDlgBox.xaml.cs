@@ -15,7 +15,7 @@ namespace USBSecureSetup
     public partial class ShareTestDlgBox : Window
     {
         public MainWindow myMainWindow = (MainWindow)Application.Current.MainWindow; // MainWindow ansprechen
-        public int done = 0;
+        public int tickCounter = 0;
         public int anzahl_fehler = 0;
 
         public string gl_server = "";
@@ -55,7 +55,7 @@ namespace USBSecureSetup
 
         void dispatcherTimer_Tick(object sender, EventArgs e)
         {
-            if (this.done == 0)
+            if (this.tickCounter == 0)
             {
                 if (ShareExists(this.gl_server))
                 {
@@ -68,7 +68,7 @@ namespace USBSecureSetup
                 }
             }
 
-            if (this.done == 2)
+            if (this.tickCounter == 2)
             {
                 if (ShareRWExists(this.gl_server))
                 {
@@ -81,7 +81,7 @@ namespace USBSecureSetup
                 }
             }
 
-            if (this.done == 3)
+            if (this.tickCounter == 3)
             {
                 if (FolderWriteable(@"\\" + this.gl_server + @"\devicesRW$"))
                 {
@@ -94,7 +94,7 @@ namespace USBSecureSetup
                 }
             }
 
-            if (this.done == 5)
+            if (this.tickCounter == 5)
             {
                 myMainWindow.logg("Testing shares on " + myMainWindow.own_hostname);
                 if (this.anzahl_fehler == 0)
@@ -111,7 +111,7 @@ namespace USBSecureSetup
                 }
             }
 
-            this.done = this.done + 1;
+            this.tickCounter = this.tickCounter + 1;
 
         } // Ende Funktion TimeTick
 
@@ -168,7 +168,7 @@ namespace USBSecureSetup
         {
             string erg = ToTranslate;
 
-            if (((MainWindow)Application.Current.MainWindow).USBSecure_Language == "german")
+            if (myMainWindow.USBSecure_Language == "german")
             {
                 return ToTranslate;
             }

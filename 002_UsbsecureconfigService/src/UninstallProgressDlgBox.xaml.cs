@@ -15,7 +15,7 @@ namespace USBSecureSetup
     {
         public MainWindow myMainWindow = (MainWindow)Application.Current.MainWindow; // MainWindow ansprechen
 
-        string InstallStatus = "preparation";
+        string UninstallStatus = "preparation";
 
         int gl_counter = 0;
 
@@ -52,8 +52,7 @@ namespace USBSecureSetup
         {
             gl_counter++;
 
-            string servername = myMainWindow.own_hostname;
-            if (this.InstallStatus == "preparation")
+            if (this.UninstallStatus == "preparation")
             {
                 LabelAction.Content = myMainWindow.GetLanguageString("Client-Software wird deinstalliert...");
             }
@@ -92,12 +91,12 @@ namespace USBSecureSetup
                 {
                     MessageBox.Show(exc.Message);
                 }
-                this.InstallStatus = "uninstallclientsoftware_ended";
+                this.UninstallStatus = "uninstallclientsoftware_ended";
             }
 
             else
             {
-                if (this.InstallStatus == "uninstallclientsoftware_ended")
+                if (this.UninstallStatus == "uninstallclientsoftware_ended")
                 {
                     LabelAction.Content = myMainWindow.GetLanguageString("Verzeichnisse und Freigaben werden gelöscht...");
                     ProgressBarInstallation.Value = 60;
@@ -109,19 +108,19 @@ namespace USBSecureSetup
                     myMainWindow.StartProcessNoWindow("cmd.exe", "/c rd /S /Q \"C:\\Program Files (x86)\\USBSecureShares\"", true);
                     myMainWindow.logg("Deleting shares and folders");
 
-                    this.InstallStatus = "uninstalladminsoftware_ended";
+                    this.UninstallStatus = "uninstalladminsoftware_ended";
                 }
                 else
                 {
-                    if (this.InstallStatus == "uninstalladminsoftware_ended")
+                    if (this.UninstallStatus == "uninstalladminsoftware_ended")
                     {
                         LabelAction.Content = myMainWindow.GetLanguageString("Deinstallation wird abgeschlossen...");
                         ProgressBarInstallation.Value = 99;
-                        this.InstallStatus = "deletefolders_ended";
+                        this.UninstallStatus = "deletefolders_ended";
                     }
                     else
                     {
-                        if (this.InstallStatus == "deletefolders_ended")
+                        if (this.UninstallStatus == "deletefolders_ended")
                         {
                             this.Close();
                         }

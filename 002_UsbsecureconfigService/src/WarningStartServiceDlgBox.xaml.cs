@@ -31,13 +31,13 @@ namespace USBSecureSetup
 
         } // Ende Funktion Konstruktor
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void ButtonOK_Click(object sender, RoutedEventArgs e)
         {
             this.DialogResult = true;
 
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void ButtonCancel_Click(object sender, RoutedEventArgs e)
         {
             this.DialogResult = false;
 
