@@ -68,9 +68,9 @@ namespace USBSecure_Devices
     private bool gl_CtrlIsPressed = false;
     private string gl_Language = "english";
 
-    System.Windows.Controls.MenuItem UsersContextMenuItem1 = new System.Windows.Controls.MenuItem();
-    System.Windows.Controls.MenuItem UsersContextMenuItem2 = new System.Windows.Controls.MenuItem();
-    System.Windows.Controls.MenuItem UsersContextMenuItem3 = new System.Windows.Controls.MenuItem();
+    System.Windows.Controls.MenuItem MenuItemCopyDevice = new System.Windows.Controls.MenuItem();
+    System.Windows.Controls.MenuItem MenuItemCopyLine = new System.Windows.Controls.MenuItem();
+    System.Windows.Controls.MenuItem MenuItemProperties = new System.Windows.Controls.MenuItem();
     public bool gl_ForScreenshot = true;
 
     public MainWindow()
@@ -154,27 +154,27 @@ namespace USBSecure_Devices
       dispatcherTimer100.Interval = new TimeSpan(0, 0, 0, 0, 100);
       dispatcherTimer100.Start();
 
-      //users context menu
-      System.Windows.Controls.ContextMenu UsersContextMenu = new System.Windows.Controls.ContextMenu();
-      ListViewObjects.ContextMenu = UsersContextMenu;
+      //devices context menu
+      System.Windows.Controls.ContextMenu DevicesContextMenu = new System.Windows.Controls.ContextMenu();
+      ListViewObjects.ContextMenu = DevicesContextMenu;
 
-      UsersContextMenuItem1.Header = gls("Gerät in Zwischenablage kopieren");
-      UsersContextMenuItem1.Name = "CopyDeviceIVD";
-      UsersContextMenuItem1.FontWeight = System.Windows.FontWeights.Bold;
-      UsersContextMenuItem1.Click += new RoutedEventHandler(UsersContextMenuItem_Click);
-      UsersContextMenu.Items.Add(UsersContextMenuItem1);
+      MenuItemCopyDevice.Header = gls("Gerät in Zwischenablage kopieren");
+      MenuItemCopyDevice.Name = "CopyDeviceIVD";
+      MenuItemCopyDevice.FontWeight = System.Windows.FontWeights.Bold;
+      MenuItemCopyDevice.Click += new RoutedEventHandler(DevicesContextMenuItem_Click);
+      DevicesContextMenu.Items.Add(MenuItemCopyDevice);
 
-      UsersContextMenuItem2.Header = gls("Zeile in Zwischenablage kopieren");
-      UsersContextMenuItem2.Name = "CopyLineIVD";
-      UsersContextMenuItem2.Click += new RoutedEventHandler(UsersContextMenuItem_Click);
-      UsersContextMenu.Items.Add(UsersContextMenuItem2);
+      MenuItemCopyLine.Header = gls("Zeile in Zwischenablage kopieren");
+      MenuItemCopyLine.Name = "CopyLineIVD";
+      MenuItemCopyLine.Click += new RoutedEventHandler(DevicesContextMenuItem_Click);
+      DevicesContextMenu.Items.Add(MenuItemCopyLine);
 
-      UsersContextMenu.Items.Add(new Separator());
+      DevicesContextMenu.Items.Add(new Separator());
 
-      UsersContextMenuItem3.Header = gls("Eigenschaften");
-      UsersContextMenuItem3.Name = "PropertiesIVD";
-      UsersContextMenuItem3.Click += new RoutedEventHandler(UsersContextMenuItem_Click);
-      UsersContextMenu.Items.Add(UsersContextMenuItem3);
+      MenuItemProperties.Header = gls("Eigenschaften");
+      MenuItemProperties.Name = "PropertiesIVD";
+      MenuItemProperties.Click += new RoutedEventHandler(DevicesContextMenuItem_Click);
+      DevicesContextMenu.Items.Add(MenuItemProperties);
 
       if (gl_ForScreenshot)
       {//zum screenshot machen für die Doku
@@ -184,8 +184,8 @@ namespace USBSecure_Devices
 
     }//public MainWindow()
 
-    //context menu in users list: copy to clipboard
-    private void UsersContextMenuItem_Click(object sender, RoutedEventArgs e)
+    //context menu in devices list: copy to clipboard
+    private void DevicesContextMenuItem_Click(object sender, RoutedEventArgs e)
     {
       System.Windows.Controls.MenuItem MyMenuItem = e.Source as System.Windows.Controls.MenuItem;
 
@@ -198,26 +198,25 @@ namespace USBSecure_Devices
       //Properties
       if ((MyMenuItem.Name == "PropertiesIVD") && (ListViewObjects.SelectedItems.Count > 0))
       {
-        DevicePropertiesDlgBox ODV = new DevicePropertiesDlgBox();
-        ODV.Title = gls("Eigenschaften");
-        ODV.ButtonClose.Content = gls("Schließen");
-        ODV.LabelID.Content = gls("Geräteinstanzpfad");
-        ODV.LabelClass.Content = gls("Klasse");
-        ODV.LabelVendor.Content = gls("Hersteller");
-        ODV.ButtonCopy.Content = gls("Kopieren");
+        DevicePropertiesDlgBox dlg = new DevicePropertiesDlgBox();
+        dlg.Title = gls("Eigenschaften");
+        dlg.ButtonClose.Content = gls("Schließen");
+        dlg.LabelID.Content = gls("Geräteinstanzpfad");
+        dlg.LabelClass.Content = gls("Klasse");
+        dlg.LabelVendor.Content = gls("Hersteller");
+        dlg.ButtonCopy.Content = gls("Kopieren");
 
-        foreach (Teilnehmer ListViewOneUser in ListViewObjects.SelectedItems)
+        foreach (Teilnehmer MyDevice in ListViewObjects.SelectedItems)
         {
-          ODV.TextBoxState.Text = ListViewOneUser.Status;
-          ODV.TextBoxClass.Text = ListViewOneUser.Class;
-          ODV.TextBoxName.Text = ListViewOneUser.Name;
-          ODV.TextBoxID.Text = ListViewOneUser.VidPid;
-          ODV.TextBoxVendor.Text = ListViewOneUser.Vendor;
-          ODV.TextBoxService.Text = ListViewOneUser.Service;
+          dlg.TextBoxState.Text = MyDevice.Status;
+          dlg.TextBoxClass.Text = MyDevice.Class;
+          dlg.TextBoxName.Text = MyDevice.Name;
+          dlg.TextBoxID.Text = MyDevice.VidPid;
+          dlg.TextBoxVendor.Text = MyDevice.Vendor;
+          dlg.TextBoxService.Text = MyDevice.Service;
         }
         gl_DeviceDialogOpened = true;
-        ODV.ShowDialog();
-        if (ODV.DialogResult.HasValue) { bool mybool = ODV.DialogResult.Value; { } }
+        dlg.ShowDialog();
         gl_DeviceDialogOpened = false;
       }
       //end context menu 
@@ -256,40 +255,40 @@ namespace USBSecure_Devices
 
       try
       {
-        string TeilnehmerName = "";
+        string Zeile = "";
         int i = 0;
         StreamReader file = new StreamReader(gl_DisabledDevicesPath + "\\" + gl_Host + ".txt",Encoding.Default);
         while (file.Peek() != -1)
         {
-          TeilnehmerName = file.ReadLine();
-          if (TeilnehmerName.EndsWith("||Error"))
-            TeilnehmerName = TeilnehmerName.Replace("||Error", gls("||Deaktiviert"));
+          Zeile = file.ReadLine();
+          if (Zeile.EndsWith("||Error"))
+            Zeile = Zeile.Replace("||Error", gls("||Deaktiviert"));
 
-          gl_TxtFile.Add(TeilnehmerName);
+          gl_TxtFile.Add(Zeile);
          
           if (i == 0)
           {
             TextBoxComputer.Text = gl_Host;
-            TextBoxUser.Text = TeilnehmerName;//USBSecure computer für Service USBSecure --- bzw. Host von Session Blocker
-            if (TeilnehmerName.ToLower().Contains("\\loggedoff"))//nachträgliche Bearbeitung des Usernamens, falls Content von Logoff
+            TextBoxUser.Text = Zeile;//USBSecure computer für Service USBSecure --- bzw. Host von Session Blocker
+            if (Zeile.ToLower().Contains("\\loggedoff"))//nachträgliche Bearbeitung des Usernamens, falls Content von Logoff
             {
-              TextBoxUser.Text = TextBoxUser.Text.Substring(TeilnehmerName.Length - 9);//ohne .txt
+              TextBoxUser.Text = TextBoxUser.Text.Substring(Zeile.Length - 9);//ohne .txt
             }
           }
           i++;
         }
         file.Close();
 
-        bool OnlyUSB = true;
+        bool UseFilter = true;
         string OnlyUSBfilter = "USB";
         string TextFilter = ComboBoxFilter.Text.ToLower();
         if (CheckBoxOnlyUsb.IsChecked == false)
         {
           OnlyUSBfilter = "";
-          OnlyUSB = false;
+          UseFilter = false;
         }
         if (TextFilter.Length > 0)
-          OnlyUSB = true;
+          UseFilter = true;
 
         //zuerst Deaktivierte:
         foreach (string MyLine in gl_TxtFile)
@@ -301,7 +300,7 @@ namespace USBSecure_Devices
             string MyStatus = gls("Deaktiviert");
 
             //nur Overall
-            if (OnlyUSB == true)
+            if (UseFilter == true)
             {
               if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()) && MyLine.ToLower().Contains(TextFilter))
               {
@@ -348,7 +347,7 @@ namespace USBSecure_Devices
             string MyStatus = "Unknown";
 
             //nur Overall
-            if (OnlyUSB == true)
+            if (UseFilter == true)
             {
               if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()) && MyLine.ToLower().Contains(TextFilter))
               {
@@ -391,7 +390,7 @@ namespace USBSecure_Devices
           if (MyLineSplitArray[0] == "0")
           {//0 enabled
             //nur USB
-            if (OnlyUSB == true)
+            if (UseFilter == true)
             {
               if (MyLine.ToLower().Contains(OnlyUSBfilter.ToLower()) && MyLine.ToLower().Contains(TextFilter))
               {
@@ -451,7 +450,7 @@ namespace USBSecure_Devices
 
     public string gls(string ToTranslate) //returns a string in the selected language
     {
-      string MyError = ToTranslate;
+      string MyText = ToTranslate;
 
       if (gl_Language == "german")
       {//tranlate german to german
@@ -460,178 +459,178 @@ namespace USBSecure_Devices
 
       if (ToTranslate == "Geräteinformationen werden ermittelt. Der Vorgang kann bis zu 30 Sekunden dauern...")
       {
-        MyError = "Retrieving device information. This can take up to 30 seconds...";
-        return MyError;
+        MyText = "Retrieving device information. This can take up to 30 seconds...";
+        return MyText;
       }
 
       if (ToTranslate == "Deaktiviert")
       {
-        MyError = "Disabled";
-        return MyError;
+        MyText = "Disabled";
+        return MyText;
       }
 
       if (ToTranslate == "USBSecure Geräte")
       {
-        MyError = "USBSecure Devices";
-        return MyError;
+        MyText = "USBSecure Devices";
+        return MyText;
       }
 
       if (ToTranslate == "Klasse")
       {
-        MyError = "Class";
-        return MyError;
+        MyText = "Class";
+        return MyText;
       }
 
       if (ToTranslate == "Hersteller")
       {
-        MyError = "Vendor";
-        return MyError;
+        MyText = "Vendor";
+        return MyText;
       }
 
       if (ToTranslate == "In Zwischenablage")
       {
-        MyError = "Copy to Clipboard";
-        return MyError;
+        MyText = "Copy to Clipboard";
+        return MyText;
       }
       
       if (ToTranslate == "' in Zwischenablage kopiert")
       {
-        MyError = "' has been copied to clipboard";
-        return MyError;
+        MyText = "' has been copied to clipboard";
+        return MyText;
       }
 
       if (ToTranslate == "Aktualisieren")
       {
-        MyError = "Refresh";
-        return MyError;
+        MyText = "Refresh";
+        return MyText;
       }
 
       if (ToTranslate == " hat keine Gerätedaten geliefert.")
       {
-        MyError = " has not provided device data.";
-        return MyError;
+        MyText = " has not provided device data.";
+        return MyText;
       }
       
       if (ToTranslate == "Erneut versuchen")
       {
-        MyError = "Try again";
-        return MyError;
+        MyText = "Try again";
+        return MyText;
       }
 
       if (ToTranslate == "Nur USB-Geräte anzeigen")
       {
-        MyError = "Show USB devices only";
-        return MyError;
+        MyText = "Show USB devices only";
+        return MyText;
       }
 
       if (ToTranslate == " Gerät(e)")
       {
-        MyError = " device(s)";
-        return MyError;
+        MyText = " device(s)";
+        return MyText;
       }
 
       if (ToTranslate == "Aktiviert: ")
       {
-        MyError = "Enabled: ";
-        return MyError;
+        MyText = "Enabled: ";
+        return MyText;
       }
 
       if (ToTranslate == "Deaktiviert: ")
       {
-        MyError = "Disabled: ";
-        return MyError;
+        MyText = "Disabled: ";
+        return MyText;
       }
 
       if (ToTranslate == "Dienst")
       {
-        MyError = "Service";
-        return MyError;
+        MyText = "Service";
+        return MyText;
       }
 
       if (ToTranslate == "Gerät in Zwischenablage kopieren")
       {
-        MyError = "Copy device to clipboard";
-        return MyError;
+        MyText = "Copy device to clipboard";
+        return MyText;
       }
       
       if (ToTranslate == "Zeile in Zwischenablage kopieren")
       {
-        MyError = "Copy complete line to clipboard";
-        return MyError;
+        MyText = "Copy complete line to clipboard";
+        return MyText;
       }
       
       if (ToTranslate == "Zeile in Zwischenablage kopiert")
       {
-        MyError = "Copied line to clipboard";
-        return MyError;
+        MyText = "Copied line to clipboard";
+        return MyText;
       }
 
       if (ToTranslate == "Eigenschaften")
       {
-        MyError = "Properties";
-        return MyError;
+        MyText = "Properties";
+        return MyText;
       }
 
       if (ToTranslate == "Schließen")
       {
-        MyError = "Close";
-        return MyError;
+        MyText = "Close";
+        return MyText;
       }
       
       if (ToTranslate == "Deaktiviert")
       {
-        MyError = "Disabled";
-        return MyError;
+        MyText = "Disabled";
+        return MyText;
       }
       
       if (ToTranslate == "Geräteinstanzpfad")
       {
-        MyError = "Device instance path";
-        return MyError;
+        MyText = "Device instance path";
+        return MyText;
       }
 
       if (ToTranslate == "Klasse")
       {
-        MyError = "Class";
-        return MyError;
+        MyText = "Class";
+        return MyText;
       }
 
       if (ToTranslate == "Hersteller")
       {
-        MyError = "Vendor";
-        return MyError;
+        MyText = "Vendor";
+        return MyText;
       }
       
       if (ToTranslate == "Dienst")
       {
-        MyError = "Service";
-        return MyError;
+        MyText = "Service";
+        return MyText;
       }
       
       if (ToTranslate == "")
       {
-        MyError = "";
-        return MyError;
+        MyText = "";
+        return MyText;
       }
       
       if (ToTranslate == "")
       {
-        MyError = "";
-        return MyError;
+        MyText = "";
+        return MyText;
       }
       
       if (ToTranslate == "")
       {
-        MyError = "";
-        return MyError;
+        MyText = "";
+        return MyText;
       }
       if (ToTranslate == " ")
       {
-        MyError = "";
-        return MyError;
+        MyText = "";
+        return MyText;
       }
 
-      return MyError;
+      return MyText;
     }//end gls(string ToTranslate)
 
     private void SortClickListViewObjects(object sender, RoutedEventArgs e)
@@ -715,12 +714,12 @@ namespace USBSecure_Devices
       //Start Script:  Get Local Devices (it is being triggered every second and will be irgnored on local during one second on remote computers)
       if (gl_Timeout == false)
       {
-        string ReadDevicesFilePath = gl_DisabledDevicesPath + "\\" + gl_Host + "-GetDevices.flag";
+        string GetDevicesFlagPath = gl_DisabledDevicesPath + "\\" + gl_Host + "-GetDevices.flag";
         try
         {
-          if (!File.Exists(ReadDevicesFilePath)) // create empty file
+          if (!File.Exists(GetDevicesFlagPath)) // create empty file
           {
-            StreamWriter file = new StreamWriter(ReadDevicesFilePath, false, Encoding.Default);
+            StreamWriter file = new StreamWriter(GetDevicesFlagPath, false, Encoding.Default);
             file.WriteLine(" ");
             file.Close();
           }
@@ -762,10 +761,10 @@ namespace USBSecure_Devices
     {
       if (ListViewObjects.SelectedItems.Count > 0)
       {
-        Teilnehmer UVD = (Teilnehmer)ListViewObjects.SelectedItems[0];
-        put_in_clipboard(UVD.VidPid);
+        Teilnehmer MyDevice = (Teilnehmer)ListViewObjects.SelectedItems[0];
+        put_in_clipboard(MyDevice.VidPid);
         TextBoxInfo.Visibility = System.Windows.Visibility.Visible;
-        TextBoxInfo.Text = "'" + UVD.VidPid + gls("' in Zwischenablage kopiert");
+        TextBoxInfo.Text = "'" + MyDevice.VidPid + gls("' in Zwischenablage kopiert");
         gl_3SecCounter = 0;
       }
     } //end CopyToClipboard
@@ -774,8 +773,8 @@ namespace USBSecure_Devices
     {
       if (ListViewObjects.SelectedItems.Count > 0)
       {
-        Teilnehmer UVD = (Teilnehmer)ListViewObjects.SelectedItems[0];
-        put_in_clipboard(UVD.Status + ";" + UVD.Class + ";" + UVD.Name + ";" + UVD.VidPid + ";" + UVD.Vendor + ";" + UVD.Service + ";" + TextBoxUser.Text + ";" + TextBoxComputer.Text);
+        Teilnehmer MyDevice = (Teilnehmer)ListViewObjects.SelectedItems[0];
+        put_in_clipboard(MyDevice.Status + ";" + MyDevice.Class + ";" + MyDevice.Name + ";" + MyDevice.VidPid + ";" + MyDevice.Vendor + ";" + MyDevice.Service + ";" + TextBoxUser.Text + ";" + TextBoxComputer.Text);
         TextBoxInfo.Visibility = System.Windows.Visibility.Visible;
         TextBoxInfo.Text = gls("Zeile in Zwischenablage kopiert");
         gl_3SecCounter = 0;
@@ -950,9 +949,9 @@ namespace USBSecure_Devices
         }
         prcsStartProcess_WithWindow.Close();
       }
-      catch (Exception exc3)
+      catch (Exception exc)
       {
-        MessageBox.Show(exc3.Message);
+        MessageBox.Show(exc.Message);
       }
     }//end StartProcess
 
@@ -972,7 +971,7 @@ namespace USBSecure_Devices
 
     protected override void OnMouseMove(System.Windows.Input.MouseEventArgs e)
     {
-      //setup text for outlook draft
+      //setup text for drag and drop
       base.OnMouseMove(e);
 
       if (e.LeftButton == MouseButtonState.Pressed)
@@ -980,16 +979,16 @@ namespace USBSecure_Devices
         string MyContent = "";
         if (ListViewObjects.SelectedItems.Count > 0)
         {
-          Teilnehmer UVD = (Teilnehmer)ListViewObjects.SelectedItems[0];
-          MyContent = UVD.Status + ";" + UVD.Class + ";" + UVD.Name + ";" + UVD.VidPid + ";" + UVD.Vendor + ";" + UVD.Service + ";" + TextBoxUser.Text + ";" + TextBoxComputer.Text;
+          Teilnehmer MyDevice = (Teilnehmer)ListViewObjects.SelectedItems[0];
+          MyContent = MyDevice.Status + ";" + MyDevice.Class + ";" + MyDevice.Name + ";" + MyDevice.VidPid + ";" + MyDevice.Vendor + ";" + MyDevice.Service + ";" + TextBoxUser.Text + ";" + TextBoxComputer.Text;
         }
 
         //write file for external drag-drop
         try
         {
-          StreamWriter file2 = new StreamWriter(System.Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure_DragDropContent.txt", false, Encoding.Default);
-          file2.WriteLine(MyContent);
-          file2.Close();
+          StreamWriter dragDropFile = new StreamWriter(System.Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure_DragDropContent.txt", false, Encoding.Default);
+          dragDropFile.WriteLine(MyContent);
+          dragDropFile.Close();
         }
         catch (Exception) { };
 
@@ -997,11 +996,11 @@ namespace USBSecure_Devices
         //drag and drop in Devicemanger (class USBSecureListView: ListBox does not work there)
         if (ListViewObjects.SelectedItems.Count > 0)
         {
-          Teilnehmer UVD = (Teilnehmer)ListViewObjects.SelectedItems[0];
-          string MyOutlookSubject;
-          MyOutlookSubject = UVD.VidPid + "   # " + UVD.Name;
+          Teilnehmer MyDevice = (Teilnehmer)ListViewObjects.SelectedItems[0];
+          string MyDragText;
+          MyDragText = MyDevice.VidPid + "   # " + MyDevice.Name;
 
-          DragDrop.DoDragDrop(this, MyOutlookSubject, DragDropEffects.Copy);
+          DragDrop.DoDragDrop(this, MyDragText, DragDropEffects.Copy);
         }
       }
     }
@@ -1025,17 +1024,17 @@ namespace USBSecure_Devices
       //show export in notepad
       try
       {
-        StreamWriter file1 = new StreamWriter(System.Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure-Devices_Export.txt", false, Encoding.Default);
-        foreach (Teilnehmer UVD in ListViewObjects.Items)
+        StreamWriter exportFile = new StreamWriter(System.Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure-Devices_Export.txt", false, Encoding.Default);
+        foreach (Teilnehmer MyDevice in ListViewObjects.Items)
         {
-          file1.WriteLine(UVD.Name + "," + UVD.VidPid + "," + UVD.Class + "," + UVD.Vendor + "," + UVD.Service + "," + UVD.Status);
+          exportFile.WriteLine(MyDevice.Name + "," + MyDevice.VidPid + "," + MyDevice.Class + "," + MyDevice.Vendor + "," + MyDevice.Service + "," + MyDevice.Status);
         }
-        file1.Close();
+        exportFile.Close();
       }
       catch (Exception) { }
 
-      string BAT = "\"" + System.Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure-Devices_Export.txt\"";
-      StartProcess("cmd.exe", "/c notepad.exe " + BAT + " & del /F /Q " + BAT, false);
+      string MyExportFile = "\"" + System.Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure-Devices_Export.txt\"";
+      StartProcess("cmd.exe", "/c notepad.exe " + MyExportFile + " & del /F /Q " + MyExportFile, false);
 
     }
 
