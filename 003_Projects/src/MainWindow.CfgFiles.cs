@@ -156,11 +156,11 @@ namespace USBSecureAdmin
                 return;
             }
 
-            string auszugeben_name = ListBoxWahl.SelectedItems[0].ToString().Trim();
+            string zu_loeschender_name = ListBoxWahl.SelectedItems[0].ToString().Trim();
 
-            if (auszugeben_name.ToLower() == "allusers")
+            if (zu_loeschender_name.ToLower() == "allusers")
             {
-                MessageBox.Show(auszugeben_name + GLS(" can't be removed."),
+                MessageBox.Show(zu_loeschender_name + GLS(" can't be removed."),
                                 "Information",
                                 MessageBoxButton.OK,
                                 MessageBoxImage.Information);
@@ -168,7 +168,7 @@ namespace USBSecureAdmin
 
             else
             {
-                if (MessageBox.Show(GLS("Would you like to remove object '") + auszugeben_name + GLS("'?"),
+                if (MessageBox.Show(GLS("Would you like to remove object '") + zu_loeschender_name + GLS("'?"),
                                     GLS("Delete user or computer"),
                                     MessageBoxButton.YesNo,
                                     MessageBoxImage.Question) == MessageBoxResult.Yes)
@@ -185,24 +185,24 @@ namespace USBSecureAdmin
                         gl_CfgZeilen_temp.Add(gl_CfgZeilen[i]);
                     }
 
-                    bool remove_prev_line = false;
+                    bool remove_lines = false;
 
                     gl_CfgZeilen.Clear();
                     for (int i = 0; i < gl_CfgZeilen_temp.Count; i++)
                     {
                         string tempname = ZeileIstUser(gl_CfgZeilen_temp[i]);
-                        if (remove_prev_line == true)
+                        if (remove_lines == true)
                         {
                             if (tempname.ToLower().Trim() != "")
                             {
-                                remove_prev_line = false;
+                                remove_lines = false;
                             }
                         }
-                        if (remove_prev_line == false)
+                        if (remove_lines == false)
                         {
-                            if (tempname.ToLower().Trim() == auszugeben_name.Trim().ToLower())
+                            if (tempname.ToLower().Trim() == zu_loeschender_name.Trim().ToLower())
                             {
-                                remove_prev_line = true;
+                                remove_lines = true;
                             }
                             else
                             {
@@ -223,7 +223,7 @@ namespace USBSecureAdmin
                     DisplayUserNames();
 
                     TextBoxAusgabe.Focus();                  
-                    logg(GLS("Object ") + auszugeben_name.Trim() + " in " + cfg_file + GLS(" deleted by ") + own_username);
+                    logg(GLS("Object ") + zu_loeschender_name.Trim() + " in " + cfg_file + GLS(" deleted by ") + own_username);
                     gl_TextHasChanged = true;
                     SwitchSaveImageToGreen();
                 }
@@ -234,12 +234,12 @@ namespace USBSecureAdmin
         {
             #region ini backup
 
-            string src_pathname = gl_CfgPath + "\\" + cfg_file;
-            int pos = src_pathname.LastIndexOf("\\");
-            src_pathname = src_pathname.Substring(0, pos);
+            string backup_pathname = gl_CfgPath + "\\" + cfg_file;
+            int pos = backup_pathname.LastIndexOf("\\");
+            backup_pathname = backup_pathname.Substring(0, pos);
 
             // nur ins Backup-Verzeichnis schreiben, wenn dort die cfgfiles gespeichert sind.
-            Directory.CreateDirectory(src_pathname + "\\Backup");
+            Directory.CreateDirectory(backup_pathname + "\\Backup");
 
             string destinationtime = DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss");
 
@@ -249,13 +249,13 @@ namespace USBSecureAdmin
             int pos_last_point = cfg_file.LastIndexOf(".");
             filename_only = cfg_file.Substring(0, pos_last_point);
             // der Backupname ist bei den ini-Files wichtig, da diese über die GPO wieder hergestellt werden. 
-            src_pathname += "\\Backup\\" + filename_only + "_" + Environment.UserName.ToLower() + "_" + destinationtime + ".cfg";
+            backup_pathname += "\\Backup\\" + filename_only + "_" + Environment.UserName.ToLower() + "_" + destinationtime + ".cfg";
 
-            if (File.Exists(src_pathname) == false)
+            if (File.Exists(backup_pathname) == false)
             {
                 try
                 {
-                    File.Copy(source_path, src_pathname);
+                    File.Copy(source_path, backup_pathname);
                 }
                 catch (Exception)
                 { }
@@ -673,7 +673,7 @@ namespace USBSecureAdmin
             SwitchSaveImageToWhite();
         }
 
-        private void Window_Closing_1(object sender, System.ComponentModel.CancelEventArgs e)
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // wenn vorher ein Stream offen war, diesen erstmal schließen
             if (GlobalStreamReader != null)
@@ -784,7 +784,7 @@ namespace USBSecureAdmin
             }
 
             // in diese Liste werden die Daten geschrieben, wenn die Originaldatei geoeffnet wird
-            string[] arr = new string[textblock.Count - 1];
+            string[] original_blocks = new string[textblock.Count - 1];
 
             // in diese Liste werden die Daten aus den TextBoxen geholt.
 
@@ -831,16 +831,16 @@ namespace USBSecureAdmin
 
             for (int i = 1; i < textblock.Count; i++)
             {
-                arr[i - 1] = textblock[i].Trim(new char[] { ' ', '\t' });
+                original_blocks[i - 1] = textblock[i].Trim(new char[] { ' ', '\t' });
             }
 
             if (sortedtextblock[0].ToLower().Contains("[allusers]"))
             {
-                Array.Sort(arr, 1, arr.Length - 1);  // nur der erste Eintrag wird nicht sortiert
+                Array.Sort(original_blocks, 1, original_blocks.Length - 1);  // nur der erste Eintrag wird nicht sortiert
             }
             else
             {
-                Array.Sort(arr);
+                Array.Sort(original_blocks);
             }
 
             if (sortedtextblock.Count > 1 && cfg_file.ToLower() == "usb.cfg" && sortedtextblock[1].Trim().Trim(new char[] { '\n','\r' }).Length <11)
@@ -854,13 +854,13 @@ namespace USBSecureAdmin
             for (int i = 0; i < textblock.Count - 1; i++)
             {
 
-                if (string.Compare(arr[i].Trim(new char[] { ' ', '\t' }), sortedtextblock[i + 1]) != 0)
+                if (string.Compare(original_blocks[i].Trim(new char[] { ' ', '\t' }), sortedtextblock[i + 1]) != 0)
                 {
                     data_changed = true;
 
                     // Anzahl der Zeilen zählen
-                    int lines1 = arr[i].Split(new char[] { '\n' }).Length;
-                    int lines2 = sortedtextblock[i + 1].Split(new char[] { '\n' }).Length;
+                    int original_lines = original_blocks[i].Split(new char[] { '\n' }).Length;
+                    int edited_lines = sortedtextblock[i + 1].Split(new char[] { '\n' }).Length;
 
                     string messageBoxText = "";
 
@@ -879,13 +879,13 @@ namespace USBSecureAdmin
                             messageBoxText = "Mindestens " + deleted_users_count + " Benutzer wurde(n) gelöscht.\n";
                         }
                     }
-                    if (lines1 > lines2)
+                    if (original_lines > edited_lines)
                     {
-                        messageBoxText += "Mindestens " + (lines1 - lines2) + " Zeile(n) wurde(n) in der Datei " + cfg_file + " gelöscht.\nMöchten Sie speichern?";
+                        messageBoxText += "Mindestens " + (original_lines - edited_lines) + " Zeile(n) wurde(n) in der Datei " + cfg_file + " gelöscht.\nMöchten Sie speichern?";
                     }
-                    else if (lines1 < lines2)
+                    else if (original_lines < edited_lines)
                     {
-                        messageBoxText += "Mindestens " + (lines2 - lines1) + " Zeile(n) wurde(n) in der Datei " + cfg_file + " hinzugefügt.\nMöchten Sie speichern?";
+                        messageBoxText += "Mindestens " + (edited_lines - original_lines) + " Zeile(n) wurde(n) in der Datei " + cfg_file + " hinzugefügt.\nMöchten Sie speichern?";
                     }
                     else
                     {
@@ -972,7 +972,6 @@ namespace USBSecureAdmin
 
         public void SearchUser()
         {
-            String Search_string = TextBoxSuche.Text;
 
             DisplayUserNames(); 
         }
@@ -1009,7 +1008,7 @@ namespace USBSecureAdmin
             Close();
         }
 
-        private void MenuItem_usbFullAcccess_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_usbFullAccess_Click(object sender, RoutedEventArgs e)
         {
             UserFullAccess FullAccessWindow = new UserFullAccess();
             int anzahl = 0;

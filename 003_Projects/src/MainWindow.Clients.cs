@@ -79,20 +79,20 @@ namespace USBSecureAdmin
         {
             int MyCount = 0;
             ListViewObjects.ItemsSource = null;
-            List<Teilnehmer> क्वेश्चन्स = new List<Teilnehmer>();
+            List<Teilnehmer> MyFilteredInventory = new List<Teilnehmer>();
 
             foreach (Teilnehmer TN in gl_Inventory)
             {
                 if (gl_ClientsFilterOn == false)
                 {
-                    क्वेश्चन्स.Add(new Teilnehmer { Computer = TN.Computer, User = TN.User, IP = TN.IP, Version = TN.Version, Date = TN.Date, Color = TN.Color});
+                    MyFilteredInventory.Add(new Teilnehmer { Computer = TN.Computer, User = TN.User, IP = TN.IP, Version = TN.Version, Date = TN.Date, Color = TN.Color});
                     MyCount++;
                 }
                 else
                 {
                     if (TN.Computer.ToLower().Contains(gl_ClientsFilter.ToLower()) || TN.User.ToLower().Contains(gl_ClientsFilter.ToLower()) || TN.IP.ToLower().Contains(gl_ClientsFilter.ToLower()) || TN.Version.ToLower().Contains(gl_ClientsFilter.ToLower()) || TN.Date.ToLower().Contains(gl_ClientsFilter.ToLower()))
                     {
-                        क्वेश्चन्स.Add(new Teilnehmer { Computer = TN.Computer, User = TN.User, IP = TN.IP, Version = TN.Version, Date = TN.Date, Color = TN.Color});
+                        MyFilteredInventory.Add(new Teilnehmer { Computer = TN.Computer, User = TN.User, IP = TN.IP, Version = TN.Version, Date = TN.Date, Color = TN.Color});
                         MyCount++;
                     }
                 }
@@ -101,10 +101,10 @@ namespace USBSecureAdmin
             // Add an empty line if exactly two items are in the list
             if (MyCount == 2)
             {
-                क्वेश्चन्स.Add(new Teilnehmer { Computer = "", User = "", Version = "", Date = "", Color = "Transparent" });
+                MyFilteredInventory.Add(new Teilnehmer { Computer = "", User = "", Version = "", Date = "", Color = "Transparent" });
             }
 
-            ListViewObjects.ItemsSource = क्वेश्चन्स;
+            ListViewObjects.ItemsSource = MyFilteredInventory;
 
 
 
@@ -302,10 +302,6 @@ namespace USBSecureAdmin
                     MyDlg.TextBoxVersionDate.Text = TN.Date;
                 }
                 MyDlg.ShowDialog();
-                if (MyDlg.DialogResult.HasValue)
-                {
-                    var myOption = MyDlg.DialogResult.Value;
-                }
 
 
             }
@@ -705,7 +701,7 @@ namespace USBSecureAdmin
             this.Cursor = System.Windows.Input.Cursors.Arrow;
         }
 
-        private void TextBlockBubbleAdmin1_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void TextBlockBubble1_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             HideBubble1();
             ShowBubble2();

@@ -197,11 +197,11 @@ namespace USBSecureAdmin
         {
             try
             {
-           string localStoragePath = @"\\" + gl_HeartbeatServerName + @"\" + gl_HeartbeatServerPath.Replace(":", "$");
+           string MyServerFolder = @"\\" + gl_HeartbeatServerName + @"\" + gl_HeartbeatServerPath.Replace(":", "$");
 
-                MessageBox.Show(@localStoragePath);
+                MessageBox.Show(MyServerFolder);
  
-                StartProcess("notepad.exe", "\"" +  @localStoragePath  + "\\" + "USBSecureServer.log\"", true);
+                StartProcess("notepad.exe", "\"" +  MyServerFolder  + "\\" + "USBSecureServer.log\"", true);
             }
             catch (Exception) { }
 
@@ -209,11 +209,11 @@ namespace USBSecureAdmin
 
         private void ImageDeviceTool_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            string my_cretentials = ComboBoxApply.Text;
+            string MyComputer = ComboBoxApply.Text;
 
             try
             {
-                System.Diagnostics.Process.Start(owndir + "\\" + "tools\\DeviceTool.exe", my_cretentials);
+                System.Diagnostics.Process.Start(owndir + "\\" + "tools\\DeviceTool.exe", MyComputer);
             }
             catch (Exception) 
             {
@@ -235,7 +235,7 @@ namespace USBSecureAdmin
         }
 
 
-        void dispatcherTimer_Tick(object sender, EventArgs e)
+        void dispatcherTimerAlle10Sec_Tick(object sender, EventArgs e)
         {
             if (gl_DevicesRwPath.Trim()==""&&gl_LocalWriteAccessAlreadyChecked==false)
             {
@@ -931,7 +931,7 @@ namespace USBSecureAdmin
             if (gl_ForScreenshot)
             {
                 if(gl_CfgPath.Contains("\\devhost.example\\"))
-                    TextBoxStatusHome.Text = TextBoxStatusHome.Text.ToString().Replace("devhost.example", "fileserver1");
+                    TextBoxStatusHome.Text = TextBoxStatusHome.Text.Replace("devhost.example", "fileserver1");
                 TextBoxStatusHome.IsReadOnly = false;   // to paste new text
             }
 
@@ -948,14 +948,14 @@ namespace USBSecureAdmin
         private void ZeilenAktualisieren_AnhandTextBox()
         {
 
-            string installString = "";
+            string CompleteText = "";
             gl_CfgZeilen.Clear();
             foreach (string zeile in TextBoxAusgabe.Text.Split(new string[] { Environment.NewLine }, System.StringSplitOptions.None))
             {
                 gl_CfgZeilen.Add(zeile);
-                installString = installString + zeile + Environment.NewLine;
+                CompleteText = CompleteText + zeile + Environment.NewLine;
             }
-            gl_CompleteCfgText = installString;
+            gl_CompleteCfgText = CompleteText;
            
         }
     }

@@ -139,10 +139,10 @@ namespace USBSecureAdmin
                     {
                         // write additional flagfile if start time has already passed
                         string Starttime = dlg.TextBoxStartDay.Text + "." + dlg.TextBoxStartMonth.Text + "." + dlg.TextBoxStartYear.Text + " " + dlg.TextBoxHour.Text + ":" + dlg.TextBoxMinute.Text;
-                        DateTime dt1 = DateTime.Parse(Starttime);
+                        DateTime StartDateTime = DateTime.Parse(Starttime);
                         int Duration = Int32.Parse(dlg.TextBoxDuration.Text);
-                        DateTime dt2 = DateTime.Now;
-                        if (dt1.CompareTo(dt2) == -1)
+                        DateTime MyNow = DateTime.Now;
+                        if (StartDateTime.CompareTo(MyNow) == -1)
                         {
                             try
                             {
@@ -415,7 +415,7 @@ namespace USBSecureAdmin
             gl_InfoCounter = 0;
         }
 
-        private void ImageInfo_MouseLeave(object sender, MouseEventArgs e)
+        private void ImageInfo1_MouseLeave(object sender, MouseEventArgs e)
         {
             this.Cursor = Cursors.Arrow;
             gl_InfoMouseEnter = false;
@@ -495,18 +495,18 @@ namespace USBSecureAdmin
         {
             RichTextBoxInfo.Height = MyLines * 20;
             MyText = MyText.Replace(@"\r", '\r'.ToString());
-            Thickness t1 = MyImage.Margin;
-            double lincks = t1.Left + 20;
-            double oben = t1.Top - 20;
-            if (lincks + RichTextBoxInfo.Width + 400 > this.Width)
+            Thickness MyMargin = MyImage.Margin;
+            double links = MyMargin.Left + 20;
+            double oben = MyMargin.Top - 20;
+            if (links + RichTextBoxInfo.Width + 400 > this.Width)
             {
-                lincks = this.Width - RichTextBoxInfo.Width - RichTextBoxInfo.Width - 20;
+                links = this.Width - RichTextBoxInfo.Width - RichTextBoxInfo.Width - 20;
             }
             if (this.Height - 160 < RichTextBoxInfo.Height)
             {
                 oben = 0;
             }
-            RichTextBoxInfo.Margin = new Thickness(lincks + 90, oben + 20, 0, 0);
+            RichTextBoxInfo.Margin = new Thickness(links + 90, oben + 20, 0, 0);
 
             RichTextBoxInfo.Visibility = Visibility.Visible;
 
@@ -647,10 +647,10 @@ namespace USBSecureAdmin
 
             string MyComputer = "";
             string MyUser = "";
-            foreach (Teilnehmer s1 in ListViewObjects.SelectedItems)
+            foreach (Teilnehmer TN in ListViewObjects.SelectedItems)
             {
-                MyComputer = s1.Computer;
-                MyUser = s1.User;
+                MyComputer = TN.Computer;
+                MyUser = TN.User;
             }
 
             gl_HostToQueryForDevices = MyComputer;
@@ -662,11 +662,11 @@ namespace USBSecureAdmin
         {
             string MyComputer = "";
             string MyUser = "";
-            foreach (Teilnehmer s1 in ListViewObjects.SelectedItems)
+            foreach (Teilnehmer TN in ListViewObjects.SelectedItems)
             {
-                MyComputer = s1.Computer;
-                MyUser = s1.User;
-                gl_HostToQueryForDevices = s1.Computer;
+                MyComputer = TN.Computer;
+                MyUser = TN.User;
+                gl_HostToQueryForDevices = TN.Computer;
             }
 
             int offset = MyUser.LastIndexOf("\\");
@@ -680,18 +680,18 @@ namespace USBSecureAdmin
         private void ReadInventory()
         {
             string MyHost = "";
-            string MyInventory = "";
-            string MyIP = "";
+            string MyUser = "";
+            string MyVersion = "";
             string MyDate = "";
-            string OneLine = "";
-            DateTime dtt1 = DateTime.Now;
+            string MyFile = "";
+            DateTime MyFileDate = DateTime.Now;
 
             // clear current table
             Dispatcher.Invoke(new Action(() => { ListViewObjects.ItemsSource = null; }));
 
             gl_Inventory.Clear();
 
-            string LastLine = "";
+            string MyIPs = "";
             string InventoryPath = gl_DevicesRwPath + "\\Inventory";
             if (gl_ServerFromIni.Trim() == "")
             {
@@ -701,28 +701,28 @@ namespace USBSecureAdmin
             {
                 foreach (string file1 in Directory.GetFiles(InventoryPath, "Inventory-*.txt"))
                 {
-                    OneLine = file1.ToString();
-                    DateTime dtt2 = DateTime.Now;
-                    LastLine = "";
+                    MyFile = file1;
+                    DateTime MyNow = DateTime.Now;
+                    MyIPs = "";
                     string[] stringSeparators = new string[] { "---" };
-                    string[] result;
-                    result = OneLine.Split(stringSeparators, StringSplitOptions.None);
-                    if (result.Length == 5)
+                    string[] MyParts;
+                    MyParts = MyFile.Split(stringSeparators, StringSplitOptions.None);
+                    if (MyParts.Length == 5)
                     {
-                        MyHost = result[0];
+                        MyHost = MyParts[0];
                         int offset = MyHost.LastIndexOf("Inventory-");
                         if (offset > -1)
                         {
                             MyHost = MyHost.Substring(offset + 10);
                         }
-                        MyInventory = result[1].Replace("##", "\\");
-                        if (MyInventory == @"'NoDomain'\'LoggedOff'")
+                        MyUser = MyParts[1].Replace("##", "\\");
+                        if (MyUser == @"'NoDomain'\'LoggedOff'")
                         {
-                            MyInventory = "<LoggedOff>";
+                            MyUser = "<LoggedOff>";
                         }
-                        LastLine = result[2].Replace("##", " | ");
-                        MyIP = result[3];
-                        MyDate = result[4];
+                        MyIPs = MyParts[2].Replace("##", " | ");
+                        MyVersion = MyParts[3];
+                        MyDate = MyParts[4];
                         offset = MyDate.IndexOf(" - Kopie");
                         if (offset > -1)
                         {
@@ -737,12 +737,12 @@ namespace USBSecureAdmin
                         {
                             MyDate = MyDate.Replace("  ", " 0");
                         }
-                        string[] result2;
-                        result2 = MyDate.Split(' ');
-                        if (result2.Length == 4)
+                        string[] MyDateParts;
+                        MyDateParts = MyDate.Split(' ');
+                        if (MyDateParts.Length == 4)
                         {
                             // Expected: something like Apr 7 17-33-35 2018
-                            string MyMonth = result2[0];
+                            string MyMonth = MyDateParts[0];
                             if (MyMonth == "Jan") { MyMonth = "01"; }
                             if (MyMonth == "Feb") { MyMonth = "02"; }
                             if (MyMonth == "Mar") { MyMonth = "03"; }
@@ -755,41 +755,41 @@ namespace USBSecureAdmin
                             if (MyMonth == "Oct") { MyMonth = "10"; }
                             if (MyMonth == "Nov") { MyMonth = "11"; }
                             if (MyMonth == "Dec") { MyMonth = "12"; }
-                            string MyYear = result2[3];
-                            string MyDay = result2[1];
+                            string MyYear = MyDateParts[3];
+                            string MyDay = MyDateParts[1];
                             if (MyDay.Length == 1)
                             {
                                 MyDay = "0" + MyDay;
                             }
-                            string MyTime = result2[2].Replace("-", ":");
+                            string MyTime = MyDateParts[2].Replace("-", ":");
                             MyDate = MyYear + "-" + MyMonth + "-" + MyDay + " " + MyTime;
 
                             // get age
                             try
                             {
-                                dtt1 = DateTime.Parse(MyDate);
+                                MyFileDate = DateTime.Parse(MyDate);
                             }
                             catch (Exception)
                             {
 
                             }
                             string MyColor = "#2000FF00"; // green (younger than 28 days)
-                            if ((dtt2 - dtt1).TotalDays > 28)
+                            if ((MyNow - MyFileDate).TotalDays > 28)
                             {
                                 MyColor = "#33FFF700"; // yellow (28-56 days old)
                             }
-                            if ((dtt2 - dtt1).TotalDays > 56)
+                            if ((MyNow - MyFileDate).TotalDays > 56)
                             {
                                 MyColor = "#15000000"; // invisible = white (56- days old)
                             }
 
-                            if ((dtt1.Day == dtt2.Day) && (dtt1.Month == dtt2.Month) && (dtt1.Year == dtt2.Year))
+                            if ((MyFileDate.Day == MyNow.Day) && (MyFileDate.Month == MyNow.Month) && (MyFileDate.Year == MyNow.Year))
                             {
                                 MyColor = "#4000FF00"; // heute: dunkler grün
                             }
 
                             // add item
-                            gl_Inventory.Add(new Teilnehmer { Computer = MyHost, User = MyInventory, IP = LastLine, Version = MyIP, Date = MyDate, Color = MyColor });
+                            gl_Inventory.Add(new Teilnehmer { Computer = MyHost, User = MyUser, IP = MyIPs, Version = MyVersion, Date = MyDate, Color = MyColor });
                         }
                     }
                 }
@@ -843,7 +843,7 @@ namespace USBSecureAdmin
 
         private void ShowInventory()
         {
-            gl_SaveUserHome = TextBoxUsername.Text.ToString();
+            gl_SaveUserHome = TextBoxUsername.Text;
             TextBoxUsername.Text = gl_SaveUserClients;
             TextBoxStatusClients.Visibility = Visibility.Visible;
             TextBoxStatusHome.Visibility = Visibility.Hidden;

@@ -151,7 +151,7 @@ namespace USBSecureAdmin
             mainWindow.Height = 750;
             mainWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             mainWindow.Background = Brushes.White;
-            mainWindow.Closing += Window_Closing_1;
+            mainWindow.Closing += Window_Closing;
             mainWindow.ContentRendered += Window_ContentRendered;
             mainWindow.KeyDown += mainWindow_KeyDown;
             mainWindow.KeyUp += mainWindow_KeyUp;
@@ -362,7 +362,7 @@ namespace USBSecureAdmin
 
             MenuItemFile = new MenuItem();
             MenuItemRestore = new MenuItem();
-            MenuItemRestore.Click += MenuItem_Click;
+            MenuItemRestore.Click += MenuItemRestore_Click;
             MenuItemFile.Items.Add(MenuItemRestore);
             MenuItemSave = new MenuItem();
             MenuItemSave.Click += MenuItemSave_Click;
@@ -380,7 +380,7 @@ namespace USBSecureAdmin
             MenuItemPowerUser.Click += MenuItem_usbPowerUser_Click;
             MenuItemEdit.Items.Add(MenuItemPowerUser);
             MenuItemFullAccess = new MenuItem();
-            MenuItemFullAccess.Click += MenuItem_usbFullAcccess_Click;
+            MenuItemFullAccess.Click += MenuItem_usbFullAccess_Click;
             MenuItemEdit.Items.Add(MenuItemFullAccess);
             MenuItemSearch = new MenuItem();
             MenuItemSearch.Click += MenuItemSearch_Click;
@@ -547,7 +547,7 @@ namespace USBSecureAdmin
             ImageInfo1.Source = imageBlank;
             SetPlace(ImageInfo1, 712, 25, 32, 32);
             ImageInfo1.MouseEnter += ImageInfo1_MouseEnter;
-            ImageInfo1.MouseLeave += ImageInfo_MouseLeave;
+            ImageInfo1.MouseLeave += ImageInfo1_MouseLeave;
             gridRoot.Children.Add(ImageInfo1);
 
             ImageTextsuche = new Image();
@@ -846,7 +846,7 @@ namespace USBSecureAdmin
             TextBlockBubble1.Text = "Beispiel: USB-Sticks deaktivieren";
             TextBlockBubble1.MouseEnter += Mouse_Hand;
             TextBlockBubble1.MouseLeave += Mouse_Arrow;
-            TextBlockBubble1.MouseLeftButtonDown += TextBlockBubbleAdmin1_MouseLeftButtonDown;
+            TextBlockBubble1.MouseLeftButtonDown += TextBlockBubble1_MouseLeftButtonDown;
             gridRoot.Children.Add(TextBlockBubble1);
 
             ButtonCloseBubble1 = new Button();

@@ -165,24 +165,24 @@ namespace USBSecureAdmin
 
 		private void OpenWithEditor()
 		{
-			string arg = "";
-			string content = "";
+			string MyFolder = "";
+			string MyFileName = "";
 			try
 			{
-				int num = (gl_CfgPath + "\\" + cfg_file).LastIndexOf("\\");
-				if (num > -1)
+				int MyPos = (gl_CfgPath + "\\" + cfg_file).LastIndexOf("\\");
+				if (MyPos > -1)
 				{
-					arg = (gl_CfgPath + "\\" + cfg_file).Substring(0, num);
-					content = (gl_CfgPath + "\\" + cfg_file).Substring(num + 1);
-					File.Copy(gl_CfgPath + "\\" + cfg_file, arg + "\\Backup\\" + content + ".copy", true);
+					MyFolder = (gl_CfgPath + "\\" + cfg_file).Substring(0, MyPos);
+					MyFileName = (gl_CfgPath + "\\" + cfg_file).Substring(MyPos + 1);
+					File.Copy(gl_CfgPath + "\\" + cfg_file, MyFolder + "\\Backup\\" + MyFileName + ".copy", true);
 				}
 			}
 			catch (Exception)
 			{
 			}
-			if (File.Exists(arg + "\\Backup\\" + content + ".copy"))
+			if (File.Exists(MyFolder + "\\Backup\\" + MyFileName + ".copy"))
 			{
-				Process.Start("notepad.exe", "\"" + arg + "\\Backup\\" + content + ".copy\"");
+				Process.Start("notepad.exe", "\"" + MyFolder + "\\Backup\\" + MyFileName + ".copy\"");
 			}
 			else
 			{
@@ -202,7 +202,7 @@ namespace USBSecureAdmin
 			{
 				LabelBackupPath = 
 				{
-					Content = (gl_CfgPath + "\\Backup")
+					Content = gl_CfgPath + "\\Backup"
 				}
 			}.ShowDialog();
 		}
@@ -214,7 +214,7 @@ namespace USBSecureAdmin
 			base.Dispatcher.BeginInvoke(new Action(delegate
 			{
 				Thread.Sleep(1000);
-				TextBoxAusgabe.Text = (GLS("\nReading configuration files..."));
+				TextBoxAusgabe.Text = GLS("\nReading configuration files...");
 			}));
 			base.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate
 			{
@@ -261,10 +261,10 @@ namespace USBSecureAdmin
 			}
 			if (ComboBoxApply.Text.Trim() != "")
 			{
-				string text = "";
-				text = ComboBoxApply.Text;
+				string MyComputers = "";
+				MyComputers = ComboBoxApply.Text;
 				ApplyConfig(ComboBoxApply.Text);
-				ComboBoxApply.Text = text;
+				ComboBoxApply.Text = MyComputers;
 			}
 			else
 			{
@@ -274,15 +274,15 @@ namespace USBSecureAdmin
 
 		private void ApplyConfig(string MyHosts)
 		{
-			string[] array = MyHosts.Split(',');
-			foreach (string text in array)
+			string[] MyHostList = MyHosts.Split(',');
+			foreach (string MyHost in MyHostList)
 			{
 				if (gl_DevicesRwPath.Trim() != "")
 				{
 					try
 					{
-						new StreamWriter(gl_DevicesRwPath + "\\ServiceRestart\\" + text + ".flag", append: false, Encoding.Default).Close();
-						logg(GLS("Configuration applied to ") + text + GLS(" by ") + own_username + " (" + own_hostname + ")");
+						new StreamWriter(gl_DevicesRwPath + "\\ServiceRestart\\" + MyHost + ".flag", append: false, Encoding.Default).Close();
+						logg(GLS("Configuration applied to ") + MyHost + GLS(" by ") + own_username + " (" + own_hostname + ")");
 						if (ImageSaveNecessary.Visibility == Visibility.Visible)
 						{
 							ConfigSpeichern();
@@ -296,8 +296,8 @@ namespace USBSecureAdmin
 				}
 				try
 				{
-					new StreamWriter(owndir + "\\cache\\" + text + ".flag", append: false, Encoding.Default).Close();
-					logg(GLS("Configuration applied to ") + text + GLS(" by ") + own_username + " (" + own_hostname + ")");
+					new StreamWriter(owndir + "\\cache\\" + MyHost + ".flag", append: false, Encoding.Default).Close();
+					logg(GLS("Configuration applied to ") + MyHost + GLS(" by ") + own_username + " (" + own_hostname + ")");
 					if (ImageSaveNecessary.Visibility == Visibility.Visible)
 					{
 						ConfigSpeichern();
@@ -311,11 +311,7 @@ namespace USBSecureAdmin
 			saveDlgBox.LabelText.Content = GLS("Applying configuration to '") + MyHosts + GLS("'...");
 			saveDlgBox.Title = GLS("Applying configuration");
 			saveDlgBox.ShowDialog();
-			if (saveDlgBox.DialogResult.HasValue)
-			{
-				_ = saveDlgBox.DialogResult.Value;
-			}
-			string text2 = ComboBoxApply.Text;
+			string MyComboBoxText = ComboBoxApply.Text;
 			for (int j = 0; j < ComboBoxApply.Items.Count; j++)
 			{
 				if (ComboBoxApply.Items[j].ToString().ToLower() == ComboBoxApply.Text.ToLower())
@@ -323,7 +319,7 @@ namespace USBSecureAdmin
 					ComboBoxApply.Items.RemoveAt(j);
 				}
 			}
-			ComboBoxApply.Items.Insert(0, text2);
+			ComboBoxApply.Items.Insert(0, MyComboBoxText);
 			try
 			{
 				StreamWriter streamWriter = new StreamWriter(Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure_ComboBoxApplyHistory.txt", append: false, Encoding.Default);
@@ -351,8 +347,8 @@ namespace USBSecureAdmin
 		public void StartProcess(string befehl, string argumente, bool wait)
 		{
 			Process process = new Process();
-			ProcessStartInfo processStartInfo2 = (process.StartInfo = new ProcessStartInfo());
-			ProcessStartInfo processStartInfo = processStartInfo2;
+			ProcessStartInfo processStartInfo = new ProcessStartInfo();
+			process.StartInfo = processStartInfo;
 			processStartInfo.CreateNoWindow = true;
 			processStartInfo.UseShellExecute = false;
 			processStartInfo.FileName = befehl;
@@ -377,10 +373,10 @@ namespace USBSecureAdmin
 		{
 			try
 			{
-				string[] value = File.ReadLines(Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure_ComboBoxApplyHistory.txt").ToArray();
-				for (int i = 0; i < value.Length; i++)
+				string[] lines = File.ReadLines(Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure_ComboBoxApplyHistory.txt").ToArray();
+				for (int i = 0; i < lines.Length; i++)
 				{
-					ComboBoxApply.Items.Add(value[i]);
+					ComboBoxApply.Items.Add(lines[i]);
 				}
 			}
 			catch (Exception)
@@ -392,7 +388,7 @@ namespace USBSecureAdmin
 			}
 		}
 
-		private void MenuItem_Click(object sender, RoutedEventArgs e)
+		private void MenuItemRestore_Click(object sender, RoutedEventArgs e)
 		{
 			RestoreOldVersion();
 		}
@@ -409,25 +405,25 @@ namespace USBSecureAdmin
 				Process.Start(new ProcessStartInfo("hh.exe", "mk:@MSITStore:" + owndir + "\\USBSecure-Admin.chm::/Funktionsweise.htm"));
 				return;
 			}
-			string text = Environment.ExpandEnvironmentVariables("%LOCALAPPDATA%");
-			if (!Directory.Exists(text + "\\USBSecure"))
+			string MyLocalAppData = Environment.ExpandEnvironmentVariables("%LOCALAPPDATA%");
+			if (!Directory.Exists(MyLocalAppData + "\\USBSecure"))
 			{
-				Directory.CreateDirectory(text + "\\USBSecure");
+				Directory.CreateDirectory(MyLocalAppData + "\\USBSecure");
 			}
 			try
 			{
-				File.Copy(owndir + "\\USBSecure-Admin.chm", text + "\\USBSecure\\USBSecure-Admin.chm", true);
+				File.Copy(owndir + "\\USBSecure-Admin.chm", MyLocalAppData + "\\USBSecure\\USBSecure-Admin.chm", true);
 			}
 			catch (Exception)
 			{
 			}
-			Process.Start(new ProcessStartInfo("hh.exe", "mk:@MSITStore:" + text + "\\USBSecure\\USBSecure-Admin.chm::/Funktionsweise.htm"));
+			Process.Start(new ProcessStartInfo("hh.exe", "mk:@MSITStore:" + MyLocalAppData + "\\USBSecure\\USBSecure-Admin.chm::/Funktionsweise.htm"));
 		}
 
 		private void MenuItemAbout_Click(object sender, RoutedEventArgs e)
 		{
 			AboutDlgBox aboutDlgBox = new AboutDlgBox();
-			aboutDlgBox.LabelAdminGui.Content = ("USBSecure-Admin.exe " + version);
+			aboutDlgBox.LabelAdminGui.Content = "USBSecure-Admin.exe " + version;
 			aboutDlgBox.TextBlockMoreTools.Text = "Weitere Tools...";
 			aboutDlgBox.Title = "Über USBSecure";
 			if (USBSecure_Language != "german")
@@ -448,18 +444,14 @@ namespace USBSecureAdmin
 			{
 				fileVersion = "";
 			}
-			aboutDlgBox.LabelVersion.Content = ("Garnelor USBSecure® " + fileVersion);
+			aboutDlgBox.LabelVersion.Content = "Garnelor USBSecure® " + fileVersion;
 			if (gl_domain.ToLower() == "zenriro")
 			{
-				aboutDlgBox.LabelVersion.Content = ("USBSecure Enterprise " + fileVersion);
-				aboutDlgBox.LabelCopyright.Content = ("von Max Mustermann 2023");
+				aboutDlgBox.LabelVersion.Content = "USBSecure Enterprise " + fileVersion;
+				aboutDlgBox.LabelCopyright.Content = "von Max Mustermann 2023";
 				aboutDlgBox.TextBlockMoreTools.Visibility = Visibility.Hidden;
 			}
 			aboutDlgBox.ShowDialog();
-			if (aboutDlgBox.DialogResult.HasValue)
-			{
-				_ = aboutDlgBox.DialogResult.Value;
-			}
 		}
 
 		private void MenuItemSearch_Click(object sender, RoutedEventArgs e)
@@ -508,16 +500,16 @@ namespace USBSecureAdmin
 
 		private int GetAnzahlUsbBenutzer()
 		{
-			int num = 0;
+			int anzahl = 0;
 			if (name[1].ToLower() == "[allusers]")
 			{
-				num = name.Count - 2;
+				anzahl = name.Count - 2;
 			}
 			else
 			{
-				num = name.Count - 1;
+				anzahl = name.Count - 1;
 			}
-			return num;
+			return anzahl;
 		}
     }
 }

@@ -283,10 +283,10 @@ namespace USBSecureAdmin
         /// stores the result of the data change dialog box
         /// </summary>
         private string changeResult = "";
-        private RoutedCommand cmndSettingsCtrlS = new RoutedCommand();
-        private RoutedCommand cmndSettingsCtrlF = new RoutedCommand();
-        private RoutedCommand cmndSettingsF5 = new RoutedCommand();
-        private RoutedCommand cmndSettingsF4 = new RoutedCommand();
+        private RoutedCommand cmndShortcutCtrlS = new RoutedCommand();
+        private RoutedCommand cmndShortcutCtrlF = new RoutedCommand();
+        private RoutedCommand cmndShortcutF5 = new RoutedCommand();
+        private RoutedCommand cmndShortcutF4 = new RoutedCommand();
         private string wholeText = "";
         private string fileInUsePath = "";
         private string questionResult = "";
@@ -504,20 +504,20 @@ namespace USBSecureAdmin
             TextBoxStatusHome.Text = GLS("  Detecting file path...");
             TextBoxAusgabe.Text = GLS("\nSearching for USBSecure configuration files...");
             TextBoxAusgabe.TextAlignment = TextAlignment.Center;
-            cmndSettingsCtrlS.InputGestures.Add(new KeyGesture(Key.S, ModifierKeys.Control));
-            this.CommandBindings.Add(new CommandBinding(cmndSettingsCtrlS, Shortcut_ClickCtrlS));
-            cmndSettingsCtrlF.InputGestures.Add(new KeyGesture(Key.F, ModifierKeys.Control));
-            this.CommandBindings.Add(new CommandBinding(cmndSettingsCtrlF, Shortcut_ClickCtrlF));
-            cmndSettingsF5.InputGestures.Add(new KeyGesture(Key.F5, ModifierKeys.None));
-            this.CommandBindings.Add(new CommandBinding(cmndSettingsF5, Shortcut_ClickF5));
-            cmndSettingsF4.InputGestures.Add(new KeyGesture(Key.F4, ModifierKeys.None));
-            this.CommandBindings.Add(new CommandBinding(cmndSettingsF4, Shortcut_ClickF4));
+            cmndShortcutCtrlS.InputGestures.Add(new KeyGesture(Key.S, ModifierKeys.Control));
+            this.CommandBindings.Add(new CommandBinding(cmndShortcutCtrlS, Shortcut_ClickCtrlS));
+            cmndShortcutCtrlF.InputGestures.Add(new KeyGesture(Key.F, ModifierKeys.Control));
+            this.CommandBindings.Add(new CommandBinding(cmndShortcutCtrlF, Shortcut_ClickCtrlF));
+            cmndShortcutF5.InputGestures.Add(new KeyGesture(Key.F5, ModifierKeys.None));
+            this.CommandBindings.Add(new CommandBinding(cmndShortcutF5, Shortcut_ClickF5));
+            cmndShortcutF4.InputGestures.Add(new KeyGesture(Key.F4, ModifierKeys.None));
+            this.CommandBindings.Add(new CommandBinding(cmndShortcutF4, Shortcut_ClickF4));
 
 
             TextBoxAusgabe.Resources[SystemColors.InactiveSelectionHighlightBrushKey] = System.Windows.Media.Brushes.Green;
 
             DispatcherTimer dispatcherTimerAlle10Sec = new DispatcherTimer();
-            dispatcherTimerAlle10Sec.Tick += new EventHandler(dispatcherTimer_Tick);
+            dispatcherTimerAlle10Sec.Tick += new EventHandler(dispatcherTimerAlle10Sec_Tick);
             dispatcherTimerAlle10Sec.Interval = new TimeSpan(0, 0, 10);
             dispatcherTimerAlle10Sec.Start();
 
@@ -553,7 +553,7 @@ namespace USBSecureAdmin
             {
                 if (gl_CfgPath.Contains(@"\pc01.example\"))
                 {
-                    TextBoxStatusHome.Text = TextBoxStatusHome.Text.ToString().Replace("pc01.example", "fileserver1");
+                    TextBoxStatusHome.Text = TextBoxStatusHome.Text.Replace("pc01.example", "fileserver1");
                 }
                 TextBoxStatusHome.IsReadOnly = false;
             }
@@ -638,10 +638,6 @@ namespace USBSecureAdmin
                     dlg.LabelText.Content = GLS("Saving configuration");
                     dlg.Title = GLS("Saving configuration");
                     dlg.ShowDialog();
-                    if (dlg.DialogResult.HasValue)
-                    {
-                        bool? antwort = dlg.DialogResult;
-                    }
                     gl_TextHasChanged = false;
                     SwitchSaveImageToWhite();
                     logg(cfg_file + GLS(" was newly created by ") + own_username + " (" + own_hostname + ")");
@@ -668,10 +664,6 @@ namespace USBSecureAdmin
                     dlg.LabelText.Content = GLS("Saving configuration");
                     dlg.Title = GLS("Saving configuration");
                     dlg.ShowDialog();
-                    if (dlg.DialogResult.HasValue)
-                    {
-                        bool? antwort = dlg.DialogResult;
-                    }
                     gl_TextHasChanged = false;
                     SwitchSaveImageToWhite();
                 }
