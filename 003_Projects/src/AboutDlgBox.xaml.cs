@@ -27,12 +27,12 @@ namespace USBSecureAdmin
             }
         }
 
-        private void TextBlockLicense_MouseEnter(object sender, MouseEventArgs e)
+        private void TextBlockMoreTools_MouseEnter(object sender, MouseEventArgs e)
         {
             Cursor = Cursors.Hand;
         }
 
-        private void TextBlockLicense_MouseLeave(object sender, MouseEventArgs e)
+        private void TextBlockMoreTools_MouseLeave(object sender, MouseEventArgs e)
         {
             Cursor = Cursors.Arrow;
         }

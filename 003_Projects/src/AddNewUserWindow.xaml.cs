@@ -43,7 +43,7 @@ namespace USBSecureAdmin
             ButtonUserSpeichern.Content = GLS("Save");     // "Save" Button
             ButtonClose.Content = GLS("Close");        // "Close" Button
             ExpanderGeraete.Header = GLS("Add devices");  // Für Expander "Devices"
-            LabelText.Content = GLS("Allowed Devices:");
+            LabelDevices.Content = GLS("Allowed Devices:");
 
             ButtonClose.IsCancel = true;
             ButtonClose.IsDefault = true;
@@ -64,10 +64,10 @@ namespace USBSecureAdmin
 
         private void ButtonUserJetztSpeichern()
         {
-            string gl_user;
+            string neuer_name;
             int einfuege_position;
 
-            gl_user = TextBoxUserName.Text.Trim();
+            neuer_name = TextBoxUserName.Text.Trim();
 
             // Per cfg-Datei, ob es den User schon gibt
 
@@ -75,9 +75,9 @@ namespace USBSecureAdmin
             {
                 if (mainWindowRef.TextBoxAusgabe.Text.ToLower().Contains(Environment.NewLine + "[" + TextBoxUserName.Text.Trim().ToLower() + "]"))
                 {
-                    string Clamessage = GLS("Object '") + TextBoxUserName.Text + GLS("' already exists.");
-                    string warnung = "Information";
-                    MessageBox.Show(Clamessage, warnung, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    string meldung = GLS("Object '") + TextBoxUserName.Text + GLS("' already exists.");
+                    string titel = "Information";
+                    MessageBox.Show(meldung, titel, MessageBoxButton.OK, MessageBoxImage.Warning);
                     TextBoxUserName.Focus();
                     TextBoxUserName.SelectAll();
                     return;
@@ -87,29 +87,29 @@ namespace USBSecureAdmin
             {
                 if (mainWindowRef.TextBoxAusgabe.Text.ToLower().Contains(Environment.NewLine + TextBoxUserName.Text.Trim().ToLower() + Environment.NewLine))
                 {
-                    string Clamessage = GLS("Object '") + TextBoxUserName.Text + GLS("' already exists.");
-                    string warnung = "Information";
-                    MessageBox.Show(Clamessage, warnung, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    string meldung = GLS("Object '") + TextBoxUserName.Text + GLS("' already exists.");
+                    string titel = "Information";
+                    MessageBox.Show(meldung, titel, MessageBoxButton.OK, MessageBoxImage.Warning);
                     TextBoxUserName.Focus();
                     TextBoxUserName.SelectAll();
                     return;
                 }
             }
 
-            if (gl_user == "")
+            if (neuer_name == "")
             {
-                string Clamessage = GLS("Please enter a name.");
-                string warnung = "Information";
-                MessageBox.Show(Clamessage, warnung, MessageBoxButton.OK, MessageBoxImage.Warning);
+                string meldung = GLS("Please enter a name.");
+                string titel = "Information";
+                MessageBox.Show(meldung, titel, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
-            gl_user = TextBoxUserName.Text.Trim(new Char[] { '[', ']' });
+            neuer_name = TextBoxUserName.Text.Trim(new Char[] { '[', ']' });
 
             mainWindowRef.textbox_sucht = false;             // Benutzer soll im TextBlock angezeigt werden (in TextBoxSuche bleibt er länger)
             mainWindowRef.TextBoxSuche.Text = "";            // Such-Box löschen
 
-            einfuege_position = EinfuegePositionErmitteln(gl_user);
+            einfuege_position = EinfuegePositionErmitteln(neuer_name);
 
             // Neue Benutzer in die temporäre Liste einfügen
 
@@ -129,17 +129,17 @@ namespace USBSecureAdmin
 
             if (CfgIsUsbOrBthOrThunderbolt())
             {
-                mainWindowRef.gl_CfgZeilen_temp.Add("[" + gl_user + "]");
+                mainWindowRef.gl_CfgZeilen_temp.Add("[" + neuer_name + "]");
             }
 
             if (!CfgIsUsbOrBthOrThunderbolt())
             {
-                mainWindowRef.gl_CfgZeilen_temp.Add(gl_user);
+                mainWindowRef.gl_CfgZeilen_temp.Add(neuer_name);
             }
 
-            if (TextBoxUserText.Text != "")
+            if (TextBoxUserDevices.Text != "")
             { 
-                mainWindowRef.gl_CfgZeilen_temp.Add(TextBoxUserText.Text);        // Optionaler Kommentar
+                mainWindowRef.gl_CfgZeilen_temp.Add(TextBoxUserDevices.Text);        // erlaubte Geräte
             }
 
             if (CfgIsUsbOrBthOrThunderbolt())
@@ -173,14 +173,14 @@ namespace USBSecureAdmin
             // Textbox wieder hübsch zusammenfügen
 
             mainWindowRef.TextBoxAusgabe.Text = "";
-            string t_temp = "";
+            string cfg_text = "";
 
             for (int i = 0; i < mainWindowRef.gl_CfgZeilen.Count; i++)
             {
-                t_temp = t_temp + mainWindowRef.gl_CfgZeilen[i] + Environment.NewLine;
+                cfg_text = cfg_text + mainWindowRef.gl_CfgZeilen[i] + Environment.NewLine;
             }
 
-            mainWindowRef.TextBoxAusgabe.Text = t_temp;
+            mainWindowRef.TextBoxAusgabe.Text = cfg_text;
             mainWindowRef.DisplayUserNames();        // erneute Darstellung aller Benutzernamen            
 
             mainWindowRef.TextBoxStatusHome.Text = "  " + Convert.ToString(mainWindowRef.anzahl_benutzer) + GLS(" object(s)   |   ") + mainWindowRef.gl_CfgPath + "\\" + mainWindowRef.cfg_file;
@@ -233,7 +233,7 @@ namespace USBSecureAdmin
         private void ButtonLoeschen_Click(object sender, RoutedEventArgs e)
         {
             TextBoxUserName.Clear();
-            TextBoxUserText.Clear();
+            TextBoxUserDevices.Clear();
         }            
 
         private void ButtonClose_Click(object sender, RoutedEventArgs e)
@@ -424,12 +424,12 @@ namespace USBSecureAdmin
 
         private bool CfgIsUsbOrBthOrThunderbolt()
         {
-            bool is_usb_or_bth = false;
+            bool is_usb_bth_or_thunderbolt = false;
 
             if (mainWindowRef.cfg_file.ToLower() == "usb.cfg" || mainWindowRef.cfg_file.ToLower() == "bluetooth.cfg" || mainWindowRef.cfg_file.ToLower() == "thunderbolt.cfg")
-                is_usb_or_bth = true;
+                is_usb_bth_or_thunderbolt = true;
 
-            return is_usb_or_bth;
+            return is_usb_bth_or_thunderbolt;
         }
 
         private void ButtonDeviceManager_Click(object sender, RoutedEventArgs e)

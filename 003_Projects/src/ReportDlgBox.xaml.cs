@@ -110,7 +110,7 @@ namespace USBSecureAdmin
                     user = user.Substring(0, user.LastIndexOf('_'));
 
 
-                    devices = ReadSpecificUSBdevives(file);
+                    devices = ReadSpecificUSBDevices(file);
 
 
 
@@ -118,7 +118,7 @@ namespace USBSecureAdmin
 
 
 
-                    devices = GetVendorAndProductName2(devices);
+                    devices = GetVendorName(devices);
 
 
 
@@ -199,7 +199,7 @@ namespace USBSecureAdmin
                         computerName = computerName.ToLower();
 
 
-                        devices = ReadSpecificUSBdevives(file);
+                        devices = ReadSpecificUSBDevices(file);
 
 
 
@@ -207,7 +207,7 @@ namespace USBSecureAdmin
 
 
 
-                        devices = GetVendorAndProductName2(devices);
+                        devices = GetVendorName(devices);
 
 
                         if (devices.Length == 0)
@@ -299,14 +299,14 @@ namespace USBSecureAdmin
                     userName = file.Substring(file.LastIndexOf('\\') + 1).Split('_')[1];
                     userName = userName.ToLower();
 
-                    devices = ReadSpecificUSBdevives(file);
+                    devices = ReadSpecificUSBDevices(file);
 
 
                     devices = GetVendorAndProductName(devices);
 
 
 
-                    devices = GetVendorAndProductName2(devices);
+                    devices = GetVendorName(devices);
 
 
                     if (devices.Length == 0)
@@ -317,8 +317,8 @@ namespace USBSecureAdmin
 
 
 
-                    string devicesFromFile = "\n\n[" + userName + "]\n";
-                    int indexOfReport = reportList.FindIndex(x => x.StartsWith(devicesFromFile));
+                    string userHeader = "\n\n[" + userName + "]\n";
+                    int indexOfReport = reportList.FindIndex(x => x.StartsWith(userHeader));
 
                     if (indexOfReport > -1)
                     {
@@ -332,7 +332,7 @@ namespace USBSecureAdmin
                     }
                     else
                     { 
-                        reportList.Add(devicesFromFile + string.Join("\n", devices));
+                        reportList.Add(userHeader + string.Join("\n", devices));
                     }
 
 
@@ -376,7 +376,7 @@ namespace USBSecureAdmin
 
 
 
-        private string[] ReadSpecificUSBdevives(string file)
+        private string[] ReadSpecificUSBDevices(string file)
         {
             List<string>    selectedDevices = new List<string>();
             string      [] knownDevices   = { "usbhub", "usbhub3", "iusb3hub", "hidusb", "usbstor", "usbprint", "usbscan" };
@@ -533,10 +533,7 @@ namespace USBSecureAdmin
                                 if (vendorId == v.VendorID && productId == v.ProductID)
                                 {
 
-                                    string changedstring = "";
-                                    changedstring = USBDevices[i] + " (" + v.Vendor + " | " + v.Product + ")";
-
-                                    USBDevices[i] = changedstring;
+                                    USBDevices[i] = USBDevices[i] + " (" + v.Vendor + " | " + v.Product + ")";
                                     break;
 
                                 }
@@ -575,7 +572,7 @@ namespace USBSecureAdmin
 
 
         
-        private string[] GetVendorAndProductName2(string[] USBDevices)
+        private string[] GetVendorName(string[] USBDevices)
         {
             try
             {
@@ -605,9 +602,7 @@ namespace USBSecureAdmin
                                 {
 
 
-                                    string changedstring = "";
-                                    changedstring = USBDevices[i] + " (" + v.Vendor + ")";
-                                    USBDevices[i] = changedstring;
+                                    USBDevices[i] = USBDevices[i] + " (" + v.Vendor + ")";
                                     break;
 
                                 }

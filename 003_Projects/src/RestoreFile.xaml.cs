@@ -61,20 +61,20 @@ namespace USBSecureAdmin
 
                 foreach (var activefile in orderedfiles)
                 {
-                    string file_edited = activefile.ToString();
+                    string backup_file = activefile.ToString();
 
                     string datum = "";
                     int anz_user = 0;
                     int anz_Zeilen = 0;
-                    string short_name = Path.GetFileName(file_edited);
+                    string short_name = Path.GetFileName(backup_file);
                     int fn_pos = mainWindowRef.cfg_file.LastIndexOf('.');
-                    string fn_pos_str = "";
+                    string cfg_basisname = "";
                     if (fn_pos > 0)
                     {
-                      fn_pos_str = mainWindowRef.cfg_file.Substring(0, fn_pos).ToLower();
+                      cfg_basisname = mainWindowRef.cfg_file.Substring(0, fn_pos).ToLower();
                     }
 
-                    if (short_name.ToLower().StartsWith(fn_pos_str))
+                    if (short_name.ToLower().StartsWith(cfg_basisname))
                     {
                       Regex regex1 = new Regex(@"\d{2}-\d{2}-\d{4}_\d{2}-\d{2}-\d{2}");
                       Match m1 = regex1.Match(short_name);
@@ -88,7 +88,7 @@ namespace USBSecureAdmin
                             datum = dat1 + " " + uhr1;
                         }
                       }
-                      string[] inhalt_cfg = File.ReadAllLines(file_edited);
+                      string[] inhalt_cfg = File.ReadAllLines(backup_file);
                       foreach (string line in inhalt_cfg)
                         {
                             if ((mainWindowRef.cfg_file.ToLower() == "usb.cfg")
@@ -115,7 +115,7 @@ namespace USBSecureAdmin
                             Datum = datum,
                             AnzBenutzer = anz_user.ToString(),
                             AnzZeilen = anz_Zeilen.ToString(),
-                            SavedByUser = GetSavedUserFromFile(file_edited)
+                            SavedByUser = GetSavedUserFromFile(backup_file)
                         });
                     }
                     if ((_FilesToRestore.Count >= 15) &&
@@ -151,7 +151,7 @@ namespace USBSecureAdmin
             {
                 using (StreamReader sr = new StreamReader(_restorePath + "\\" + pick_restorefile, Encoding.Default))
                 {
-                    String line = sr.ReadToEnd();
+                    String inhalt = sr.ReadToEnd();
                     sr.Close();
                 }
             }
@@ -167,14 +167,14 @@ namespace USBSecureAdmin
                 }
                 string outpath = mainWindowRef.gl_CfgPath + "\\" + mainWindowRef.cfg_file;
                 try {
-                    string eingabe = "";
+                    string zeile = "";
                     string completecfgtext = "";
                     mainWindowRef.gl_CfgZeilen.Clear();
                     StreamReader sr = new StreamReader(mainWindowRef.gl_CfgPath + "\\Backup\\" + pick_restorefile, System.Text.Encoding.Default);
                     while (sr.Peek() != -1) {
-                        eingabe = sr.ReadLine();
-                        mainWindowRef.gl_CfgZeilen.Add(eingabe);
-                        completecfgtext += eingabe + Environment.NewLine;
+                        zeile = sr.ReadLine();
+                        mainWindowRef.gl_CfgZeilen.Add(zeile);
+                        completecfgtext += zeile + Environment.NewLine;
                     }
                     sr.Close();
                     mainWindowRef.gl_CompleteCfgText = completecfgtext;
@@ -212,20 +212,20 @@ namespace USBSecureAdmin
 
         private string GetSavedUserFromFile(string in_file) {
           // im Dateinamen steht der Anmeldename des Benutzers drin, der die Datei zuletzt gespeichert hat:
-          string userbackup = "";
+          string saved_by = "";
           int pos1 = in_file.LastIndexOf("\\");
           if (pos1 > -1) {
-            userbackup = in_file.Substring(pos1);
-            pos1 = userbackup.IndexOf("_");
+            saved_by = in_file.Substring(pos1);
+            pos1 = saved_by.IndexOf("_");
             if (pos1 > -1) {
-              userbackup = userbackup.Substring(pos1 + 1);
-                pos1 = userbackup.IndexOf("_");
+              saved_by = saved_by.Substring(pos1 + 1);
+                pos1 = saved_by.IndexOf("_");
                 if (pos1 > -1) {
-                  userbackup = userbackup.Substring(0, pos1);
+                  saved_by = saved_by.Substring(0, pos1);
                 }
             }
           }
-          return userbackup;
+          return saved_by;
         }
 
         private void ListViewChoice_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -268,7 +268,7 @@ namespace USBSecureAdmin
         public string GLS(string ToTranslate)
         {
             string retstr = ToTranslate;
-            if (((MainWindow)System.Windows.Application.Current.MainWindow).USBSecure_Language == "english") {
+            if (mainWindowRef.USBSecure_Language == "english") {
               return ToTranslate;
             }
 

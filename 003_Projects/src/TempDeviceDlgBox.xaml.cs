@@ -16,7 +16,7 @@ namespace USBSecureAdmin
         public MainWindow myMainWindow = (MainWindow)System.Windows.Application.Current.MainWindow;
 
         bool gl_BackAlreadyPressed = false;
-        List<string> gl_CfgZeilen = new List<string>();
+        List<string> gl_HistoryEntries = new List<string>();
         int gl_CurrentFileNumber = 0;
 
         public TempDeviceDlgBox()
@@ -82,15 +82,14 @@ namespace USBSecureAdmin
             try
             {
 
-                string MyDateValid = TextBoxStartDay.Text + "." + TextBoxStartMonth.Text + "." + TextBoxStartYear.Text + " " + TextBoxHour.Text + ":" + TextBoxMinute.Text;
-                DateTime dt1 = Convert.ToDateTime(MyDateValid);
+                string MyStartDate = TextBoxStartDay.Text + "." + TextBoxStartMonth.Text + "." + TextBoxStartYear.Text + " " + TextBoxHour.Text + ":" + TextBoxMinute.Text;
+                DateTime MyStart = Convert.ToDateTime(MyStartDate);
                 int MyPeriod = System.Convert.ToInt32(TextBoxDuration.Text);
 
-                DateTime dt2 = System.DateTime.Now;
-                DateTime dt3 = dt1.AddMinutes(MyPeriod);
-                int ime = dt3.CompareTo(dt2);
+                DateTime MyNow = System.DateTime.Now;
+                DateTime MyEnd = MyStart.AddMinutes(MyPeriod);
 
-                if ((dt1.CompareTo(dt2) == -1) && ime == -1)
+                if ((MyStart.CompareTo(MyNow) == -1) && MyEnd.CompareTo(MyNow) == -1)
                 {
                     System.Windows.MessageBox.Show(myMainWindow.GLS("The period is in the past."));
                     MyRetValue = false;
@@ -115,14 +114,14 @@ namespace USBSecureAdmin
             if (!gl_BackAlreadyPressed)
             {
                 gl_BackAlreadyPressed = true;
-                DisplayData(gl_CfgZeilen[0]);
+                DisplayData(gl_HistoryEntries[0]);
             }
             else
             {
                 gl_CurrentFileNumber += 1;
-                if (gl_CurrentFileNumber >= gl_CfgZeilen.Count)
+                if (gl_CurrentFileNumber >= gl_HistoryEntries.Count)
                     gl_CurrentFileNumber -= 1;
-                DisplayData(gl_CfgZeilen[gl_CurrentFileNumber]);
+                DisplayData(gl_HistoryEntries[gl_CurrentFileNumber]);
             }
             EnableDisableButtons();
 
@@ -135,7 +134,7 @@ namespace USBSecureAdmin
             gl_CurrentFileNumber -= 1;
             if (gl_CurrentFileNumber < 0)
                 gl_CurrentFileNumber = 0;
-            DisplayData(gl_CfgZeilen[gl_CurrentFileNumber]);
+            DisplayData(gl_HistoryEntries[gl_CurrentFileNumber]);
             EnableDisableButtons();
         }
 
@@ -145,7 +144,7 @@ namespace USBSecureAdmin
                 ButtonForward.IsEnabled = true;
             else
                 ButtonForward.IsEnabled = false;
-            if (gl_CurrentFileNumber >= gl_CfgZeilen.Count - 1)
+            if (gl_CurrentFileNumber >= gl_HistoryEntries.Count - 1)
                 ButtonBack.IsEnabled = false;
             else
                 ButtonBack.IsEnabled = true;
@@ -154,8 +153,8 @@ namespace USBSecureAdmin
 
         private void DisplayData(string MyData)
         {
-            string[] zeilen = new string[] { "\r\n" };
-            string[] zeilenliste = MyData.Split(zeilen, StringSplitOptions.None);
+            string[] zeilentrenner = new string[] { "\r\n" };
+            string[] zeilenliste = MyData.Split(zeilentrenner, StringSplitOptions.None);
 
             try
             {
@@ -222,21 +221,19 @@ namespace USBSecureAdmin
             int z = 0;
 
             // Create the collection of FileInfo objects.
-            foreach (System.IO.FileInfo SingleFilFileInfo in System.IO.Directory.GetFiles(myMainWindow.gl_CfgPath, "TempDevices---*.cfg")
+            foreach (System.IO.FileInfo MyHistoryFile in System.IO.Directory.GetFiles(myMainWindow.gl_CfgPath, "TempDevices---*.cfg")
                 .Select(fn => new System.IO.FileInfo(fn))
                 .OrderByDescending(f => f.LastWriteTime))
             {
                 z++;
                 if (z > 10)
-                    MoveToBackupFolder(SingleFilFileInfo.ToString());
+                    MoveToBackupFolder(MyHistoryFile.ToString());
                 else
                 {
                     try
                     {
-                        string ReadString = "";
-                        System.IO.StreamReader ReadFromFile = new System.IO.StreamReader(SingleFilFileInfo.ToString(), System.Text.Encoding.Default);
-                        ReadString = ReadFromFile.ReadToEnd();
-                        gl_CfgZeilen.Add(ReadString);
+                        System.IO.StreamReader ReadFromFile = new System.IO.StreamReader(MyHistoryFile.ToString(), System.Text.Encoding.Default);
+                        gl_HistoryEntries.Add(ReadFromFile.ReadToEnd());
                         ReadFromFile.Close();
                     }
                     catch (Exception)
@@ -244,7 +241,7 @@ namespace USBSecureAdmin
                     }
                 }
             }
-            if (gl_CfgZeilen.Count == 0)
+            if (gl_HistoryEntries.Count == 0)
                 ButtonBack.IsEnabled = false;
 
         }
@@ -355,13 +352,13 @@ namespace USBSecureAdmin
 
                 if (MyString.ToLower().Contains(@"usb\") && MyString.Contains(";"))
                 {
-                    string[] zeilenliste = MyString.Split(';');
-                    TextBoxDevices.Text = zeilenliste[3] + "   # " + zeilenliste[2];
-                    TextBoxUser.Text = zeilenliste[6];
+                    string[] felder = MyString.Split(';');
+                    TextBoxDevices.Text = felder[3] + "   # " + felder[2];
+                    TextBoxUser.Text = felder[6];
                     int MyPos = TextBoxUser.Text.LastIndexOf(@"\");
                     if (MyPos > -1)
                         TextBoxUser.Text = TextBoxUser.Text.Substring(MyPos + 1);
-                    TextBoxComputer.Text = zeilenliste[7];
+                    TextBoxComputer.Text = felder[7];
                 }
 
 
@@ -389,12 +386,12 @@ namespace USBSecureAdmin
 
         public void FillTemporaryWindow(string MyDropText)
         {
-            string gl_DragDropContent = "";
+            string MyDragDropContent = "";
 
             try
             {
                 System.IO.StreamReader ReadFromFile = new System.IO.StreamReader(Environment.GetEnvironmentVariable("LOCALAPPDATA") + @"\temp\USBSecure_DragDropContent.txt", System.Text.Encoding.Default);
-                gl_DragDropContent = ReadFromFile.ReadLine();
+                MyDragDropContent = ReadFromFile.ReadLine();
                 ReadFromFile.Close();
             }
             catch (Exception)
@@ -406,21 +403,21 @@ namespace USBSecureAdmin
             if (MyPos > -1)
                 MyDropText = MyDropText.Substring(0, MyPos);
 
-            if (!gl_DragDropContent.Contains(MyDropText))
+            if (!MyDragDropContent.Contains(MyDropText))
                 return;
 
 
-            if (gl_DragDropContent.ToLower().Contains(@"usb\") && gl_DragDropContent.Contains(";"))
+            if (MyDragDropContent.ToLower().Contains(@"usb\") && MyDragDropContent.Contains(";"))
             {
                 try
                 {
-                    string[] zeilenliste = gl_DragDropContent.Split(';');
-                    TextBoxDevices.Text = zeilenliste[3] + "   # " + zeilenliste[2];
-                    TextBoxUser.Text = zeilenliste[6];
+                    string[] felder = MyDragDropContent.Split(';');
+                    TextBoxDevices.Text = felder[3] + "   # " + felder[2];
+                    TextBoxUser.Text = felder[6];
                     int MyPos2 = TextBoxUser.Text.LastIndexOf(@"\");
                     if (MyPos2 > -1)
                         TextBoxUser.Text = TextBoxUser.Text.Substring(MyPos2 + 1);
-                    TextBoxComputer.Text = zeilenliste[7];
+                    TextBoxComputer.Text = felder[7];
                     RefreshTime();
                 }
                 catch (Exception)
