@@ -61,7 +61,7 @@ Status=Error
     {
         var root = MonoRun.TempDir();
         var bin = Directory.CreateDirectory(Path.Combine(root, "bin")).FullName;
-        File.Copy(MonoRun.Built("001_lgGetHwIDs", "lgGetHwIDs.exe"), Path.Combine(bin, "lgGetHwIDs.exe"));
+        File.Copy(MonoRun.Built("lgGetHwIDs", "lgGetHwIDs.exe"), Path.Combine(bin, "lgGetHwIDs.exe"));
         Directory.CreateDirectory(Path.Combine(root, "cache"));
         File.WriteAllText(Path.Combine(root, "cache", "AllowAllExistingUsbDevices.flag"), "");
         File.WriteAllText(Path.Combine(root, "usb.cfg"), usbCfg);

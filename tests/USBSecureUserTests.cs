@@ -9,7 +9,7 @@ public class USBSecureUserTests
     {
         var dir = MonoRun.TempDir();
         var bin = Directory.CreateDirectory(Path.Combine(dir, "bin")).FullName;
-        File.Copy(MonoRun.Built("005_USBSecureUser", "USBSecureUser.exe"), Path.Combine(bin, "USBSecureUser.exe"));
+        File.Copy(MonoRun.Built("USBSecureUser", "USBSecureUser.exe"), Path.Combine(bin, "USBSecureUser.exe"));
         var rw = Path.Combine(dir, "devicesRW$");
         var pub = Path.Combine(dir, "Public");
         Directory.CreateDirectory(Path.Combine(rw, "ServiceRestart"));
@@ -49,7 +49,7 @@ public class USBSecureUserTests
     {
         var dir = MonoRun.TempDir();
         var bin = Directory.CreateDirectory(Path.Combine(dir, "bin")).FullName;
-        File.Copy(MonoRun.Built("005_USBSecureUser", "USBSecureUser.exe"), Path.Combine(bin, "USBSecureUser.exe"));
+        File.Copy(MonoRun.Built("USBSecureUser", "USBSecureUser.exe"), Path.Combine(bin, "USBSecureUser.exe"));
         var rw = Path.Combine(dir, "devicesRW$");   // no DisabledDevices folder on the share
         var pub = Path.Combine(dir, "Public");
         Directory.CreateDirectory(rw);
