@@ -120,7 +120,7 @@ Status=Error
         Directory.Delete(root, true);
     }
 
-    // Branches the two jobs rest on
+    // Branches of the device list and of allowallexistingusbdevices
 
     [Fact]
     public void UsbCfgWithoutAllUsersSectionGetsNothingAdded()
