@@ -217,21 +217,7 @@ namespace USBSecureAdmin
 
 
                         // several files (users) of one computer: their devices go into the computer's one entry
-                        int indexOfReport = reportList.FindIndex(stringToCheck => stringToCheck.StartsWith("\n\n[" + computerName + "]\n"));
-                        if (indexOfReport > -1)
-                        {
-                            foreach (var d in devices)
-                            {
-                                if (!reportList[indexOfReport].Contains(d))
-                                {
-                                    reportList[indexOfReport] += "\n" + d;
-                                }
-                            }
-                        }
-                        else
-                        {
-                            reportList.Add("\n\n[" + computerName + "]\n" + string.Join("\n", devices));
-                        }
+                        AddToReport(reportList, computerName, devices);
 
                     }
 
@@ -317,23 +303,7 @@ namespace USBSecureAdmin
 
 
 
-                    string userHeader = "\n\n[" + userName + "]\n";
-                    int indexOfReport = reportList.FindIndex(x => x.StartsWith(userHeader));
-
-                    if (indexOfReport > -1)
-                    {
-                        foreach (var d in devices)
-                        {
-                            if (!reportList[indexOfReport].Contains(d))
-                            {
-                                reportList[indexOfReport] += "\n" + d;
-                            }
-                        }
-                    }
-                    else
-                    { 
-                        reportList.Add(userHeader + string.Join("\n", devices));
-                    }
+                    AddToReport(reportList, userName, devices);
 
 
                 }
@@ -375,6 +345,30 @@ namespace USBSecureAdmin
 
 
 
+
+        /// <summary>
+        /// adds the devices to the report entry "[name]"; a new entry if there is none yet, else only the devices it does not list yet
+        /// </summary>
+        private void AddToReport(List<string> reportList, string name, string[] devices)
+        {
+            string header = "\n\n[" + name + "]\n";
+            int indexOfReport = reportList.FindIndex(x => x.StartsWith(header));
+
+            if (indexOfReport > -1)
+            {
+                foreach (var d in devices)
+                {
+                    if (!reportList[indexOfReport].Contains(d))
+                    {
+                        reportList[indexOfReport] += "\n" + d;
+                    }
+                }
+            }
+            else
+            { 
+                reportList.Add(header + string.Join("\n", devices));
+            }
+        }
 
         private string[] ReadSpecificUSBDevices(string file)
         {
