@@ -32,7 +32,7 @@ namespace lgDevicesQuery
         // ##################################
         static void Main(string[] args)
         {
-		   if (args[0] != null)
+		   if (args.Length > 0 && args[0] != null)
 		   {  // first argument ###################
 		   
 			   if (args[0].ToLower().Trim() == "allowallexistingusbdevices")
@@ -83,6 +83,7 @@ namespace lgDevicesQuery
            DateTime astart = System.DateTime.Now;
  
            string glDevicesTxtLine = "";
+           StreamWriter textFileHandle = null;
 		   
            try
            {
@@ -97,7 +98,7 @@ namespace lgDevicesQuery
                ObjectQuery q = new ObjectQuery("SELECT * FROM Win32_PnPEntity"); // Query must alsways be done to get the desired HardwareIDs and CompatibleIDs
                ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, q);
                ManagementObjectCollection moc = searcher.Get();
-               StreamWriter textFileHandle = new StreamWriter(gl_TemporaryFile, false, System.Text.Encoding.Default);
+               textFileHandle = new StreamWriter(gl_TemporaryFile, false, System.Text.Encoding.Default);
 			   textFileHandle.WriteLine(userDomain+"\\"+gl_Username);
                foreach (ManagementObject mo in moc)
                {
@@ -289,7 +290,12 @@ namespace lgDevicesQuery
                {
                    ModifyUsbCfg();
 			   }
-           } catch (Exception) { } // try
+           } catch (Exception e)
+           {
+               if (textFileHandle != null) { textFileHandle.Close(); }
+               logg("Problem while querying devices --> " + e.Message);
+               Console.WriteLine("Problem while querying devices --> " + e.Message);
+           } // try
 
         }   // WMI_QueryForDevices
         
@@ -613,10 +619,10 @@ namespace lgDevicesQuery
                 StartProcess("cmd.exe", "/c copy /Y \"" + owndir + @"\..\usb.cfg" + "\" \"" + owndir + @"\..\cache\usb-old.cfg" + "\"", true);
 
                 // # usb-modified.cfg --> usb.cfg
-                StartProcess("cmd.exe", "/c copy /Y \"" + owndir + @"\..\cache\usb-modified.cfg" + "\" \"" + owndir + @"\..\usb.cfg" + "\"", false);
+                StartProcess("cmd.exe", "/c copy /Y \"" + owndir + @"\..\cache\usb-modified.cfg" + "\" \"" + owndir + @"\..\usb.cfg" + "\"", true);
 				
 				// # Flag-File löschen, wenn vorhanden
-				StartProcess("cmd.exe", "/c del /F \""+ owndir + @"\..\cache\AllowAllExistingUsbDevices.flag" + "\"", false);
+				StartProcess("cmd.exe", "/c del /F \""+ owndir + @"\..\cache\AllowAllExistingUsbDevices.flag" + "\"", true);
 
                 logg("Local usb.cfg has been modified - all existing USB devices allowed");
             }
