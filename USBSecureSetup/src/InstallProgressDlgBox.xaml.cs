@@ -108,11 +108,15 @@ namespace USBSecureSetup
                 if (MyImagePath != null)
                 {
                     MyPath = MyImagePath.ToString().Replace("\"", "").Replace(@"\bin\USBSecure.exe", "");
+                    myMainWindow.logg("Installing USBSecure Admin in " + MyPath);
+                    myMainWindow.InstallAdminGui(MyPath);
+                    myMainWindow.InstallDeviceTool(MyPath);
+                    myMainWindow.gl_AdminIsInstalledInThisPath = MyPath;
                 }
-                myMainWindow.logg("Installing USBSecure Admin in " + MyPath);
-                myMainWindow.InstallAdminGui(MyPath);
-                myMainWindow.InstallDeviceTool(MyPath);
-                myMainWindow.gl_AdminIsInstalledInThisPath = MyPath;
+                else
+                {
+                    myMainWindow.logg("Client software not installed - USBSecure Admin not installed");
+                }
                 ProgressBarInstallation.Value = 90;
                 LabelAction.Content = myMainWindow.GetLanguageString("Installation abschließen...");
                 this.InstallStatus = "installadmin_ended";

@@ -97,6 +97,7 @@ namespace USBSecureSetup
             if (this.tickCounter == 5)
             {
                 myMainWindow.logg("Testing shares on " + myMainWindow.own_hostname);
+                ((DispatcherTimer)sender).Stop();
                 if (this.anzahl_fehler == 0)
                 {
                     LabelStatus.Content = GetLanguageString("Test beendet - alles OK");

@@ -122,6 +122,7 @@ namespace USBSecureSetup
                     {
                         if (this.UninstallStatus == "deletefolders_ended")
                         {
+                            ((DispatcherTimer)sender).Stop();
                             this.Close();
                         }
                     }
