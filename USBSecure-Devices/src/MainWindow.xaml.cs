@@ -433,7 +433,10 @@ namespace USBSecure_Devices
         logg(exc.Message);
       }
 
+      Teilnehmer MyDevice = ListViewObjects.SelectedItem as Teilnehmer;
       ListViewObjects.ItemsSource = myTeilnehmer;
+      if ((gl_RefreshSource == "FromTimer") && (MyDevice != null))
+        ListViewObjects.SelectedItem = myTeilnehmer.Find(t => t.VidPid == MyDevice.VidPid);
 
       //Falls nach Filterung neu eingelesen wurde dan zurück an den Anfang scrollen
       if ((gl_RefreshSource == "FromFilter")&&(ListViewObjects.Items.Count>0))
@@ -762,7 +765,7 @@ namespace USBSecure_Devices
       if (ListViewObjects.SelectedItems.Count > 0)
       {
         Teilnehmer MyDevice = (Teilnehmer)ListViewObjects.SelectedItems[0];
-        put_in_clipboard(MyDevice.VidPid);
+        if (!put_in_clipboard(MyDevice.VidPid)) return;
         TextBoxInfo.Visibility = System.Windows.Visibility.Visible;
         TextBoxInfo.Text = "'" + MyDevice.VidPid + gls("' in Zwischenablage kopiert");
         gl_3SecCounter = 0;
@@ -774,25 +777,26 @@ namespace USBSecure_Devices
       if (ListViewObjects.SelectedItems.Count > 0)
       {
         Teilnehmer MyDevice = (Teilnehmer)ListViewObjects.SelectedItems[0];
-        put_in_clipboard(MyDevice.Status + ";" + MyDevice.Class + ";" + MyDevice.Name + ";" + MyDevice.VidPid + ";" + MyDevice.Vendor + ";" + MyDevice.Service + ";" + TextBoxUser.Text + ";" + TextBoxComputer.Text);
+        if (!put_in_clipboard(MyDevice.Status + ";" + MyDevice.Class + ";" + MyDevice.Name + ";" + MyDevice.VidPid + ";" + MyDevice.Vendor + ";" + MyDevice.Service + ";" + TextBoxUser.Text + ";" + TextBoxComputer.Text)) return;
         TextBoxInfo.Visibility = System.Windows.Visibility.Visible;
         TextBoxInfo.Text = gls("Zeile in Zwischenablage kopiert");
         gl_3SecCounter = 0;
       }
     } //end CopyLineToClipboard
 
-    public void put_in_clipboard(string text)
+    public bool put_in_clipboard(string text)
     {
-      for (int i = 0; i < 1; i++)
+      for (int i = 0; i < 10; i++)
       {
         try
         {
           System.Windows.Clipboard.SetDataObject(text);
-          break;
+          return true;
         }
         catch (Exception) { }
         Thread.Sleep(10);
       }
+      return false;
     }//end put_in_clipboard
 
     private void ButtonCopy_Click(object sender, RoutedEventArgs e)
