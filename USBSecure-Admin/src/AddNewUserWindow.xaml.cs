@@ -67,13 +67,21 @@ namespace USBSecureAdmin
             string neuer_name;
             int einfuege_position;
 
-            neuer_name = TextBoxUserName.Text.Trim();
+            neuer_name = TextBoxUserName.Text.Trim().Trim(new Char[] { '[', ']' });
+
+            if (neuer_name == "")
+            {
+                string meldung = GLS("Please enter a name.");
+                string titel = "Information";
+                MessageBox.Show(meldung, titel, MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
 
             // Per cfg-Datei, ob es den User schon gibt
 
             if (mainWindowRef.cfg_file.ToLower() == "usb.cfg" || mainWindowRef.cfg_file.ToLower() == "bluetooth.cfg" || mainWindowRef.cfg_file.ToLower() == "thunderbolt.cfg")
             {
-                if (mainWindowRef.TextBoxAusgabe.Text.ToLower().Contains(Environment.NewLine + "[" + TextBoxUserName.Text.Trim().ToLower() + "]"))
+                if (mainWindowRef.TextBoxAusgabe.Text.ToLower().Contains(Environment.NewLine + "[" + neuer_name.ToLower() + "]"))
                 {
                     string meldung = GLS("Object '") + TextBoxUserName.Text + GLS("' already exists.");
                     string titel = "Information";
@@ -85,7 +93,7 @@ namespace USBSecureAdmin
             }
             else
             {
-                if (mainWindowRef.TextBoxAusgabe.Text.ToLower().Contains(Environment.NewLine + TextBoxUserName.Text.Trim().ToLower() + Environment.NewLine))
+                if (mainWindowRef.TextBoxAusgabe.Text.ToLower().Contains(Environment.NewLine + neuer_name.ToLower() + Environment.NewLine))
                 {
                     string meldung = GLS("Object '") + TextBoxUserName.Text + GLS("' already exists.");
                     string titel = "Information";
@@ -95,16 +103,6 @@ namespace USBSecureAdmin
                     return;
                 }
             }
-
-            if (neuer_name == "")
-            {
-                string meldung = GLS("Please enter a name.");
-                string titel = "Information";
-                MessageBox.Show(meldung, titel, MessageBoxButton.OK, MessageBoxImage.Warning);
-                return;
-            }
-
-            neuer_name = TextBoxUserName.Text.Trim(new Char[] { '[', ']' });
 
             mainWindowRef.textbox_sucht = false;             // Benutzer soll im TextBlock angezeigt werden (in TextBoxSuche bleibt er länger)
             mainWindowRef.TextBoxSuche.Text = "";            // Such-Box löschen
@@ -183,7 +181,7 @@ namespace USBSecureAdmin
             mainWindowRef.TextBoxAusgabe.Text = cfg_text;
             mainWindowRef.DisplayUserNames();        // erneute Darstellung aller Benutzernamen            
 
-            mainWindowRef.TextBoxStatusHome.Text = "  " + Convert.ToString(mainWindowRef.anzahl_benutzer) + GLS(" object(s)   |   ") + mainWindowRef.gl_CfgPath + "\\" + mainWindowRef.cfg_file;
+            mainWindowRef.TextBoxStatusHome.Text = "  " + Convert.ToString(mainWindowRef.anzahl_benutzer) + mainWindowRef.GLS(" object(s)   |   ") + mainWindowRef.gl_CfgPath + "\\" + mainWindowRef.cfg_file;
 
             mainWindowRef.added_users_count++;
             mainWindowRef.gl_TextHasChanged = true;

@@ -527,7 +527,7 @@ namespace USBSecureAdmin
             try
             {
                 StreamReader DragDropFile = new StreamReader(Environment.GetEnvironmentVariable("LOCALAPPDATA") + "\\temp\\USBSecure_DragDropContent.txt", Encoding.Default);
-                DragDropContent = DragDropFile.ReadLine();
+                DragDropContent = DragDropFile.ReadLine() ?? "";
                 DragDropFile.Close();
 
 

@@ -496,6 +496,7 @@ namespace USBSecureAdmin
                     MessageBox.Show(GLS("Error on reading USB vendors"));
                 }
             }
+            reader.Close();
         }
 
 

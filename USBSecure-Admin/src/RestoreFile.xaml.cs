@@ -159,6 +159,7 @@ namespace USBSecureAdmin
             {
                 MessageBox.Show(GLS("File couldn't be read:\n") + ex.Message);
                 Close();
+                return;
             }
 
             if (!mainWindowRef.file_in_use) {
@@ -261,7 +262,7 @@ namespace USBSecureAdmin
             }
             else
             {
-                MessageBox.Show(GLS("File not found"));
+                MessageBox.Show(mainWindowRef.GLS("File not found"));
             }
         }
 

@@ -54,6 +54,7 @@ namespace USBSecureAdmin
             ProgressBarSave.Value = counter * multiplikator;
             if (counter > max_counter)
             {
+                ((DispatcherTimer)sender).Stop();
                 Close();
             }
         }

@@ -336,6 +336,7 @@ namespace USBSecureAdmin
                 if ((!MyString.Contains("Device: ") || !MyString.Contains("User: ") || !MyString.Contains("Computer: ")) && (!MyString.ToLower().StartsWith(@"usb\")) && (!MyString.ToLower().Contains(@"usb\") || !MyString.Contains(";")))
                 {
                     System.Windows.MessageBox.Show(myMainWindow.GLS("No suitable text in clipboard. Please use the text from a notification mail, a notification file or from USBSecure Devices."));
+                    return;
                 }
 
 
@@ -387,11 +388,13 @@ namespace USBSecureAdmin
         public void FillTemporaryWindow(string MyDropText)
         {
             string MyDragDropContent = "";
+            if (MyDropText == null)
+                return;
 
             try
             {
                 System.IO.StreamReader ReadFromFile = new System.IO.StreamReader(Environment.GetEnvironmentVariable("LOCALAPPDATA") + @"\temp\USBSecure_DragDropContent.txt", System.Text.Encoding.Default);
-                MyDragDropContent = ReadFromFile.ReadLine();
+                MyDragDropContent = ReadFromFile.ReadLine() ?? "";
                 ReadFromFile.Close();
             }
             catch (Exception)
