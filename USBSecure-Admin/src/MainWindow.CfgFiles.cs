@@ -682,9 +682,8 @@ namespace USBSecureAdmin
             changeResult = DataChange();
             if (changeResult == "yes")
             {
-                if (CheckForDeletedLines() == MessageBoxResult.No)
-                    System.Environment.Exit(0);
-                TextSpeichern();
+                if (CheckForDeletedLines() == MessageBoxResult.Yes)
+                    TextSpeichern();
             }
 
             else if (changeResult == "cancel")

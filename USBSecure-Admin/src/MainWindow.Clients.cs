@@ -463,11 +463,9 @@ namespace USBSecureAdmin
 
         private void StartReadInventoryThread()
         {
-            ThreadReadInventory = new Thread(() => ReadInventory());
-
-
-            if (ThreadReadInventory.ThreadState != System.Threading.ThreadState.Running)
+            if (ThreadReadInventory == null || !ThreadReadInventory.IsAlive)
             {
+                ThreadReadInventory = new Thread(() => ReadInventory());
                 ThreadReadInventory.Start();
                 LabelPleaseWait.Margin = new Thickness(100 - 200, 400 - 700, 0, 0);
                 LabelPleaseWait.Visibility = Visibility.Visible;
@@ -480,7 +478,7 @@ namespace USBSecureAdmin
         {
             try
             {
-                var TempFiles = Directory.GetFiles(gl_DevicesRwPath + "\\" + "ServiceRestart", "*.*")
+                var TempFiles = Directory.GetFiles(MyPath, "*.*")
                     .Select(fn => new FileInfo(fn))
                     .OrderBy(f => f.CreationTime);
 
@@ -602,9 +600,10 @@ namespace USBSecureAdmin
                 }
                 OutputFile.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                msg(ex.Message);
+                return;
             }
 
 

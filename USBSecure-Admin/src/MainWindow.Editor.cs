@@ -64,6 +64,8 @@ namespace USBSecureAdmin
             }
             catch (Exception e)
             {
+                if (GlobalStreamReader != null)
+                    GlobalStreamReader.Close();
                 gl_CfgFileNotFound = true;
                 if (cfg_file.ToLower() == "thunderbolt.cfg")
                     MessageBox.Show(e.Message + Environment.NewLine + Environment.NewLine + GLS("If you have just updated to the latest version: Please copy the file from the installation source into this directory."));
@@ -249,6 +251,7 @@ namespace USBSecureAdmin
             if (Directory.Exists(gl_DevicesRwPath + "\\Server"))
             {
                 string zeile = "";
+                StreamReader MyHeartbeatFile = null;
                 try
                 {
                     // Hole Heartbeatfiles mit neusten Datum in der Liste
@@ -258,7 +261,7 @@ namespace USBSecureAdmin
                    .OrderBy(f => f.CreationTime))  // this sorts with older dates first
            
                     {
-                        StreamReader MyHeartbeatFile = new StreamReader(f.ToString(), Encoding.Default);
+                        MyHeartbeatFile = new StreamReader(f.ToString(), Encoding.Default);
                         zeile = "";
                         while (MyHeartbeatFile.Peek() != -1)
                         {
@@ -299,7 +302,11 @@ namespace USBSecureAdmin
                         LabelLocation.Content = @"\\" + gl_HeartbeatServerName + @"\" + gl_HeartbeatServerPath.Replace(":", "$");
                     }
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    if (MyHeartbeatFile != null)
+                        MyHeartbeatFile.Close();
+                }
             }
 
         }
@@ -359,6 +366,7 @@ namespace USBSecureAdmin
                         {
                             DirectoryInfo d = new DirectoryInfo((gl_CfgPath + "\\" + cfg_file).Substring(0, position));
                             FileInfo[] Configfiles = d.GetFiles("*.cfg");
+                            gl_NoNetworkAvailable = 0;
 
                             // If not exception was thrown Network is still there:
                             if (gl_NoNetworkBlockade == true)
@@ -586,7 +594,7 @@ namespace USBSecureAdmin
                                 user += up.Properties["givenName"].Value + " ";
                             if (up.Properties["sn"].Value != null)
                                 user += up.Properties["sn"].Value + " | ";
-                            if (up.Properties["sn"].Value != null)
+                            if (up.Properties["displayName"].Value != null)
                                 user += up.Properties["displayName"].Value;
 
                          

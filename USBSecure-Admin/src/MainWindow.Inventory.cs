@@ -771,6 +771,7 @@ namespace USBSecureAdmin
                             }
                             catch (Exception)
                             {
+                                MyFileDate = DateTime.MinValue;
 
                             }
                             string MyColor = "#2000FF00"; // green (younger than 28 days)
@@ -824,12 +825,12 @@ namespace USBSecureAdmin
                 if (line1.Substring(0, offset).Trim().ToLower() == value1.ToLower())
                 {
                     found = line1.Substring(offset + 1);
-                }
 
-                int offset2 = found.LastIndexOf(":");
-                if (offset2 > 0)
-                {
-                    found = found.Substring(0, offset2);
+                    int offset2 = found.LastIndexOf(":");
+                    if (offset2 > 0)
+                    {
+                        found = found.Substring(0, offset2);
+                    }
                 }
             }
 

@@ -177,8 +177,10 @@ namespace USBSecureAdmin
 					File.Copy(gl_CfgPath + "\\" + cfg_file, MyFolder + "\\Backup\\" + MyFileName + ".copy", true);
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message);
+				return;
 			}
 			if (File.Exists(MyFolder + "\\Backup\\" + MyFileName + ".copy"))
 			{
@@ -274,7 +276,7 @@ namespace USBSecureAdmin
 
 		private void ApplyConfig(string MyHosts)
 		{
-			string[] MyHostList = MyHosts.Split(',');
+			string[] MyHostList = MyHosts.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			foreach (string MyHost in MyHostList)
 			{
 				if (gl_DevicesRwPath.Trim() != "")
@@ -289,9 +291,10 @@ namespace USBSecureAdmin
 						}
 						continue;
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
-						continue;
+						MessageBox.Show(ex.Message);
+						return;
 					}
 				}
 				try
@@ -303,8 +306,10 @@ namespace USBSecureAdmin
 						ConfigSpeichern();
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					MessageBox.Show(ex.Message);
+					return;
 				}
 			}
 			SaveDlgBox saveDlgBox = new SaveDlgBox("slow");

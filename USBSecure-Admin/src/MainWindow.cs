@@ -364,7 +364,7 @@ namespace USBSecureAdmin
 
             GetOsDefaultLanguage();
             USBSecure_Language = "english";
-            gl_ForScreenshot = true;
+            gl_ForScreenshot = false;
             gl_domain = System.Environment.UserDomainName;
             own_username = System.Environment.GetEnvironmentVariable("USERNAME");
 
@@ -624,11 +624,12 @@ namespace USBSecureAdmin
         /// </summary>
         public bool TextSpeichern()
         {
+            StreamWriter speichern = null;
             try
             {
                 if (!File.Exists(gl_CfgPath + "\\" + cfg_file))//falls die files nicht von Hand angelegt wurden
                 {
-                    StreamWriter speichern = new StreamWriter(gl_CfgPath + "\\" + cfg_file, false, Encoding.Default);
+                    speichern = new StreamWriter(gl_CfgPath + "\\" + cfg_file, false, Encoding.Default);
                     speichern.Write(TextBoxAusgabe.Text);
                     text = "";
                     speichern.Close();
@@ -670,6 +671,12 @@ namespace USBSecureAdmin
             }
             catch (System.Exception einfehler)
             {
+                try
+                {
+                    if (speichern != null) speichern.Close();
+                    if (fs != null) fs.Close();
+                }
+                catch (System.Exception) { }
                 MessageBox.Show(einfehler.Message + Environment.NewLine + Environment.NewLine + GLS("Please start USBSecure-Admin.exe as administrator (right mouse button / Run as administrator)."));
                 return false;
             }
@@ -749,8 +756,9 @@ namespace USBSecureAdmin
                     ShowUserDetails(aktueller_name);
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
 
         }
