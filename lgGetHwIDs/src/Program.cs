@@ -292,7 +292,7 @@ namespace lgDevicesQuery
 			   }
            } catch (Exception e)
            {
-               if (textFileHandle != null) { textFileHandle.Close(); }
+               try { if (textFileHandle != null) { textFileHandle.Close(); } } catch (Exception) { }
                logg("Problem while querying devices --> " + e.Message);
                Console.WriteLine("Problem while querying devices --> " + e.Message);
            } // try
