@@ -318,7 +318,7 @@ namespace USBSecureAdmin
             {
                 if (CheckForDeletedLines() == MessageBoxResult.Yes)
                 {
-                    TextSpeichern();
+                    if (!TextSpeichern()) { cfg_file_active = cfg_file_active_tmp; changeResult = "cancel"; return; }
                 }
             }
             else if (changeResult == "cancel")
@@ -367,7 +367,7 @@ namespace USBSecureAdmin
             {
                 if (CheckForDeletedLines() == MessageBoxResult.Yes)
                 {
-                    TextSpeichern();
+                    if (!TextSpeichern()) { cfg_file_active = cfg_file_active_tmp; changeResult = "cancel"; return; }
                 }
             }
             else if (changeResult == "cancel")
@@ -417,7 +417,7 @@ namespace USBSecureAdmin
             {
                 if (CheckForDeletedLines() == MessageBoxResult.Yes)
                 {
-                    TextSpeichern();
+                    if (!TextSpeichern()) { cfg_file_active = cfg_file_active_tmp; changeResult = "cancel"; return; }
                 }
             }
             else if (changeResult == "cancel")
@@ -467,7 +467,7 @@ namespace USBSecureAdmin
             {
                 if (CheckForDeletedLines() == MessageBoxResult.Yes)
                 {
-                    TextSpeichern();
+                    if (!TextSpeichern()) { cfg_file_active = cfg_file_active_tmp; changeResult = "cancel"; return; }
                 }
             }
             else if (changeResult == "cancel")
@@ -512,7 +512,7 @@ namespace USBSecureAdmin
             {
                 if (CheckForDeletedLines() == MessageBoxResult.Yes)
                 {
-                    TextSpeichern();
+                    if (!TextSpeichern()) { cfg_file_active = cfg_file_active_tmp; changeResult = "cancel"; return; }
                 }
             }
             else if (changeResult == "cancel")
@@ -557,7 +557,7 @@ namespace USBSecureAdmin
             {
                 if (CheckForDeletedLines() == MessageBoxResult.Yes)
                 {
-                    TextSpeichern();
+                    if (!TextSpeichern()) { cfg_file_active = cfg_file_active_tmp; changeResult = "cancel"; return; }
                 }
             }
             else if (changeResult == "cancel")
@@ -602,7 +602,7 @@ namespace USBSecureAdmin
             {
                 if (CheckForDeletedLines() == MessageBoxResult.Yes)
                 {
-                    TextSpeichern();
+                    if (!TextSpeichern()) { cfg_file_active = cfg_file_active_tmp; changeResult = "cancel"; return; }
                 }
             }
             else if (changeResult == "cancel")
@@ -646,7 +646,7 @@ namespace USBSecureAdmin
             {
                 if (CheckForDeletedLines() == MessageBoxResult.Yes)
                 {
-                    TextSpeichern();
+                    if (!TextSpeichern()) { cfg_file_active = cfg_file_active_tmp; changeResult = "cancel"; return; }
                 }
             }
             else if (changeResult == "cancel")
@@ -682,8 +682,11 @@ namespace USBSecureAdmin
             changeResult = DataChange();
             if (changeResult == "yes")
             {
-                if (CheckForDeletedLines() == MessageBoxResult.Yes)
-                    TextSpeichern();
+                if (CheckForDeletedLines() == MessageBoxResult.Yes && !TextSpeichern())
+                {
+                    e.Cancel = true;
+                    return;
+                }
             }
 
             else if (changeResult == "cancel")
