@@ -363,7 +363,7 @@ namespace USBSecureAdmin
             PublicFolder = System.Environment.GetEnvironmentVariable("PUBLIC");
 
             GetOsDefaultLanguage();
-            USBSecure_Language = "english";
+            //USBSecure_Language = "english";   // die Sprache des Betriebssystems gilt
             gl_ForScreenshot = false;
             gl_domain = System.Environment.UserDomainName;
             own_username = System.Environment.GetEnvironmentVariable("USERNAME");
